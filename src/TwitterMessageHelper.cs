@@ -138,7 +138,7 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 					MessageBoxManager.Instance.PopMessageBox ();
 					TwitterAPI.Instance.Verify (null);
 				} else {
-					ShowErrorMessage (response.Errors ());
+					MessageBoxManager.Instance.ShowErrorMessage (response.Errors ());
 				}
 			});
 		});

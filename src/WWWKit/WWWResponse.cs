@@ -76,8 +76,8 @@ namespace WWWKit
 		}
 		
 		/// <summary>
-		/// Only these exact STATUS strings are recognised. Any other text, including "HTTP/1.1 200
-		/// OK", returns Ambiguous.
+		/// Only these exact STATUS lines, in the form the engine reports them ("HTTP/1.1 200 OK"),
+		/// are recognised. Any other text returns Ambiguous.
 		/// </summary>
 		public HttpStatusCode StatusCode()
 		{
@@ -86,19 +86,19 @@ namespace WWWKit
 			{
 				case "HTTP/1.1 100 Continue":
 					return HttpStatusCode.Continue;
-				case "200 OK":
+				case "HTTP/1.1 200 OK":
 					return HttpStatusCode.OK;
-				case "201 Created":
+				case "HTTP/1.1 201 Created":
 					return HttpStatusCode.Created;
-				case "202 Accepted":
+				case "HTTP/1.1 202 Accepted":
 					return HttpStatusCode.Accepted;
-				case "204 No Content":
+				case "HTTP/1.1 204 No Content":
 					return HttpStatusCode.NoContent;
 				case "HTTP/1.1 401 Authorization Required":
 					return HttpStatusCode.Unauthorized;
 				case "HTTP/1.1 403 Forbidden":
 					return HttpStatusCode.Forbidden;
-				case "404 Not Found":
+				case "HTTP/1.1 404 Not Found":
 					return HttpStatusCode.NotFound;
 			}
 			return HttpStatusCode.Ambiguous;

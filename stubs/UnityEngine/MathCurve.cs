@@ -1,0 +1,112 @@
+// Stand-in for the Unity engine: AnimationCurve and Keyframe, evaluated with Hermite tangents.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Keyframe
+	{
+		float m_Time, m_Value, m_InTangent, m_OutTangent;
+
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+
+		public Keyframe(float time, float value, float inTangent, float outTangent)
+		{
+			m_Time = time;
+			m_Value = value;
+			m_InTangent = inTangent;
+			m_OutTangent = outTangent;
+		}
+
+		public float time { get { return m_Time; } set { m_Time = value; } }
+		public float value { get { return m_Value; } set { m_Value = value; } }
+		public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
+		public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
+	}
+
+	[Serializable]
+	public class AnimationCurve
+	{
+		Keyframe[] m_Keys;
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			this.keys = keys;
+		}
+
+		public AnimationCurve() : this(new Keyframe[0]) { }
+
+		public Keyframe[] keys
+		{
+			get { return (Keyframe[])m_Keys.Clone(); }
+			set
+			{
+				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
+				Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
+			}
+		}
+
+		public int length { get { return m_Keys.Length; } }
+		public Keyframe this[int index] { get { return m_Keys[index]; } }
+
+		public int AddKey(Keyframe key)
+		{
+			for (int i = 0; i < m_Keys.Length; i++)
+			{
+				if (m_Keys[i].time == key.time)
+				{
+					return -1;
+				}
+			}
+			Keyframe[] k = new Keyframe[m_Keys.Length + 1];
+			m_Keys.CopyTo(k, 0);
+			k[m_Keys.Length] = key;
+			keys = k;
+			return Array.IndexOf(m_Keys, key);
+		}
+
+		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
+
+		public float Evaluate(float time)
+		{
+			int n = m_Keys.Length;
+			if (n == 0)
+			{
+				return 0f;
+			}
+			if (n == 1 || time <= m_Keys[0].time)
+			{
+				return m_Keys[0].value;
+			}
+			if (time >= m_Keys[n - 1].time)
+			{
+				return m_Keys[n - 1].value;
+			}
+			int i = 0;
+			while (time > m_Keys[i + 1].time)
+			{
+				i++;
+			}
+			Keyframe k0 = m_Keys[i], k1 = m_Keys[i + 1];
+			float dt = k1.time - k0.time;
+			if (dt <= 0f || float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
+			{
+				return k0.value;
+			}
+			float t = (time - k0.time) / dt, t2 = t * t, t3 = t2 * t;
+			float m0 = k0.outTangent * dt, m1 = k1.inTangent * dt;
+			return (2f * t3 - 3f * t2 + 1f) * k0.value + (t3 - 2f * t2 + t) * m0 + (-2f * t3 + 3f * t2) * k1.value + (t3 - t2) * m1;
+		}
+
+		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			float s = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, s), new Keyframe(timeEnd, valueEnd, s, 0f));
+		}
+
+		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
+		{
+			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
+		}
+	}
+}
