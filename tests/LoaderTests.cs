@@ -23,3 +23,17 @@ public class LoaderTests
 		Assert.True(LoadSequence.hasPlayedIntro);
 	}
 }
+
+public class VersionNoticeTests
+{
+	[Fact]
+	public void ServedConfigWithANewerVersionShowsTheNotice()
+	{
+		Play.StartServices();
+		System.IO.File.WriteAllText(Play.ConfigPath, "{\"latestVersion\": \"2.0\", \"updateDescription\": \"Version 2 is out\", \"updateUrl\": \"http://update.example/\"}");
+		LoadSequence.hasPlayedIntro = false;
+		Play.Start("Loader", "wait 1");
+		Assert.Equal("Version 2 is out", GameObject.Find("VersionUpdateText").GetComponent<Text>().text);
+		Assert.Contains("OpenURL: http://update.example/", Play.Run("click UpdateLink"));
+	}
+}

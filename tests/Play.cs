@@ -17,6 +17,21 @@ static class Play
 		return Capture(() => Commands.Start(scene, DataDir), commands);
 	}
 
+	static Services.ServicesHost services;
+	public static string ConfigPath = Path.Combine(Path.GetTempPath(), "game-tests-config.json");
+
+	// Starts the local replacement of the outside servers once, and points the game's WWW at it.
+	public static void StartServices()
+	{
+		if (services != null)
+			return;
+		File.WriteAllText(ConfigPath, "{}");
+		services = new Services.ServicesHost(18780, ConfigPath, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "twitterkeys.txt"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ascension.txt"));
+		services.Log = TextWriter.Null;
+		services.Start();
+		Environment.SetEnvironmentVariable("GAME_SERVICES", services.BaseUrl);
+	}
+
 	public static string Run(params string[] commands)
 	{
 		return Capture(null, commands);

@@ -30,7 +30,7 @@ namespace PlayerHost
 			var sequence = Make.Add<LoadSequence>("LoadSequence");
 			sequence.screens = new[] { boot, studio, title, menuScreen };
 			sequence.sceneChangeSound = Make.Audio("SceneChangeSound", sequence.transform, "scenechange");
-			sequence.VersionUpdateRoot = Make.Go("VersionUpdate", menuScreen.transform);
+			sequence.VersionUpdateRoot = Make.Go("VersionUpdate", canvas);
 			sequence.VersionUpdateText = Make.Text("VersionUpdateText", sequence.VersionUpdateRoot.transform);
 
 			var loaderText = boot.AddComponent<LoaderText>();

@@ -246,10 +246,11 @@ namespace Services
 				// Twitter's own reason phrase, which the game's WWWResponse.StatusCode knows.
 				response.StatusDescription = "Authorization Required";
 			}
+			// A 204 still says its length, or Mono's listener breaks the next request on the connection.
+			response.ContentLength64 = Status == 204 ? 0 : Body.Length;
 			if (Status != 204)
 			{
 				response.ContentType = ContentType;
-				response.ContentLength64 = Body.Length;
 				response.OutputStream.Write(Body, 0, Body.Length);
 			}
 			response.Close();

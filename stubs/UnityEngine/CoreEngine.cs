@@ -433,7 +433,7 @@ namespace UnityEngine
 			if (y is Coroutine)
 				return ((Coroutine)y).done;
 			if (y is WWW)
-				return ((WWW)y).isDone;
+				return Time.frameCount > co.frame && ((WWW)y).Finish();
 			return Time.frameCount > co.frame;
 		}
 

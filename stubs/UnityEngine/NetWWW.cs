@@ -33,6 +33,9 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return done; } }
+
+		// A coroutine waiting on the request resumes on the next frame after it ends, so runs repeat.
+		internal bool Finish() { SpinWait.SpinUntil(() => done, 60000); return true; }
 		public string error { get { return done ? err : null; } }
 		public byte[] bytes { get { return done ? body : new byte[0]; } }
 		public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
