@@ -9,6 +9,12 @@ namespace PlayerHost
 		public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
 		{
 			{ "Loader", LoaderScene.Build },
+			{ "MovieMakerCharacter", MovieMakerCharacterScene.Build },
+			{ "MMScenarioFeeding", MMScenarioFeedingScene.Build },
+			{ "MMScenarioBirthing", MMScenarioBirthingScene.Build },
+			{ "MMScenarioAttraction", MMScenarioAttractionScene.Build },
+			{ "MMScenarioSecret", MMScenarioSecretScene.Build },
+			{ "MovieMakerScreening", MovieMakerScreeningScene.Build },
 		};
 
 		public static void Register()

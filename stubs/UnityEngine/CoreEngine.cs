@@ -118,6 +118,9 @@ namespace UnityEngine
 			levelLoads++;
 			Build(Scenes[name]);
 			SendAll("OnLevelWasLoaded", Scenes.Keys.ToList().IndexOf(name));
+			// A scene adding another while it loads (in Awake) gets it before any Start runs.
+			if (pendingLevel != null && pendingAdditive)
+				LoadPending();
 		}
 
 		internal static void Build(Action setUp)
@@ -578,6 +581,11 @@ namespace UnityEngine
 				Object m;
 				return map.TryGetValue(uo, out m) ? m : v;
 			}
+			// A listener on an object inside the copy (a scene's persistent call) calls the copy's object.
+			var d = v as Delegate;
+			Object target;
+			if (d != null && d.GetInvocationList().Length == 1 && d.Target is Object && map.TryGetValue((Object)d.Target, out target))
+				return Delegate.CreateDelegate(d.GetType(), target, d.Method);
 			if (depth > 7)
 				return v;
 			var type = v.GetType();
