@@ -9,6 +9,9 @@ namespace PlayerHost
 		public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
 		{
 			{ "Loader", LoaderScene.Build },
+			{ "MovieMakerMenu", MovieMakerMenuScene.Build },
+			{ "HowToPlayMM", HowToPlayMMScene.Build },
+			{ "MovieMakerWrapParty", MovieMakerWrapPartyScene.Build },
 		};
 
 		public static void Register()
