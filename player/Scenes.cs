@@ -15,6 +15,9 @@ namespace PlayerHost
 			{ "MMScenarioAttraction", MMScenarioAttractionScene.Build },
 			{ "MMScenarioSecret", MMScenarioSecretScene.Build },
 			{ "MovieMakerScreening", MovieMakerScreeningScene.Build },
+			{ "MovieMakerMenu", MovieMakerMenuScene.Build },
+			{ "HowToPlayMM", HowToPlayMMScene.Build },
+			{ "MovieMakerWrapParty", MovieMakerWrapPartyScene.Build },
 		};
 
 		public static void Register()
