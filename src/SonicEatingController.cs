@@ -95,7 +95,9 @@ public class SonicEatingController : MonoBehaviour
         // For example, 5 eaten out of 20 gives a ratio of 0.25.
         SetFatnessRatio(_currentFoodAmount / MaxFoodAmount);
 
-        if (_currentFoodAmount == MaxFoodAmount - 1)
+        // Full once the amount reaches MaxFoodAmount, whatever the food sizes; each later bite
+        // raises the event again.
+        if (_currentFoodAmount >= MaxFoodAmount)
         {
             onEatenEverything.Invoke();
         }

@@ -1,4 +1,4 @@
-// Scene set-up for `MMScenarioAttraction` (level 3): a chili dog and a spike rhino pull Sonic toward them; lead him to the end trigger.
+// Scene set-up for `MMScenarioAttraction` (level 3): a chili dog and a spike rhino pull Sonic when he is near; lure him with the chili dog to the end trigger.
 using UnityEngine;
 
 namespace PlayerHost
@@ -8,9 +8,9 @@ namespace PlayerHost
 		public static void Build()
 		{
 			MovieMakerSet.Stage("Meadow");
-			MovieMakerSet.EndTrigger(new Vector3(4f, 1f, 4f));
+			MovieMakerSet.EndTrigger(new Vector3(4f, 1f, -2f));
 
-			var dog = MovieMakerSet.Prop("ChiliDog", new Vector3(0f, 1f, 0f), 0.4f).AddComponent<Desirable>();
+			var dog = MovieMakerSet.Prop("ChiliDog", new Vector3(2f, 1f, 0f), 0.4f).AddComponent<Desirable>();
 			dog.gameObject.AddComponent<CollisionSound>().Clip = Make.Clip("squish");
 
 			var rhino = MovieMakerSet.Prop("SpikeRhino", new Vector3(-5f, 0.75f, 5f), 1.5f, 50f).AddComponent<SpikeRhino>();

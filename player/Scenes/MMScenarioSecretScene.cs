@@ -28,8 +28,10 @@ namespace PlayerHost
 			heli.smokeParticles = Make.Add<ParticleSystem>("Smoke", heli.transform);
 
 			var canvas = Make.Add<Canvas>("DialogueCanvas").transform;
-			var dialogue = canvas.gameObject.AddComponent<MMSecretDialogue>();
-			dialogue.panel = Make.Go("DialoguePanel", canvas, false);
+			// The panel closes itself at the start and opens when a trigger talks.
+			var dialogue = Make.Add<MMSecretDialogue>("DialoguePanel", canvas);
+			dialogue.panel = dialogue.gameObject;
+			dialogue.show = false;
 			dialogue.nametag = Make.Text("NameTag", dialogue.panel.transform);
 			dialogue.textBox = Make.Text("DialogueText", dialogue.panel.transform);
 			dialogue.sound = Make.Audio("DialogueSound", canvas, "dialogue_blip");
