@@ -47,11 +47,19 @@ namespace WWWKit.Authenticators
 		/// </summary>
 		public string BuildAuthenticationHeader(string url, string method, Dictionary<string, string> parameters)
 		{
+			return BuildAuthenticationHeader(url, method, parameters, Guid.NewGuid().ToString("N"), ((long)(DateTime.UtcNow - UnixEpoch).TotalSeconds).ToString());
+		}
+
+		/// <summary>
+		/// The same with a given nonce and timestamp, so a published example signs to its known value.
+		/// </summary>
+		public string BuildAuthenticationHeader(string url, string method, Dictionary<string, string> parameters, string nonce, string timestamp)
+		{
 			var oauthParameters = new Dictionary<string, string>();
 			oauthParameters["oauth_consumer_key"] = _consumerKey;
-			oauthParameters["oauth_nonce"] = Guid.NewGuid().ToString("N");
+			oauthParameters["oauth_nonce"] = nonce;
 			oauthParameters["oauth_signature_method"] = "HMAC-SHA1";
-			oauthParameters["oauth_timestamp"] = ((long)(DateTime.UtcNow - UnixEpoch).TotalSeconds).ToString();
+			oauthParameters["oauth_timestamp"] = timestamp;
 			oauthParameters["oauth_version"] = "1.0";
 			if (_callback != null) oauthParameters["oauth_callback"] = _callback;
 			if (_token != null) oauthParameters["oauth_token"] = _token;
