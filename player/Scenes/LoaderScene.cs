@@ -11,14 +11,7 @@ namespace PlayerHost
 			Make.Camera();
 			var canvas = Make.Add<Canvas>("Canvas").transform;
 			Make.Go("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-			Make.Prefab("Seganet", () =>
-			{
-				var s = Make.Add<Seganet>("Seganet");
-				s.CanvasRoot = Make.Go("SeganetCanvas", s.transform);
-				s.ConnectedIcon = Make.Go("ConnectedIcon", s.CanvasRoot.transform);
-				s.AllowedScenes = new[] { "Loader", "Customizer", "secretgamelogin", "secretgame" };
-				return s;
-			});
+			SeganetPrefab();
 
 			var boot = Make.Go("BootScreen", canvas);
 			var studio = Make.Go("StudioScreen", canvas);
@@ -44,6 +37,21 @@ namespace PlayerHost
 			bootText.completeText = "LOADING";
 
 			BuildMenu(menuScreen.transform, sequence);
+		}
+
+		// The `Seganet` Resources prefab; any scene can be the first one, so each that uses Seganet registers it once.
+		public static void SeganetPrefab()
+		{
+			if (Resources.Load<Seganet>("Seganet") != null)
+				return;
+			Make.Prefab("Seganet", () =>
+			{
+				var s = Make.Add<Seganet>("Seganet");
+				s.CanvasRoot = Make.Go("SeganetCanvas", s.transform);
+				s.ConnectedIcon = Make.Go("ConnectedIcon", s.CanvasRoot.transform);
+				s.AllowedScenes = new[] { "Loader", "Customizer", "secretgamelogin", "secretgame" };
+				return s;
+			});
 		}
 
 		static void BuildMenu(Transform screen, LoadSequence sequence)
