@@ -78,6 +78,7 @@ namespace PlayerHost
 			Make.Button("Upload", s, menu.Error);
 			menu.lastScreenshotUI = Make.Go("LastScreenshot", s);
 			Make.Button("UploadScreenshot", menu.lastScreenshotUI.transform, menu.UploadScreenshot);
+			TwitterAssets.Register(s);
 
 			menu.seganetMenu = Make.Go("SeganetMenu", canvas);
 			var symbol = Make.Add<RotateObject>("SeganetSymbol", menu.seganetMenu.transform);

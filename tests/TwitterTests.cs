@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using TwitterAPIKit;
+using UnityEngine;
+using UnityEngine.UI;
+using WWWKit;
+using WWWKit.Authenticators;
+using Xunit;
+
+public class TwitterTests
+{
+	const string Scene = "Customizer";
+
+	// Answers "Connect account?" with yes, reads the PIN on the authorize page that OpenURL printed and types it.
+	static string Connect(string wrongPin = null)
+	{
+		var log = Play.Run("click Y E S", "wait 0.2");
+		var url = Regex.Match(log, "OpenURL: https://(\\S+)").Groups[1].Value;
+		var page = new WebClient().DownloadString(Environment.GetEnvironmentVariable("GAME_SERVICES") + "/" + url);
+		if (wrongPin != null)
+			log += Play.Run("type PinText " + wrongPin, "click O K", "wait 0.2", "click O K");
+		return log + Play.Run("type PinText " + Regex.Match(page, "oauth_pin\">(\\d+)").Groups[1].Value, "click O K", "wait 0.2");
+	}
+
+	static string Text(string name)
+	{
+		return GameObject.Find(name).GetComponent<InputField>().text;
+	}
+
+	// The tweets the services keep whose text has all the words, with the types of their media.
+	static List<string> Search(string words)
+	{
+		TwitterRestResponse found = null;
+		TwitterAPI.Instance.SearchTweets(words, r => found = r);
+		Play.Run("frames 2");
+		Assert.True(found.Success());
+		return ((List<object>)found.ContainsAtKey("statuses")).Cast<Dictionary<string, object>>()
+			.Select(t => t["text"] + ": " + string.Join(",", ((List<object>)((Dictionary<string, object>)t["entities"])["media"]).Cast<Dictionary<string, object>>().Select(m => m["type"]))).ToList();
+	}
+
+	static string StartConnected()
+	{
+		Play.StartServices();
+		TwitterAPI.ClearPlayerPrefsStorage();
+		Play.Start(Scene);
+		TwitterMessageHelper.StartAuthProcess();
+		return Connect();
+	}
+
+	[Fact]
+	public void PictureTweetConnectsWithThePinThenPosts()
+	{
+		Play.StartServices();
+		File.WriteAllText(Play.ConfigPath, "{\"twitterImageTweet\": \"My own hero\"}");
+		TwitterAPI.ClearPlayerPrefsStorage();
+		Play.Start(Scene);
+		UpdateController.Instance.RetrieveVersionUpdates(null);
+		Play.Run("wait 1", "click Start", "wait 4", "click ScreenshotMode", "wait 1", "click TakeScreenshot", "wait 0.5", "click UploadScreenshot");
+		Assert.Equal("My own hero", Text("TweetText"));
+		Assert.Contains("Connect account?", Play.Run("click O K"));
+
+		var log = Connect("0000000");
+		Assert.Contains("message box:  / 401 Authorization Required", log);
+		Assert.Matches("^100-", PlayerPrefs.GetString("tw_t"));
+		Assert.NotEmpty(PlayerPrefs.GetString("tw_ts"));
+		Assert.Equal("My own hero", Text("TweetText"));
+
+		// An empty text is refused: the error box, then the post box again for another go.
+		log = Play.Run("type TweetText", "click O K", "wait 0.2");
+		Assert.Contains("There was a big error! Sorry!", log);
+		Play.Run("click O K", "type TweetText Booth (picture) *one*", "click O K", "wait 0.2");
+		Assert.Null(GameObject.Find("TweetText"));
+		Assert.Contains("Booth [picture] ★one★: photo", Search("booth picture"));
+
+		Play.Run("click TwitterDisconnect");
+		Assert.False(PlayerPrefs.HasKey("tw_t"));
+		Assert.Contains("Connect account?", Play.Run("click UploadScreenshot", "click O K"));
+	}
+
+	[Fact]
+	public void AviMovieIsConvertedAndPostedInChunks()
+	{
+		StartConnected();
+		var avi = Path.Combine(Play.DataDir, "movie.avi");
+		Process.Start(new ProcessStartInfo("ffmpeg", "-nostdin -loglevel error -f lavfi -i color=c=red:s=33x25:d=0.5 -c:v mjpeg \"" + avi + "\"") { UseShellExecute = false }).WaitForExit();
+		bool? posted = null;
+		TwitterController.ConvertAndPostAviVideoTweet(avi, "Movie night", ok => posted = ok);
+		for (var clock = Stopwatch.StartNew(); posted == null && clock.Elapsed.TotalSeconds < 30; System.Threading.Thread.Sleep(10))
+			Play.Run("frames 1");
+		Assert.True(posted);
+		Assert.True(File.Exists(Path.ChangeExtension(avi, ".mp4")));
+		Assert.Contains("Movie night: video", Search("movie night"));
+	}
+
+	[Fact]
+	public void ChunkedUploadSendsEveryPartAndFinalizes()
+	{
+		StartConnected();
+		var file = new byte[1200 * 1024];
+		new System.Random(1).NextBytes(file);
+		TwitterUploadMediaResponse done = null;
+		TwitterAPI.Instance.UploadMediaChunked(file, r => done = r);
+		Play.Run("frames 8");
+		Assert.True(done.Success());
+		Assert.Equal(HttpStatusCode.Created, done.StatusCode());
+		Assert.Equal((long)file.Length, done.ContainsAtKey("size"));
+	}
+
+	[Fact]
+	public void EngineStatusLinesMapToCodes()
+	{
+		Play.StartServices();
+		Play.Start(Scene);
+		TwitterOAuthTokenResponse ok = null, refused = null;
+		TwitterAPI.Instance.RequestToken(r => ok = r);
+		var client = new WWWClient(TwitterAPI.REST_API_BASE_URL) { Authenticator = OAuth1Authenticator.ForRequestToken("localconsumerkey", "wrong") };
+		TwitterAPI.Instance.StartCoroutine(client.Execute<TwitterOAuthTokenResponse>(new WWWRequest("oauth/request_token", HttpMethod.POST), r => refused = r));
+		Play.Run("frames 3");
+		Assert.Equal(HttpStatusCode.OK, ok.StatusCode());
+		Assert.True(ok.Success());
+		Assert.Equal(HttpStatusCode.Unauthorized, refused.StatusCode());
+		Assert.False(refused.Success());
+	}
+
+	[Fact]
+	public void SignatureOfThePublishedExample()
+	{
+		var header = OAuth1Authenticator.ForProtectedResource("xvz1evFS4wEEPTGEFPHBog", "kAcSOqF21Fu85e7zjz7ZN2U4ZRhfV3WpwPAoE3Z7kBw",
+			"370773112-GmHxMAgYyLbNEtIKZeRNFsMKPR9EyMZeS9weJAEb", "LswwdoUaIvS8ltyTt5jkRh4J50vUPVVHtR2YPi5kE")
+			.BuildAuthenticationHeader("https://api.twitter.com/1.1/statuses/update.json", "POST", new Dictionary<string, string>
+			{
+				{ "include_entities", "true" }, { "status", "Hello Ladies + Gentlemen, a signed OAuth request!" }
+			}, "kYjzVBB8Y0ZFabxSWbWovY3uYSQ2pTgmZeNu2VS4cg", "1318622958");
+		Assert.Contains("oauth_signature=\"hCtSmYh%2BiHYCEqBWrE7C7hYmtUk%3D\"", header);
+		Assert.StartsWith("OAuth oauth_consumer_key=\"xvz1evFS4wEEPTGEFPHBog\", oauth_nonce=", header);
+	}
+}
