@@ -18,6 +18,7 @@ namespace PlayerHost
 			{ "MovieMakerMenu", MovieMakerMenuScene.Build },
 			{ "HowToPlayMM", HowToPlayMMScene.Build },
 			{ "MovieMakerWrapParty", MovieMakerWrapPartyScene.Build },
+			{ "Customizer", CustomizerScene.Build },
 		};
 
 		public static void Register()
