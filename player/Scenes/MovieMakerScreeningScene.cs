@@ -30,6 +30,7 @@ namespace PlayerHost
 			Make.Button("Replay", canvas, menu.ReplayLevel);
 			Make.Button("BackToMenu", canvas, menu.BackToMainMenu);
 			Make.Button("Tweet", canvas, menu.TweetVideo);
+			TwitterAssets.Register(canvas);
 
 			var saved = Make.Add<MovieFileSavedText>("FileSaved", canvas);
 			saved.FileSavedText = Make.Text("FileSavedText", saved.transform);
