@@ -9,6 +9,7 @@ namespace PlayerHost
 		public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
 		{
 			{ "Loader", LoaderScene.Build },
+			{ "SeganetServer", SeganetServerScene.Build },
 		};
 
 		public static void Register()
