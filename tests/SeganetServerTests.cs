@@ -47,7 +47,9 @@ public class SeganetServerTests
 			Assert.Equal(0f, GameObject.Find("SkyLight").GetComponent<Light>().intensity);
 			Assert.Equal(-1f, GameObject.Find("CamHolder").transform.position.y);
 
-			// The game runs as a separate peer: its own engine and Network in a second application domain.
+			// The game runs as a separate peer: its own engine and Network in a second application domain
+			// (its config fetch goes to the local services).
+			Play.StartServices();
 			game = AppDomain.CreateDomain("game", null, AppDomain.CurrentDomain.SetupInformation);
 			game.DoCallBack(GameSide.StartHub);
 			Assert.Equal("Client", game.GetData("peer"));
