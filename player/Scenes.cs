@@ -12,6 +12,7 @@ namespace PlayerHost
 			{ "MovieMakerMenu", MovieMakerMenuScene.Build },
 			{ "HowToPlayMM", HowToPlayMMScene.Build },
 			{ "MovieMakerWrapParty", MovieMakerWrapPartyScene.Build },
+			{ "SeganetServer", SeganetServerScene.Build },
 		};
 
 		public static void Register()
