@@ -13,6 +13,7 @@ namespace PlayerHost
 			{ "HowToPlayMM", HowToPlayMMScene.Build },
 			{ "MovieMakerWrapParty", MovieMakerWrapPartyScene.Build },
 			{ "SeganetServer", SeganetServerScene.Build },
+			{ "Customizer", CustomizerScene.Build },
 		};
 
 		public static void Register()
