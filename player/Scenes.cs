@@ -9,6 +9,8 @@ namespace PlayerHost
 		public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
 		{
 			{ "Loader", LoaderScene.Build },
+			{ "secretgamelogin", SecretGameLoginScene.Build },
+			{ "secretgame", SecretGameScene.Build },
 		};
 
 		public static void Register()

@@ -11,14 +11,7 @@ namespace PlayerHost
 			Make.Camera();
 			var canvas = Make.Add<Canvas>("Canvas").transform;
 			Make.Go("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
-			Make.Prefab("Seganet", () =>
-			{
-				var s = Make.Add<Seganet>("Seganet");
-				s.CanvasRoot = Make.Go("SeganetCanvas", s.transform);
-				s.ConnectedIcon = Make.Go("ConnectedIcon", s.CanvasRoot.transform);
-				s.AllowedScenes = new[] { "Loader", "Customizer", "secretgamelogin", "secretgame" };
-				return s;
-			});
+			SeganetAsset.Register();
 
 			var boot = Make.Go("BootScreen", canvas);
 			var studio = Make.Go("StudioScreen", canvas);

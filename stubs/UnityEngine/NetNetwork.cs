@@ -103,6 +103,9 @@ namespace UnityEngine
 
 		internal static void Poll()
 		{
+			// Frames run faster than real time, so a pending connect is waited for (within its
+			// timeout) and its outcome is seen on the next frame; runs stay repeatable.
+			SpinWait.SpinUntil(() => state != NetworkPeerType.Connecting, 6000);
 			while (true)
 			{
 				KeyValuePair<string, object> e;
