@@ -196,8 +196,9 @@ public class WormEater : MonoBehaviour {
 
 	public void OnFed() {
 		wormsEaten++;
-		// The eighth worm (default) raises the ground instead of growing the body.
-		if (wormsEaten >= wormsEatToAscend) {
+		// Only the eighth worm (default) raises the ground; later worms grow the body instead of
+		// restarting the rise.
+		if (wormsEaten == wormsEatToAscend) {
 			//ascend
 			StartCoroutine(Ascend());
 		} else {
