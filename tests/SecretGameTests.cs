@@ -134,14 +134,17 @@ public class SecretGameTests
 	}
 
 	[Fact]
-	public void FallingOffTheWorldAscendsAndAnUploadSignedWithAnotherKeyIsRefusedButReturnsToTheTitle()
+	public void ChaoTalksAndFallingOffTheWorldAscendsAndAnUploadSignedWithAnotherKeyIsRefusedButReturnsToTheTitle()
 	{
 		Play.StartServices();
 		Play.Start("secretgame", "wait 0.5");
 		SecretDataTracker.CreateCharacter("HERON");
+		WalkTo(-4f, 0f);
+		Play.Run("key J", "wait 0.5");
+		Assert.Equal("CHAO", GameObject.Find("Nametag").GetComponent<UnityEngine.UI.Text>().text);
 		WalkTo(101f, 0f);
 		string log = Play.Run("wait 17");
-		Assert.False(Shown("Heron"));
+		Assert.False(Shown("Heron") || Shown("Dialogue"));
 		Assert.Contains("You have 1 Ascensions", GameObject.Find("AscensionDialogText").GetComponent<UnityEngine.UI.Text>().text);
 		Play.Run("click AscensionDialog");
 

@@ -75,8 +75,9 @@ namespace PlayerHost
 			});
 
 			var dialogue = Make.Add<SecretDialogue>("Dialogue", canvas);
+			// The panel is the dialogue's own object: it shrinks away at the start and after each talk.
 			dialogue.show = false;
-			dialogue.panel = Make.Go("DialoguePanel", dialogue.transform, false);
+			dialogue.panel = dialogue.gameObject;
 			dialogue.nametag = Make.Text("Nametag", dialogue.panel.transform);
 			dialogue.textBox = Make.Text("DialogueText", dialogue.panel.transform);
 			dialogue.sound = Make.Audio("DialogueSound", dialogue.transform, "dialogue");
