@@ -14,6 +14,8 @@ namespace PlayerHost
 			{ "MovieMakerWrapParty", MovieMakerWrapPartyScene.Build },
 			{ "SeganetServer", SeganetServerScene.Build },
 			{ "Customizer", CustomizerScene.Build },
+			{ "secretgamelogin", SecretGameLoginScene.Build },
+			{ "secretgame", SecretGameScene.Build },
 		};
 
 		public static void Register()

@@ -9,7 +9,7 @@ namespace PlayerHost
 	{
 		public static void Build()
 		{
-			LoaderScene.SeganetPrefab();
+			SeganetAsset.Register();
 			var camera = Make.Camera();
 			camera.transform.position = new Vector3(0f, 1.5f, -6f);
 			var canvas = Make.Add<Canvas>("Canvas").transform;
