@@ -18,7 +18,7 @@ static class Play
 	}
 
 	static Services.ServicesHost services;
-	public static string ConfigPath = Path.Combine(Path.GetTempPath(), "game-tests-config.json");
+	public static string ConfigPath = Path.Combine(Path.GetTempPath(), "game-tests-config-" + Guid.NewGuid().ToString("N") + ".json");
 
 	// Starts the local replacement of the outside servers once, and points the game's WWW at it.
 	public static void StartServices()
@@ -26,7 +26,12 @@ static class Play
 		if (services != null)
 			return;
 		File.WriteAllText(ConfigPath, "{}");
-		services = new Services.ServicesHost(18780, ConfigPath, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "twitterkeys.txt"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ascension.txt"));
+		// A free port, so test runs side by side on one machine do not meet.
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		services = new Services.ServicesHost(port, ConfigPath, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "twitterkeys.txt"), Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ascension.txt"));
 		services.Log = TextWriter.Null;
 		services.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVICES", services.BaseUrl);

@@ -77,6 +77,11 @@ public class TwitterTests
 		Assert.Null(GameObject.Find("TweetText"));
 		Assert.Contains("Booth [picture] ★one★: photo", Search("booth picture"));
 
+		bool? answer = null;
+		TwitterMessageHelper.AskToClearAuth(a => answer = a);
+		Play.Run("click N O");
+		Assert.False(answer);
+		Assert.True(TwitterMessageHelper.IsAuthenticated());
 		Play.Run("click TwitterDisconnect");
 		Assert.False(PlayerPrefs.HasKey("tw_t"));
 		Assert.Contains("Connect account?", Play.Run("click UploadScreenshot", "click O K"));
@@ -90,9 +95,10 @@ public class TwitterTests
 		Process.Start(new ProcessStartInfo("ffmpeg", "-nostdin -loglevel error -f lavfi -i color=c=red:s=33x25:d=0.5 -c:v mjpeg \"" + avi + "\"") { UseShellExecute = false }).WaitForExit();
 		bool? posted = null;
 		TwitterController.ConvertAndPostAviVideoTweet(avi, "Movie night", ok => posted = ok);
+		var log = "";
 		for (var clock = Stopwatch.StartNew(); posted == null && clock.Elapsed.TotalSeconds < 30; System.Threading.Thread.Sleep(10))
-			Play.Run("frames 1");
-		Assert.True(posted);
+			log += Play.Run("frames 1");
+		Assert.True(posted == true, log);
 		Assert.True(File.Exists(Path.ChangeExtension(avi, ".mp4")));
 		Assert.Contains("Movie night: video", Search("movie night"));
 	}
