@@ -9,16 +9,19 @@ namespace PlayerHost
 		public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
 		{
 			{ "Loader", LoaderScene.Build },
+			{ "MovieMakerMenu", MovieMakerMenuScene.Build },
+			{ "HowToPlayMM", HowToPlayMMScene.Build },
+			{ "MovieMakerWrapParty", MovieMakerWrapPartyScene.Build },
+			{ "SeganetServer", SeganetServerScene.Build },
+			{ "Customizer", CustomizerScene.Build },
+			{ "secretgamelogin", SecretGameLoginScene.Build },
+			{ "secretgame", SecretGameScene.Build },
 			{ "MovieMakerCharacter", MovieMakerCharacterScene.Build },
 			{ "MMScenarioFeeding", MMScenarioFeedingScene.Build },
 			{ "MMScenarioBirthing", MMScenarioBirthingScene.Build },
 			{ "MMScenarioAttraction", MMScenarioAttractionScene.Build },
 			{ "MMScenarioSecret", MMScenarioSecretScene.Build },
 			{ "MovieMakerScreening", MovieMakerScreeningScene.Build },
-			{ "MovieMakerMenu", MovieMakerMenuScene.Build },
-			{ "HowToPlayMM", HowToPlayMMScene.Build },
-			{ "MovieMakerWrapParty", MovieMakerWrapPartyScene.Build },
-			{ "Customizer", CustomizerScene.Build },
 		};
 
 		public static void Register()
