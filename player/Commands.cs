@@ -113,6 +113,9 @@ namespace PlayerHost
 						Console.WriteLine("no main camera");
 					break;
 				}
+				case "gaze":
+					Gaze(Find(string.Join(" ", words.Take(words.Length - 1)), true), (int)Math.Round(Num(words.Last()) * 60));
+					break;
 				case "show":
 					Show(Find(rest, true));
 					break;
@@ -193,6 +196,26 @@ namespace PlayerHost
 			if (go == null)
 				Console.WriteLine("! no object named '" + name + "'" + (inactiveToo ? "" : " (active)"));
 			return go;
+		}
+
+		// Turns a mouse-look camera the way a hand on the mouse would: each frame the Mouse X/Y axes get a share
+		// of the angle still to go toward the object, for the given frames; the axes are let go afterwards.
+		static void Gaze(GameObject go, int frames)
+		{
+			if (go == null)
+				return;
+			for (int i = 0; i < frames && !Quit && Camera.main != null; i++)
+			{
+				Vector3 d = Camera.main.transform.InverseTransformDirection(go.transform.position - Camera.main.transform.position);
+				Input.SetAxis("Mouse X", Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg * 0.05f);
+				Input.SetAxis("Mouse Y", Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg * 0.05f);
+				Frames(1);
+			}
+			Input.SetAxis("Mouse X", 0f);
+			Input.SetAxis("Mouse Y", 0f);
+			var cam = Camera.main;
+			if (cam != null)
+				Console.WriteLine(cam.name + " gazes at " + go.name + ", " + Vector3.Angle(cam.transform.forward, go.transform.position - cam.transform.position).ToString("0.#", CultureInfo.InvariantCulture) + " degrees off");
 		}
 
 		static void Click(GameObject go)

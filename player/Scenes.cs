@@ -9,6 +9,7 @@ namespace PlayerHost
 		public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
 		{
 			{ "Loader", LoaderScene.Build },
+			{ "Roommates", RoommatesScene.Build },
 		};
 
 		public static void Register()

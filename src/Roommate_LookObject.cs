@@ -17,7 +17,7 @@ public class Roommate_LookObject : MonoBehaviour
 
     private void Start()
     {
-        if(m_collisionObject != null)
+        if(m_collisionObject == null)
         m_collisionObject = this.transform;
     }
 

@@ -174,8 +174,9 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
+		// Unity's built-in layers, then the project's own user layers (8: CamcorderUI).
 		internal static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "",
-			"", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
+			"CamcorderUI", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 		int mask;
 
 		public int value { get { return mask; } set { mask = value; } }
