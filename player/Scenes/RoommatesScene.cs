@@ -244,7 +244,7 @@ namespace PlayerHost
 		static SkinnedMeshRenderer Eyes(string name, Transform parent)
 		{
 			var eyes = At(name, parent, V(0, 1.2f, 1.33f)).AddComponent<SkinnedMeshRenderer>();
-			eyes.sharedMesh = BoxMesh(name, V(0.2f, 0.1f, 0.05f));
+			eyes.sharedMesh = BoxMesh(name, V(0.3f, 0.3f, 0.05f));
 			eyes.gameObject.AddComponent<MeshCollider>();
 			eyes.gameObject.AddComponent<Roommate_LookObject>();
 			return eyes;
@@ -442,6 +442,7 @@ namespace PlayerHost
 			finger.fingerTip = At("FingerTip", finger.transform, V(0, 1.1f, -2.2f)).transform;
 			finger.button = Rend("EndButton", end, V(0, 1f, -2.2f)).transform;
 			finger.theVoid = v;
+			v.finger = finger;
 			finger.clickIn = Src("ClickIn", end);
 			finger.clickOut = Src("ClickOut", end);
 			finger.room = At("VoidRoom", t, V(0, 0, 25f), false);

@@ -47,6 +47,8 @@ namespace UnityEngine
 			Application.loadedLevelName = "";
 			Time.Reset();
 			Input.Reset();
+			Screen.SetResolution(1280, 720, false);
+			Screen.lockCursor = false;
 			Random.seed = Application.EnvInt("GAME_SEED", 0);
 			Physics.Reset();
 			Resources.registry.Clear();

@@ -36,13 +36,16 @@ namespace UnityEngine
 			{ "Submit", new[] { KeyCode.Return, KeyCode.KeypadEnter } }, { "Cancel", new[] { KeyCode.Escape } },
 		};
 
-		public static Vector3 mousePosition { get; private set; }
+		static Vector3 cursor;
+
+		// A locked cursor stays in the middle of the screen (Unity 4's Screen.lockCursor).
+		public static Vector3 mousePosition { get { return Screen.lockCursor ? new Vector3(Screen.width / 2, Screen.height / 2, 0f) : cursor; } }
 
 		internal static void Reset()
 		{
 			held.Clear(); down.Clear(); up.Clear(); pending.Clear(); axes.Clear();
 			mouseDelta = pendingDelta = Vector2.zero;
-			mousePosition = Vector3.zero;
+			cursor = Vector3.zero;
 		}
 
 		internal static void SetKey(KeyCode key, bool pressed) { pending.Add(new KeyValuePair<KeyCode, bool>(key, pressed)); }
@@ -51,8 +54,8 @@ namespace UnityEngine
 
 		internal static void MoveMouse(Vector3 position)
 		{
-			pendingDelta += new Vector2(position.x - mousePosition.x, position.y - mousePosition.y);
-			mousePosition = position;
+			pendingDelta += new Vector2(position.x - cursor.x, position.y - cursor.y);
+			cursor = position;
 		}
 
 		internal static void NextFrame()
