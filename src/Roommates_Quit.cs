@@ -7,11 +7,14 @@ public class Roommates_Quit : MonoBehaviour {
 	void Update () {
 		if (Input.GetKey(KeyCode.Escape)) {
 			m_heldTime += Time.deltaTime;
-			// Escape must be held over 0.1 seconds; the held time is never reset on release, so
-			// short presses add up.
+			// Escape must be held over 0.1 seconds; the held time restarts on release, so short
+			// presses do not add up.
 			if (m_heldTime > 0.1f) {
 				Application.LoadLevel("Loader");
 			}
+		}
+		else {
+			m_heldTime = 0;
 		}
 	}
 }

@@ -337,7 +337,7 @@ namespace PlayerHost
 			Vector3 p = t.position;
 
 			var screen = Rend("screen", t, p + V(0, 0.006f, 0.025f));
-			screen.gameObject.AddComponent<MeshFilter>().sharedMesh = BoxMesh("screen", V(0.06f, 0f, 0.06f));
+			screen.gameObject.AddComponent<MeshFilter>().sharedMesh = BoxMesh("screen", V(0.06f, 0f, 0.036f));
 			screen.gameObject.AddComponent<MeshCollider>();
 			phone.screen = screen.gameObject;
 			phone.cooCam = At("Messages", t, p).transform;
