@@ -93,9 +93,6 @@ namespace PlayerHost
 			player.realWrist = At("RealWrist", pt, V(0.25f, 0.8f, 0.4f)).transform;
 			player.realHand = At("RealHand", pt, V(0.25f, 0.8f, 0.45f)).transform;
 			player.realThumb = At("RealThumb", pt, V(0.27f, 0.8f, 0.45f)).transform;
-			player.thumbBaseTrue = V(0, 0, 20);
-			player.thumbBaseFalse = V(0, 0, -20);
-			player.thumbKnucklePositionTrue = V(0, 0.005f, 0);
 			var bones = Add<roommatejointmanager>("ArmManager", pt, Vector3.zero);
 			bones.ik = arm;
 			player.jointsm = bones;
@@ -176,8 +173,6 @@ namespace PlayerHost
 			game.exitLookObjectT = exit.transform;
 			game.beginLookObjectT = begin.transform;
 			game.blackCam = blackCam;
-			game.title = titleSounds;
-			game.camcontr = rig;
 			game.startButton = Src("StartHum", stage);
 			game.exitButton = Src("ExitHum", stage);
 			game.success = Src("Success", stage);
@@ -190,8 +185,6 @@ namespace PlayerHost
 			game.skybox = new Color(0.2f, 0.25f, 0.4f);
 			game.footSteps = steps;
 			game.device = phone.transform.GetChild(0).GetComponent<Renderer>();
-			game.screen = phone.screen.GetComponent<Renderer>();
-			game.phoneRend = game.device;
 			game.phoneArmIk = Add<IKLimb>("PhoneArmIK", pt, V(-0.2f, 1f, 0f));
 			game.phoneArmIk.IsEnabled = false;
 			game.voidSound = Src("VoidSound", stage);
@@ -222,7 +215,6 @@ namespace PlayerHost
 			Box(game.secondhandcol, 0.06f);
 			game.blushOne = Rend("BlushOne", sonicT, V(0.08f, 1.17f, 1.36f)).transform;
 			game.blushTwo = Rend("BlushTwo", sonicT, V(-0.08f, 1.17f, 1.36f)).transform;
-			game.freakJoint = sonic.neckJoint;
 
 			// The eyes that grow when stared at, and the spinning rings around them.
 			var blend = At("BlendEyes", sonicT, V(0, 1.2f, 1.33f)).transform;
@@ -266,7 +258,6 @@ namespace PlayerHost
 			sonic.gameObject.AddComponent<Animation>();
 			sonic.gameObject.SetActive(false);
 			sonic.player = player;
-			player.sonic = sonic;
 			sonic.ours = Rend("SonicBody", t, V(0, 0.7f, 1.5f));
 			sonic.neckJoint = At("Neck", t, V(0, 1.05f, 1.5f)).transform;
 			sonic.headLookObject = Look("SonicHead", t, V(0, 1.2f, 1.45f), 0.3f);
@@ -294,8 +285,10 @@ namespace PlayerHost
 			curl.ringToe1 = toes[6]; curl.ringToe2 = toes[7];
 			curl.pinkyToe1 = toes[8]; curl.pinkyToe2 = toes[9];
 			sonic.feeeeet = curl;
-			foreach (var s in new[] { "Laugh", "Rings", "Slap", "Clap" })
-				typeof(SonicScript).GetField(s.ToLowerInvariant()).SetValue(sonic, Src("Sonic" + s, t));
+			sonic.laugh = Src("SonicLaugh", t);
+			sonic.rings = Src("SonicRings", t);
+			sonic.slap = Src("SonicSlap", t);
+			sonic.clap = Src("SonicClap", t);
 
 			var spin = Add<Roommate_SpinFast>("Spin", t, V(0, 0.7f, 1.5f));
 			spin.spinSound = Src("SpinSound", spin.transform);
@@ -329,7 +322,6 @@ namespace PlayerHost
 		{
 			var phone = Add<Roommate_Phone>("Phone", stage, V(0.25f, 0.85f, 0.5f));
 			var t = phone.transform;
-			player.phone = t;
 			var body = Rend("PhoneBody", t, t.position);
 			body.sharedMaterials = new[] { Mat("Diffuse"), Mat("Diffuse"), Mat("Diffuse") };
 			Box(body.gameObject, 1f).size = V(0.07f, 0.01f, 0.16f);
@@ -354,7 +346,6 @@ namespace PlayerHost
 			phone.cLight = Add<Light>("YesLight", t, p + V(0.02f, 0.02f, -0.02f));
 			phone.flashColor = new Color(0.2f, 0.6f, 1f);
 			phone.audioSource = Src("PhoneBuzz", t);
-			phone.vibSound = phone.audioSource.clip;
 
 			// Snake on the phone's screen, steered by dragging the four keys below it.
 			var snake = phone.gameObject.AddComponent<Roommates_Snake>();
@@ -363,14 +354,10 @@ namespace PlayerHost
 			snake.text = Add<ArcaneTextField>("SnakeText", t, p + V(0, 0.01f, 0.025f));
 			snake.text.fontSize = 0.004f;
 			snake.text.gameObject.SetActive(false);
-			foreach (var d in new[] { "up:0:-0.05", "down:0:-0.07", "left:-0.02:-0.06", "right:0.02:-0.06" })
-			{
-				var w = d.Split(':');
-				var key = At("Snake" + char.ToUpperInvariant(w[0][0]) + w[0].Substring(1), t, p + V(float.Parse(w[1]), 0.012f, float.Parse(w[2])));
-				Box(key, 0.015f);
-				key.AddComponent<Rigidbody>().isKinematic = true;
-				typeof(Roommates_Snake).GetField(w[0]).SetValue(snake, key);
-			}
+			snake.up = SnakeKey("SnakeUp", t, p + V(0, 0.012f, -0.05f));
+			snake.down = SnakeKey("SnakeDown", t, p + V(0, 0.012f, -0.07f));
+			snake.left = SnakeKey("SnakeLeft", t, p + V(-0.02f, 0.012f, -0.06f));
+			snake.right = SnakeKey("SnakeRight", t, p + V(0.02f, 0.012f, -0.06f));
 			snake.normalMaterial = Mat("Snake/Body");
 			snake.pickUpMaterial = Mat("Snake/PickUp");
 			snake.edgeMaterial = Mat("Snake/Edge");
@@ -385,6 +372,15 @@ namespace PlayerHost
 				Make.Prefab("HeitiSC/HeitiSC_" + code, () => BoxMesh("HeitiSC_" + code, V(0.6f, 1f, 0f)));
 			}
 			return phone;
+		}
+
+		// A key the mouse drags in place (kinematic, so it stays put while held).
+		static GameObject SnakeKey(string name, Transform phone, Vector3 p)
+		{
+			var key = At(name, phone, p);
+			Box(key, 0.015f);
+			key.AddComponent<Rigidbody>().isKinematic = true;
+			return key;
 		}
 
 		static phonebutton Button(string name, Transform phone, Vector3 p)
@@ -406,14 +402,15 @@ namespace PlayerHost
 			v.walkingMats = new Renderer[] { Rend("WalkTop", t, V(0, 0, 22f)), Rend("WalkSideOne", t, V(-1f, 0, 22f)), Rend("WalkSideTwo", t, V(1f, 0, 22f)) };
 			v.topWalk = v.walkingMats[0];
 			v.sideWalkOne = v.walkingMats[1];
-			v.sideWalkTwo = v.walkingMats[2];
 			v.zoom = Look("VoidZoom", t, V(0, 1.2f, 22f), 1f);
 			v.cameraFaker = Rend("CameraFaker", t, V(0, 1.2f, 20f)).transform;
 			v.sounds = Add<Roommates_Sound>("VoidSteps", t, V(0, 0, 22f));
 			v.sounds.footSteps = new[] { Make.Clip("voidstep") };
 			v.sounds.grass = new[] { Make.Clip("grassstep") };
-			foreach (var f in new[] { "sonicLeftFoot", "sonicRightFoot", "nudeLeftFoot", "nudeRightFoot" })
-				typeof(Roommate_Void).GetField(f).SetValue(v, At(f, t, V(0, 2f, 22f)).transform);
+			v.sonicLeftFoot = At("SonicLeftFoot", t, V(0.4f, 2f, 22f)).transform;
+			v.sonicRightFoot = At("SonicRightFoot", t, V(0.6f, 2f, 22f)).transform;
+			v.nudeLeftFoot = At("NudeLeftFoot", t, V(-0.1f, 2f, 22f)).transform;
+			v.nudeRightFoot = At("NudeRightFoot", t, V(0.1f, 2f, 22f)).transform;
 			v.ringPickUp = Src("RingPickUp", t);
 			v.sonicMusic = Src("SonicMusic", t);
 			v.lowpass = v.sonicMusic.gameObject.AddComponent<AudioLowPassFilter>();
@@ -472,7 +469,6 @@ namespace PlayerHost
 			ring.theVoid = v;
 			ring.enabled = false;
 			v.ringSpawnPoint = ring.gameObject;
-			v.mask = Mat("Custom/Mask");
 			return v;
 		}
 	}
