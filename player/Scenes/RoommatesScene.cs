@@ -97,8 +97,8 @@ namespace PlayerHost
 			bones.ik = arm;
 			player.jointsm = bones;
 
-			// The camera rig: the headset pair (switched off without a headset) and the mouse-look monoculus.
-			var rig = Add<OVRCameraController>("OVRCameraController", stage, V(0, 1.2f, 0));
+			// The camera rig: the headset pair (live from the start, switched off without a headset) and the mouse-look monoculus.
+			var rig = Add<OVRCameraController>("OVRCameraController", null, V(0, 1.2f, 0));
 			Make.Add<Camera>("CameraLeft", rig.transform);
 			Make.Add<Camera>("CameraRight", rig.transform);
 			var mono = Make.Camera("Monoculus", stage);
