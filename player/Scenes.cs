@@ -22,6 +22,7 @@ namespace PlayerHost
 			{ "MMScenarioAttraction", MMScenarioAttractionScene.Build },
 			{ "MMScenarioSecret", MMScenarioSecretScene.Build },
 			{ "MovieMakerScreening", MovieMakerScreeningScene.Build },
+			{ "Roommates", RoommatesScene.Build },
 		};
 
 		public static void Register()
