@@ -102,6 +102,12 @@ namespace PlayerHost
 					break;
 				case "look":
 				{
+					float seconds;
+					if (words.Length > 1 && float.TryParse(words.Last(), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+					{
+						Gaze(Find(string.Join(" ", words.Take(words.Length - 1)), true), (int)Math.Round(seconds * 60));
+						break;
+					}
 					var go = Find(rest, true);
 					var cam = Camera.main;
 					if (go != null && cam != null)
@@ -113,9 +119,6 @@ namespace PlayerHost
 						Console.WriteLine("no main camera");
 					break;
 				}
-				case "gaze":
-					Gaze(Find(string.Join(" ", words.Take(words.Length - 1)), true), (int)Math.Round(Num(words.Last()) * 60));
-					break;
 				case "show":
 					Show(Find(rest, true));
 					break;
@@ -215,7 +218,7 @@ namespace PlayerHost
 			Input.SetAxis("Mouse Y", 0f);
 			var cam = Camera.main;
 			if (cam != null)
-				Console.WriteLine(cam.name + " gazes at " + go.name + ", " + Vector3.Angle(cam.transform.forward, go.transform.position - cam.transform.position).ToString("0.#", CultureInfo.InvariantCulture) + " degrees off");
+				Console.WriteLine(cam.name + " looks at " + go.name + ", " + Vector3.Angle(cam.transform.forward, go.transform.position - cam.transform.position).ToString("0.#", CultureInfo.InvariantCulture) + " degrees off");
 		}
 
 		static void Click(GameObject go)

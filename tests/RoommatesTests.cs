@@ -7,7 +7,7 @@ public class RoommatesTests
 	// Boots the room (no headset) and gazes at START until the story has begun.
 	static gamescript Begin()
 	{
-		Play.Start("Roommates", "wait 0.5", "gaze START 2.5", "wait 3");
+		Play.Start("Roommates", "wait 0.5", "look START 2.5", "wait 3");
 		return Object.FindObjectOfType<gamescript>();
 	}
 
@@ -22,7 +22,7 @@ public class RoommatesTests
 		Assert.Null(GameObject.Find("OVRCameraController"));
 		Assert.False(game.m_sonic.gameObject.activeSelf);
 
-		Play.Run("gaze START 2.5", "wait 3");
+		Play.Run("look START 2.5", "wait 3");
 		Assert.True(game.m_sonic.gameObject.activeSelf);
 		Assert.True(game.m_sonic.canStare && game.footSteps.enabled && game.fingerTap.enabled);
 		Assert.True(game.tvAudio.isPlaying);
@@ -30,7 +30,7 @@ public class RoommatesTests
 		Assert.Equal(new Vector3(0, 1.2f, 0), Camera.main.transform.position);
 		Assert.Null(GameObject.Find("first"));
 
-		Play.Run("gaze SonicHead 2", "wait 1.5");
+		Play.Run("look SonicHead 2", "wait 1.5");
 		Assert.True(game.m_sonic.gaveThumbsup);
 		Assert.NotNull(GameObject.Find("first"));
 		var phone = Object.FindObjectOfType<Roommate_Phone>();
@@ -42,16 +42,16 @@ public class RoommatesTests
 	[Fact]
 	public void GazeAtExitFadesAndLoadsTheLoader()
 	{
-		var log = Play.Start("Roommates", "wait 1.2", "gaze EXIT 1");
+		var log = Play.Start("Roommates", "wait 1.2", "look EXIT 1");
 		Assert.DoesNotContain("level Loader", log);
-		Assert.Contains("level Loader (0) loaded", Play.Run("gaze EXIT 1", "wait 1"));
+		Assert.Contains("level Loader (0) loaded", Play.Run("look EXIT 1", "wait 1"));
 	}
 
 	[Fact]
 	public void TitleBarDrainsFasterThanItFills()
 	{
 		// One second of fill is undone by half a second away, so the next second starts from nothing.
-		var log = Play.Start("Roommates", "wait 1.2", "gaze EXIT 1.4", "gaze TitleLogo 0.5", "gaze EXIT 1.4");
+		var log = Play.Start("Roommates", "wait 1.2", "look EXIT 1.4", "look TitleLogo 0.5", "look EXIT 1.4");
 		Assert.DoesNotContain("level Loader", log);
 		Assert.InRange(Object.FindObjectOfType<gamescript>().exitLookObjectT.renderer.sharedMaterial.GetFloat("_Amount"), 0.6f, 0.99f);
 	}
@@ -83,7 +83,7 @@ public class RoommatesTests
 	{
 		Begin();
 		var video = Object.FindObjectOfType<PlayVideo>();
-		var log = Play.Run("gaze Remote 1", "mousedown 0", "gaze polySurface5 1", "mouseup 0");
+		var log = Play.Run("look Remote 1", "mousedown 0", "look polySurface5 1", "mouseup 0");
 		Assert.Contains("cool", log);
 		Assert.Same(video.secret, video.renderer.sharedMaterial.GetTexture("_node_8550"));
 		Assert.True(video.secret.isPlaying);
@@ -100,13 +100,13 @@ public class RoommatesTests
 		Begin();
 		var snake = Object.FindObjectOfType<Roommates_Snake>();
 		Assert.False(snake.text.gameObject.activeSelf);
-		Play.Run("gaze SnakeDown 1", "mousedown 0", "wait 0.5", "mouseup 0", "wait 0.2");
+		Play.Run("look SnakeDown 1", "mousedown 0", "wait 0.5", "mouseup 0", "wait 0.2");
 		Assert.False(snake.content.gameObject.activeSelf);
 		Assert.Equal("Game over! \nYour score: \n0", snake.text.text);
 		Assert.Equal(20, snake.text.textObjects.Count);
 		Assert.True(snake.text.textObjects.All(o => o.gameObject.GetComponent<Renderer>().enabled && o.mesh.bounds.size.y > 0));
 		// A new direction after the game over starts a new game.
-		Play.Run("gaze SnakeUp 1", "mousedown 0", "wait 0.5", "mouseup 0");
+		Play.Run("look SnakeUp 1", "mousedown 0", "wait 0.5", "mouseup 0");
 		Assert.True(snake.content.gameObject.activeSelf);
 		Assert.False(snake.text.gameObject.activeSelf);
 	}
@@ -156,14 +156,14 @@ public class RoommatesTests
 	public void PhoneButtonUnlocksAfterASecondOfGazeOnlyWhileShown()
 	{
 		var game = Begin();
-		Play.Run("gaze SonicHead 2", "wait 1.5");
+		Play.Run("look SonicHead 2", "wait 1.5");
 		var phone = Object.FindObjectOfType<Roommate_Phone>();
 		// Looking away for more than 0.3 s restarts the count.
-		Play.Run("gaze No 0.8", "gaze Remote 0.5", "gaze No 0.6");
+		Play.Run("look No 0.8", "look Remote 0.5", "look No 0.6");
 		Assert.False(phone.no.unlocked);
 		Assert.NotNull(GameObject.Find("first"));
 		// The hidden next button ignores gaze: gazing at it (it sits on no's spot) unlocks no, not next.
-		Play.Run("gaze Next 0.8", "frames 1");
+		Play.Run("look Next 0.8", "frames 1");
 		Assert.False(phone.next.unlocked);
 		// No took the answer (the phone then locks its buttons again for the next message).
 		Assert.NotNull(GameObject.Find("igotu"));
