@@ -20,6 +20,16 @@ public class HubTests
 	}
 
 	[Fact]
+	public void WithoutAHeadsetTheOculusPlayButtonIsLockedAndTheRoomStoryStartsWithoutIt()
+	{
+		StartAtMenu("frames 1", "click RoommatesButton", "wait 0.5");
+		Assert.False(GameObject.Find("OculusConnected").GetComponent<UnityEngine.UI.Text>().enabled);
+		Assert.True(GameObject.Find("OculusNotConnected").GetComponent<UnityEngine.UI.Text>().enabled);
+		Assert.DoesNotContain("Launching", Play.Run("click OculusPlay", "frames 1"));
+		Assert.Contains("level Roommates", Play.Run("click PlayWithoutHeadset", "wait 2"));
+	}
+
+	[Fact]
 	public void ClearSaveNeedsTwoYesAnswersThenQuits()
 	{
 		StartAtMenu("frames 1");

@@ -58,7 +58,8 @@ namespace PlayerHost
 			menu.oculusTitleText = Make.Text("OculusTitleText", ocu);
 			menu.oculusDescriptionText = Make.Text("OculusDescriptionText", ocu);
 			menu.oculusThumbnailImage = Make.Add<Image>("OculusThumbnail", ocu);
-			menu.oculusNotConnectedText = new[] { Make.Text("OculusNotConnected", ocu, "Headset not connected") };
+			var playAnyway = Make.Button("PlayWithoutHeadset", ocu, menu.LaunchGame);
+			menu.oculusNotConnectedText = new[] { Make.Text("OculusNotConnected", ocu, "Headset not connected"), Make.Text("PlayWithoutHeadsetText", playAnyway.transform, "Play without headset") };
 			var ocuPlay = Make.Button("OculusPlay", ocu, menu.LaunchGame);
 			menu.oculusPlayButton = ocuPlay.GetComponent<Image>();
 			menu.oculusConnectedText = Make.Text("OculusConnected", ocuPlay.transform, "Headset connected");
