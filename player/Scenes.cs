@@ -9,6 +9,8 @@ namespace PlayerHost
 		public static readonly Dictionary<string, Action> All = new Dictionary<string, Action>
 		{
 			{ "Loader", LoaderScene.Build },
+			{ "Fuckball", FuckballScene.Build },
+			{ "ArcaneText", ArcaneTextScene.Build },
 		};
 
 		public static void Register()
