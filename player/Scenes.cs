@@ -23,6 +23,8 @@ namespace PlayerHost
 			{ "MMScenarioSecret", MMScenarioSecretScene.Build },
 			{ "MovieMakerScreening", MovieMakerScreeningScene.Build },
 			{ "Roommates", RoommatesScene.Build },
+			{ "Fuckball", FuckballScene.Build },
+			{ "ArcaneText", ArcaneTextScene.Build },
 		};
 
 		public static void Register()
