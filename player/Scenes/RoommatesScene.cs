@@ -365,12 +365,7 @@ namespace PlayerHost
 			snake.connection = Make.Prefab("Roommates/SnakeLink", () => GameObject.CreatePrimitive(PrimitiveType.Quad));
 			snake.winSound = Src("SnakeOver", t);
 			snake.pickUp = Src("SnakePickUp", t);
-			// The score font: one glyph mesh per character code, named as ArcaneText parses them.
-			for (int c = 33; c < 127; c++)
-			{
-				int code = c;
-				Make.Prefab("HeitiSC/HeitiSC_" + code, () => BoxMesh("HeitiSC_" + code, V(0.6f, 1f, 0f)));
-			}
+			ArcaneFontAsset.Register();
 			return phone;
 		}
 
