@@ -111,6 +111,11 @@ namespace PlayerHost
 			var crossTwo = Rend("CrossTwo", camera.crosshair, V(0, 1.2f, 1.1f));
 			player.graphic = Rend("Graphic", stage, V(0, 0, 0)).transform;
 			var fade = Rend("Fade", mono.transform, V(0, 1.2f, 0.3f));
+			// The eyelids over the view, hidden until something closes them.
+			Rend("LidMesh", At("Eyelid", mono.transform, V(0, 1.3f, 0.2f)).AddComponent<eylidscrip>().transform, V(0, 1.3f, 0.2f));
+			var lids = Add<closemine>("Eyelids", mono.transform, V(0, 1.2f, 0.2f));
+			lids.up = Rend("UpperLid", lids.transform, V(0, 1.3f, 0.2f)).transform;
+			lids.low = Rend("LowerLid", lids.transform, V(0, 1.1f, 0.2f)).transform;
 			var blackCam = Make.Add<Camera>("BlackCamera", stage);
 			bones.cam = camera;
 
