@@ -46,9 +46,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int length { get { return m_Keys.Length; } }
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
 		public int AddKey(Keyframe key)
 		{
 			for (int i = 0; i < m_Keys.Length; i++)
@@ -64,8 +61,6 @@ namespace UnityEngine
 			keys = k;
 			return Array.IndexOf(m_Keys, key);
 		}
-
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
 
 		public float Evaluate(float time)
 		{
