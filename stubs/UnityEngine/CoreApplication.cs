@@ -41,8 +41,6 @@ namespace UnityEngine
 
 		public static string dataPath { get { return DataDir; } }
 
-		public static string persistentDataPath { get { return DataDir; } }
-
 		public static void LoadLevel(string name) { Engine.RequestLevel(name, false); }
 
 		public static void LoadLevel(int index)
@@ -107,7 +105,6 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
 	}
 
 	public static class Screen
@@ -122,11 +119,11 @@ namespace UnityEngine
 
 		public static bool lockCursor { get; set; }
 
-		public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = 1920, height = 1080 }; } }
 
 		public static Resolution[] resolutions
 		{
-			get { return new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, currentResolution }; }
+			get { return new[] { new Resolution { width = 1280, height = 720 }, currentResolution }; }
 		}
 
 		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate = 0)
@@ -259,8 +256,6 @@ namespace UnityEngine
 				.Select(kv => Match(kv.Value, systemTypeInstance)).Where(o => o != null).ToArray();
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
 		static Object Placeholder(string path, Type type)
 		{
 			if (type == typeof(Texture))
@@ -291,15 +286,11 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
 
-		public static void Log(object message, Object context) { Log(message); }
-
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-
-		public static void LogError(object message, Object context) { LogError(message); }
 
 		public static void LogException(Exception exception)
 		{
@@ -308,8 +299,6 @@ namespace UnityEngine
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f, bool depthTest = true) { }
 	}
 
 	public static class Random
@@ -326,8 +315,6 @@ namespace UnityEngine
 		public static int Range(int min, int max) { return max <= min ? min : min + rng.Next(max - min); }
 
 		public static float RandomRange(float min, float max) { return Range(min, max); }
-
-		public static int RandomRange(int min, int max) { return Range(min, max); }
 
 		public static Vector3 insideUnitSphere
 		{

@@ -427,8 +427,6 @@ namespace UnityEngine
 		static bool Ready(Coroutine co, Phase phase)
 		{
 			var y = co.waitFor;
-			if (y is WaitForFixedUpdate)
-				return phase == Phase.Fixed;
 			if (y is WaitForEndOfFrame)
 				return phase == Phase.EndOfFrame;
 			if (phase != Phase.Update)

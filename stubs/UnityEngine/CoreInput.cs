@@ -94,19 +94,11 @@ namespace UnityEngine
 
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
-		public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
-
-		public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
-
-		public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
-
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-
-		public static bool anyKey { get { return held.Count > 0; } }
 
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 
@@ -124,10 +116,6 @@ namespace UnityEngine
 			KeyCode[] keys;
 			return buttons.TryGetValue(name, out keys) && keys.Any(set.Contains);
 		}
-
-		public static bool GetButton(string buttonName) { return Button(buttonName, held); }
-
-		public static bool GetButtonDown(string buttonName) { return Button(buttonName, down); }
 
 		public static bool GetButtonUp(string buttonName) { return Button(buttonName, up); }
 	}

@@ -91,12 +91,6 @@ namespace UnityEngine
 				Engine.ActiveChanged(gameObject, !wasActive);
 		}
 
-		public void DetachChildren()
-		{
-			foreach (var c in children.ToArray())
-				c.SetParent(null, true);
-		}
-
 		public bool IsChildOf(Transform p)
 		{
 			for (var t = this; t != null; t = t.parentRef)
@@ -136,22 +130,11 @@ namespace UnityEngine
 
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public Vector3 TransformVector(Vector3 v)
-		{
-			v = lr * Vector3.Scale(ls, v);
-			return parentRef == null ? v : parentRef.TransformVector(v);
-		}
-
 		public Vector3 InverseTransformVector(Vector3 v)
 		{
 			if (parentRef != null)
 				v = parentRef.InverseTransformVector(v);
 			return Div(Quaternion.Inverse(lr) * v, ls);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
 		}
 
 		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) { Apply(Quaternion.Euler(eulerAngles), relativeTo); }

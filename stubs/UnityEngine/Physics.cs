@@ -46,18 +46,13 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		internal ControllerColliderHit(CharacterController cc, Collider c, Vector3 p, Vector3 n)
+		internal ControllerColliderHit(Collider c, Vector3 n)
 		{
-			controller = cc;
 			collider = c;
-			point = p;
 			normal = n;
 		}
 
-		public CharacterController controller { get; private set; }
 		public Collider collider { get; private set; }
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Vector3 point { get; private set; }
 		public Vector3 normal { get; private set; }
 	}
 

@@ -119,7 +119,6 @@ namespace UnityEngine
 		public float height = 2f;
 		float fall;
 
-		public Vector3 velocity { get; private set; }
 		public bool isGrounded { get { return (collisionFlags & CollisionFlags.Below) != 0; } }
 		public CollisionFlags collisionFlags { get; private set; }
 
@@ -127,14 +126,6 @@ namespace UnityEngine
 		{
 			float h = Math.Max(height * 0.5f, radius);
 			Box(center, new Vector3(radius, h, radius), out min, out max);
-		}
-
-		public bool SimpleMove(Vector3 speed)
-		{
-			float dt = Time.deltaTime;
-			fall = isGrounded ? Physics.gravity.y * dt : fall + Physics.gravity.y * dt;
-			Move(new Vector3(speed.x, fall, speed.z) * dt);
-			return isGrounded;
 		}
 
 		// Moves, then pushes the controller back out of every solid collider it newly entered, along the
@@ -180,13 +171,10 @@ namespace UnityEngine
 				Vector3 n = new Vector3(axis == 0 ? Math.Sign(push) : 0f, axis == 1 ? Math.Sign(push) : 0f, axis == 2 ? Math.Sign(push) : 0f);
 				transform.position += n * Math.Abs(push);
 				flags |= axis != 1 ? CollisionFlags.Sides : push > 0f ? CollisionFlags.Below : CollisionFlags.Above;
-				Vector3 mid = (lo + hi) * 0.5f;
-				hits.Add(new ControllerColliderHit(this, c, Vector3.Min(Vector3.Max(mid, c.lo), c.hi), n));
+				hits.Add(new ControllerColliderHit(c, n));
 			}
 			Cache();
 			collisionFlags = flags;
-			float dt = Time.deltaTime;
-			velocity = dt > 0f ? (transform.position - start) / dt : Vector3.zero;
 			foreach (ControllerColliderHit h in hits)
 			{
 				gameObject.SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
