@@ -11,7 +11,6 @@ namespace UnityEngine
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
-		public float frameRate = 30f;
 		public WrapMode wrapMode;
 
 		public AnimationClip() { }
@@ -79,12 +78,6 @@ namespace UnityEngine
 			get { Advance(); return start; }
 			set { Advance(); start = value; }
 		}
-
-		public float normalizedTime
-		{
-			get { return time / length; }
-			set { time = value * length; }
-		}
 	}
 
 	public class Animation : Behaviour, IEnumerable
@@ -131,21 +124,6 @@ namespace UnityEngine
 			this[newName].clip = clip;
 		}
 
-		public AnimationClip GetClip(string name) { return this[name].clip; }
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in states.Values)
-					if (s.enabled)
-						return true;
-				return false;
-			}
-		}
-
-		public bool IsPlaying(string name) { return states.ContainsKey(name) && states[name].enabled; }
-
 		public bool Play()
 		{
 			if (clip == null)
@@ -191,16 +169,6 @@ namespace UnityEngine
 				s.enabled = true;
 			}
 			s.weight = targetWeight;
-		}
-
-		public void Stop()
-		{
-			touched = true;
-			foreach (AnimationState s in states.Values)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
 		}
 
 		public void Stop(string name)

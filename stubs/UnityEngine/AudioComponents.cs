@@ -3,17 +3,13 @@ using System;
 
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
-
 	// A placeholder clip is silent: one second at 44.1 kHz unless created with a length.
 	public class AudioClip : Object
 	{
-		float[] data;
 		public int samples { get; private set; }
 		public int frequency { get; private set; }
 		public int channels { get; private set; }
 		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
-		public bool isReadyToPlay { get { return true; } }
 
 		public AudioClip() : this(1f) { }
 
@@ -26,26 +22,9 @@ namespace UnityEngine
 			this.frequency = frequency;
 		}
 
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			return new AudioClip(lengthSamples, channels, frequency) { name = name };
-		}
-
 		public bool GetData(float[] data, int offsetSamples)
 		{
-			for (int i = 0; i < data.Length; i++)
-			{
-				int j = offsetSamples * channels + i;
-				data[i] = this.data != null && j < this.data.Length ? this.data[j] : 0f;
-			}
-			return true;
-		}
-
-		public bool SetData(float[] data, int offsetSamples)
-		{
-			if (this.data == null)
-				this.data = new float[samples * channels];
-			Array.Copy(data, 0, this.data, offsetSamples * channels, Math.Min(data.Length, this.data.Length - offsetSamples * channels));
+			Array.Clear(data, 0, data.Length);
 			return true;
 		}
 	}
@@ -55,23 +34,18 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
-		public float spatialBlend;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;
-		public AudioRolloffMode rolloffMode;
-		public int priority = 128;
-		public float panStereo;
 		float pitchValue = 1f;
-		bool playing, paused, touched;
+		bool playing, touched;
 		float position, since, oneShotEnd = -1f;
 
 		// The clip position advances at |pitch| from the moment `since` (later than now while a delay runs).
 		void Advance()
 		{
 			float now = Time.time;
-			if (playing && !paused && now > since)
+			if (playing && now > since)
 				position += (now - since) * Math.Abs(pitchValue);
 			if (now > since)
 				since = now;
@@ -93,29 +67,13 @@ namespace UnityEngine
 					playing = false;
 					position = 0f;
 				}
-				return (playing && !paused) || Time.time < oneShotEnd;
+				return playing || Time.time < oneShotEnd;
 			}
-		}
-
-		public float time
-		{
-			get
-			{
-				Advance();
-				float len = clip != null ? clip.length : 0f;
-				return len <= 0f ? 0f : loop ? position % len : Math.Min(position, len);
-			}
-			set { Advance(); position = value; }
 		}
 
 		public void Play()
 		{
 			PlayDelayed(0f);
-		}
-
-		public void Play(ulong delay)
-		{
-			PlayDelayed(delay / 44100f);
 		}
 
 		public void PlayDelayed(float delay)
@@ -124,7 +82,6 @@ namespace UnityEngine
 			if (clip == null)
 				return;
 			playing = true;
-			paused = false;
 			position = 0f;
 			since = Time.time + delay;
 		}
@@ -138,21 +95,9 @@ namespace UnityEngine
 		public void Stop()
 		{
 			touched = true;
-			playing = paused = false;
+			playing = false;
 			position = 0f;
 			oneShotEnd = -1f;
-		}
-
-		public void Pause()
-		{
-			Advance();
-			touched = paused = true;
-		}
-
-		public void UnPause()
-		{
-			Advance();
-			paused = false;
 		}
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
@@ -182,20 +127,15 @@ namespace UnityEngine
 		void OnDisable()
 		{
 			Advance();
-			playing = paused = false;
+			playing = false;
 		}
 	}
 
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
-		public static bool pause;
-	}
+	public class AudioListener : Behaviour { }
 
 	public class AudioLowPassFilter : Behaviour
 	{
 		public float cutoffFrequency = 5000f;
-		public float lowpassResonanceQ = 1f;
 	}
 
 	public class AudioDistortionFilter : Behaviour

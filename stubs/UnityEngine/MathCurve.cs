@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		float m_Time, m_Value, m_InTangent, m_OutTangent;
 
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			m_Time = time;
@@ -44,22 +42,6 @@ namespace UnityEngine
 				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
 				Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
 			}
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			for (int i = 0; i < m_Keys.Length; i++)
-			{
-				if (m_Keys[i].time == key.time)
-				{
-					return -1;
-				}
-			}
-			Keyframe[] k = new Keyframe[m_Keys.Length + 1];
-			m_Keys.CopyTo(k, 0);
-			k[m_Keys.Length] = key;
-			keys = k;
-			return Array.IndexOf(m_Keys, key);
 		}
 
 		public float Evaluate(float time)
