@@ -6,11 +6,9 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public enum TextureWrapMode { Repeat, Clamp }
-
-	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	public class Shader : Object
 	{
@@ -62,8 +60,6 @@ namespace UnityEngine
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		T Get<T>(string key, T fallback)
 		{
@@ -71,11 +67,9 @@ namespace UnityEngine
 			return values.TryGetValue(key, out v) && v is T ? (T)v : fallback;
 		}
 
-		public bool HasProperty(string propertyName) { return values.ContainsKey(propertyName) || propertyName == "_Color" || propertyName == "_MainTex"; }
 		public void SetFloat(string propertyName, float value) { values[propertyName] = value; }
 		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
 		public void SetInt(string propertyName, int value) { values[propertyName] = (float)value; }
-		public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
 		public void SetVector(string propertyName, Vector4 value) { values[propertyName] = value; }
 		public Vector4 GetVector(string propertyName) { return Get(propertyName, propertyName == "_Color" ? new Vector4(1f, 1f, 1f, 1f) : Vector4.zero); }
 		public void SetColor(string propertyName, Color value) { SetVector(propertyName, value); }
@@ -108,7 +102,6 @@ namespace UnityEngine
 		public Vector3[] normals { get { return (Vector3[])norms.Clone(); } set { norms = (Vector3[])value.Clone(); } }
 		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
 		public Color[] colors { get { return (Color[])cols.Clone(); } set { cols = (Color[])value.Clone(); } }
-		public int vertexCount { get { return verts.Length; } }
 
 		// Like Unity, assigning triangles recalculates the bounds.
 		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); RecalculateBounds(); } }
@@ -131,26 +124,11 @@ namespace UnityEngine
 				b.Encapsulate(v);
 			bounds = b;
 		}
-
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[verts.Length];
-			for (int i = 0; i + 2 < tris.Length; i += 3)
-			{
-				Vector3 face = Vector3.Cross(verts[tris[i + 1]] - verts[tris[i]], verts[tris[i + 2]] - verts[tris[i]]);
-				n[tris[i]] += face; n[tris[i + 1]] += face; n[tris[i + 2]] += face;
-			}
-			for (int i = 0; i < n.Length; i++)
-				n[i] = n[i].normalized;
-			norms = n;
-		}
 	}
 
 	public class Texture : Object
 	{
 		public TextureWrapMode wrapMode;
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public int anisoLevel = 1;
 		internal int w = 8, h = 8;
 
 		public Texture() { }
@@ -162,7 +140,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color[] pixels;
-		public TextureFormat format;
 
 		public Texture2D() : this(8, 8) { }
 
@@ -172,7 +149,6 @@ namespace UnityEngine
 		{
 			w = width;
 			h = height;
-			this.format = format;
 			pixels = new Color[width * height];
 			for (int i = 0; i < pixels.Length; i++)
 				pixels[i] = Color.white;
@@ -217,17 +193,11 @@ namespace UnityEngine
 				for (int x = 0; x < (int)source.width; x++)
 					SetPixel(destX + x, destY + y, c);
 		}
-
-		public byte[] EncodeToPNG()
-		{
-			return Png.Encode(w, h, (x, y) => pixels[y * w + x], format != TextureFormat.RGB24 && format != TextureFormat.RGB565);
-		}
 	}
 
 	public class RenderTexture : Texture
 	{
 		public static RenderTexture active;
-		public int depth;
 
 		public RenderTexture() : this(256, 256, 24) { }
 
@@ -235,7 +205,6 @@ namespace UnityEngine
 		{
 			w = width;
 			h = height;
-			this.depth = depth;
 		}
 
 		internal static Color ActiveColour()
@@ -250,10 +219,10 @@ namespace UnityEngine
 	public class MovieTexture : Texture
 	{
 		AudioClip clip;
-		float start, pausedAt = -1f;
+		float start;
 		bool playing;
 		public bool loop;
-		public float duration { get; internal set; } = 1f;
+		public float duration { get; } = 1f;
 		public bool isReadyToPlay { get { return true; } }
 
 		public MovieTexture() { }
@@ -263,28 +232,18 @@ namespace UnityEngine
 			get { return clip ?? (clip = new AudioClip(duration) { name = name }); }
 		}
 
-		public bool isPlaying { get { return playing && pausedAt < 0f && (loop || Time.time - start < duration); } }
+		public bool isPlaying { get { return playing && (loop || Time.time - start < duration); } }
 
 		public void Play()
 		{
-			if (pausedAt >= 0f)
-				start = Time.time - pausedAt;
-			else if (!isPlaying)
+			if (!isPlaying)
 				start = Time.time;
 			playing = true;
-			pausedAt = -1f;
-		}
-
-		public void Pause()
-		{
-			if (isPlaying)
-				pausedAt = Time.time - start;
 		}
 
 		public void Stop()
 		{
 			playing = false;
-			pausedAt = -1f;
 		}
 	}
 
@@ -295,14 +254,9 @@ namespace UnityEngine
 		public Vector2 pivot;
 
 		public Sprite() { }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot };
-		}
 	}
 
-	// PNG writer (zlib stream: header, deflate, adler32; chunks with crc32) shared by screenshots and EncodeToPNG.
+	// PNG writer (zlib stream: header, deflate, adler32; chunks with crc32) for screenshots.
 	internal static class Png
 	{
 		static readonly uint[] crcTable = new uint[256];

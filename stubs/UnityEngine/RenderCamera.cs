@@ -3,25 +3,18 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
-
-	public enum DepthTextureMode { None = 0, Depth = 1, DepthNormals = 2 }
+	public enum DepthTextureMode { None = 0, Depth = 1 }
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0.02f);
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public int cullingMask = -1;
-		public float depth;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture;
 		public DepthTextureMode depthTextureMode;
-		float fixedAspect = -1f;
 
 		public static Camera main
 		{
@@ -32,13 +25,6 @@ namespace UnityEngine
 						return c;
 				return null;
 			}
-		}
-
-		public static Camera current { get { return main; } }
-
-		public static Camera[] allCameras
-		{
-			get { return System.Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled && c.gameObject.activeInHierarchy); }
 		}
 
 		// The viewport rectangle in pixels, clipped to the target like Unity does.
@@ -54,22 +40,14 @@ namespace UnityEngine
 			}
 		}
 
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
-
 		public float aspect
 		{
 			get
 			{
-				if (fixedAspect > 0f)
-					return fixedAspect;
 				Rect r = pixelRect;
 				return r.height > 0f ? r.width / r.height : 1f;
 			}
-			set { fixedAspect = value; }
 		}
-
-		public void ResetAspect() { fixedAspect = -1f; }
 
 		float HalfHeightAt(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
 
@@ -103,8 +81,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
-
-		public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 
 		// The ray starts on the near plane, like Unity's.
 		public Ray ViewportPointToRay(Vector3 position)

@@ -3,13 +3,11 @@ using System;
 
 namespace UnityEngine
 {
-	public enum LightType { Spot, Directional, Point, Area }
+	public enum LightType { Spot, Directional, Point }
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public bool castShadows = true;
-		public bool receiveShadows = true;
 		Material[] shared;
 
 		// A renderer with no material set gets a blank placeholder, like missing art elsewhere.
@@ -37,7 +35,6 @@ namespace UnityEngine
 					Instance(i);
 				return sharedMaterials;
 			}
-			set { sharedMaterials = value; }
 		}
 
 		public Material material
@@ -56,8 +53,6 @@ namespace UnityEngine
 			}
 			return m;
 		}
-
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		internal virtual Mesh LocalMesh { get { MeshFilter f = GetComponent<MeshFilter>(); return f != null ? f.sharedMesh : null; } }
 
@@ -84,8 +79,6 @@ namespace UnityEngine
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Mesh sharedMesh;
-		public Transform[] bones = new Transform[0];
-		public Transform rootBone;
 		float[] weights = new float[0];
 
 		internal override Mesh LocalMesh { get { return sharedMesh; } }
@@ -136,11 +129,7 @@ namespace UnityEngine
 			}
 		}
 
-		public int positionCount { get { return points.Length; } set { Vector3[] p = points; Array.Resize(ref p, value); store = p; } }
-		public void SetVertexCount(int count) { positionCount = count; }
 		public void SetPosition(int index, Vector3 position) { points[index] = position; }
-		public Vector3 GetPosition(int index) { return points[index]; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
 
 		public override Bounds bounds
@@ -187,16 +176,10 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public float intensity = 1f;
 		public float range = 10f;
-		public float spotAngle = 30f;
 	}
 
 	public class TextMesh : Component
 	{
 		public string text = "";
-		public Color color = Color.white;
-		public float characterSize = 1f;
-		public int fontSize;
-		public float lineSpacing = 1f;
-		public float offsetZ;
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: global render, quality and system settings that hold values.
 namespace UnityEngine
 {
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+	public enum FogMode { ExponentialSquared = 3 }
 
 	public static class RenderSettings
 	{
@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static float fogStartDistance;
 		public static float fogEndDistance = 300f;
 		public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
-		public static Material skybox;
 	}
 
 	public static class QualitySettings
@@ -29,5 +28,5 @@ namespace UnityEngine
 // The game imports this namespace; Unity's enum here keeps it present in the assembly.
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+	public enum ShadowCastingMode { Off, On }
 }
