@@ -17,7 +17,7 @@ public class iTween : MonoBehaviour
 		linear
 	}
 
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	enum Kind { Move, Scale, Color, Shake }
 	enum Mode { To, Add, From }
@@ -60,14 +60,6 @@ public class iTween : MonoBehaviour
 	}
 
 	public static void ColorTo(GameObject target, Hashtable args) { Launch(target, args, Kind.Color, Mode.To); }
-
-	public static void Stop(GameObject target)
-	{
-		foreach (var tween in target.GetComponents<iTween>())
-		{
-			tween.Kill();
-		}
-	}
 
 	static void Launch(GameObject target, Hashtable args, Kind kind, Mode mode)
 	{

@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW
 	{
 		volatile bool done;
 		byte[] body = new byte[0];
@@ -20,10 +20,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
 
-		public WWW(string url, WWWForm form) : this(url, form.data, Flatten(form.headers)) { }
-
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
 		// Post data makes a POST; without it the request is a GET.
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -32,12 +28,10 @@ namespace UnityEngine
 		}
 
 		public string url { get; private set; }
-		public bool isDone { get { return done; } }
 
 		// A coroutine waiting on the request resumes on the next frame after it ends, so runs repeat.
 		internal bool Finish() { SpinWait.SpinUntil(() => done, 60000); return true; }
 		public string error { get { return done ? err : null; } }
-		public byte[] bytes { get { return done ? body : new byte[0]; } }
 		public string text { get { return done ? Encoding.UTF8.GetString(body) : ""; } }
 		public Dictionary<string, string> responseHeaders { get { return done ? received : new Dictionary<string, string>(); } }
 
@@ -45,15 +39,6 @@ namespace UnityEngine
 		public MovieTexture movie
 		{
 			get { return movieTexture ?? (movieTexture = new MovieTexture { name = Path.GetFileNameWithoutExtension(url.Split('?')[0]) }); }
-		}
-
-		public void Dispose()
-		{
-			HttpWebRequest r = request;
-			if (!done && r != null)
-			{
-				r.Abort();
-			}
 		}
 
 		static Dictionary<string, string> Flatten(Hashtable h)
@@ -188,8 +173,6 @@ namespace UnityEngine
 		bool multipart;
 
 		public void AddField(string fieldName, string value) { Add(fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, null); }
-
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
 		{

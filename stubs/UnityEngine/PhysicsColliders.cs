@@ -118,7 +118,6 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float height = 2f;
 
-		public bool isGrounded { get { return (collisionFlags & CollisionFlags.Below) != 0; } }
 		public CollisionFlags collisionFlags { get; private set; }
 
 		internal override void World(out Vector3 min, out Vector3 max)

@@ -77,9 +77,6 @@ namespace UnityEngine
 		public void SetTexture(string propertyName, Texture value) { values[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTextureOffset(string propertyName, Vector2 value) { values[propertyName + "@offset"] = value; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "@offset", Vector2.zero); }
-		public void SetTextureScale(string propertyName, Vector2 value) { values[propertyName + "@scale"] = value; }
-		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName + "@scale", new Vector2(1f, 1f)); }
 	}
 
 	public class Mesh : Object
@@ -249,10 +246,6 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture;
-		public Rect rect;
-		public Vector2 pivot;
-
 		public Sprite() { }
 	}
 

@@ -112,7 +112,6 @@ namespace UnityEngine
 		Vector3[] store = new Vector3[2];
 		LineRenderer storeOwner;
 		public bool useWorldSpace = true;
-		public float startWidth = 1f, endWidth = 1f;
 		public Color startColor = Color.white, endColor = Color.white;
 
 		// A copy made by Instantiate gets its own points on first use.

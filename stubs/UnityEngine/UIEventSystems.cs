@@ -51,16 +51,6 @@ namespace UnityEngine.EventSystems
 				s_Systems.RemoveAll(s => s == null);
 				return s_Systems.Count > 0 ? s_Systems[0] : null;
 			}
-			set
-			{
-				s_Systems.Remove(value);
-				s_Systems.Insert(0, value);
-			}
-		}
-
-		public GameObject currentSelectedGameObject
-		{
-			get { return m_CurrentSelected; }
 		}
 
 		protected virtual void OnEnable()

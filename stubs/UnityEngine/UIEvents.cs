@@ -20,16 +20,6 @@ namespace UnityEngine.Events
 			}
 		}
 
-		protected void Remove(Delegate call)
-		{
-			m_Calls.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			m_Calls.Clear();
-		}
-
 		// A copy, so listeners added or removed while invoking take effect on the next Invoke.
 		protected Delegate[] Calls()
 		{
@@ -41,7 +31,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
-		public void RemoveListener(UnityAction call) { Remove(call); }
 
 		public void Invoke()
 		{
@@ -56,7 +45,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 
 		public void Invoke(T0 arg0)
 		{
