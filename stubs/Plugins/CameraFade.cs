@@ -1,4 +1,4 @@
-// Stand-in for CameraFade (third-party screen-fade script): a full-screen colour whose alpha fades over time, then a callback.
+// Stand-in for CameraFade (third-party screen-fade script): nothing is drawn; the callback runs when the fade is over.
 using System;
 using UnityEngine;
 
@@ -6,12 +6,10 @@ public class CameraFade : MonoBehaviour
 {
 	static CameraFade instance;
 
-	Color color;
-	float fromAlpha, toAlpha, startTime, duration;
+	float startTime, duration;
 	Action onFinish;
 
-	// Fade in: the colour starts fully opaque and clears; fade out: clear until the delay is over,
-	// then fully opaque. keepAcrossLevels keeps the fader (and its colour) through a level load.
+	// keepAcrossLevels keeps the fader through a level load.
 	public static void StartAlphaFade(Color color, bool isFadeIn, float time, float delay = 0f, Action onFinish = null, bool keepAcrossLevels = false)
 	{
 		if (instance == null)
@@ -22,21 +20,9 @@ public class CameraFade : MonoBehaviour
 		{
 			DontDestroyOnLoad(instance.gameObject);
 		}
-		instance.color = color;
-		instance.fromAlpha = isFadeIn ? 1f : 0f;
-		instance.toAlpha = isFadeIn ? 0f : 1f;
 		instance.startTime = Time.time + delay;
 		instance.duration = time;
 		instance.onFinish = onFinish;
-	}
-
-	float Alpha
-	{
-		get
-		{
-			float p = duration > 0f ? Mathf.Clamp01((Time.time - startTime) / duration) : (Time.time >= startTime ? 1f : 0f);
-			return (fromAlpha + (toAlpha - fromAlpha) * p) * color.a;
-		}
 	}
 
 	void Update()

@@ -6,15 +6,11 @@ public class OVRCameraController : MonoBehaviour
 	// The game's own addition to the rig: set while its scripts move the rig's parent themselves.
 	public bool coolboys;
 
-	Color backgroundColor;
-
 	// Applied to every eye camera under the rig.
 	public Color BackgroundColor
 	{
-		get { return backgroundColor; }
 		set
 		{
-			backgroundColor = value;
 			foreach (var eye in GetComponentsInChildren<Camera>(true))
 			{
 				eye.backgroundColor = value;

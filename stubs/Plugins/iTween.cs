@@ -83,13 +83,11 @@ public class iTween : MonoBehaviour
 		tween.isLocal = args["islocal"] is bool && (bool)args["islocal"];
 		if (args.Contains("easetype"))
 		{
-			object e = args["easetype"];
-			tween.ease = e is string ? (EaseType)Enum.Parse(typeof(EaseType), (string)e, true) : (EaseType)e;
+			tween.ease = (EaseType)args["easetype"];
 		}
 		if (args.Contains("looptype"))
 		{
-			object l = args["looptype"];
-			tween.loop = l is string ? (LoopType)Enum.Parse(typeof(LoopType), (string)l, true) : (LoopType)l;
+			tween.loop = (LoopType)args["looptype"];
 		}
 		if (mode == Mode.From)
 		{
@@ -191,11 +189,6 @@ public class iTween : MonoBehaviour
 		if (finished)
 		{
 			Kill();
-			if (args["oncomplete"] is string)
-			{
-				GameObject target = args["oncompletetarget"] as GameObject ?? gameObject;
-				target.SendMessage((string)args["oncomplete"], args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
-			}
 		}
 	}
 

@@ -7,9 +7,7 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		public float duration = 5f;
 		public float startLifetime = 5f;
-		public float emissionRate = 10f;
 		public bool enableEmission = true;
-		public int maxParticles = 1000;
 		bool touched, playing;
 		float started;
 

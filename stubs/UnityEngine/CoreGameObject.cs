@@ -182,8 +182,6 @@ namespace UnityEngine
 			return Engine.objects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
 		}
 
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(go => go.tagName == tag && go.activeInHierarchy).ToArray(); }
-
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
 			var go = new GameObject(type.ToString());

@@ -41,16 +41,6 @@ namespace UnityEngine
 			get { return movieTexture ?? (movieTexture = new MovieTexture { name = Path.GetFileNameWithoutExtension(url.Split('?')[0]) }); }
 		}
 
-		static Dictionary<string, string> Flatten(Hashtable h)
-		{
-			var d = new Dictionary<string, string>();
-			foreach (DictionaryEntry e in h)
-			{
-				d[Convert.ToString(e.Key)] = Convert.ToString(e.Value);
-			}
-			return d;
-		}
-
 		static bool Local(string host) { return host == "localhost" || host == "127.0.0.1"; }
 
 		// http(s)://HOST[:port]/PATH?Q of a non-local host becomes GAME_SERVICES/HOST/PATH?Q when the setting is present.

@@ -118,8 +118,6 @@ namespace UnityEngine
 		public float radius = 0.5f;
 		public float height = 2f;
 
-		public CollisionFlags collisionFlags { get; private set; }
-
 		internal override void World(out Vector3 min, out Vector3 max)
 		{
 			float h = Math.Max(height * 0.5f, radius);
@@ -172,7 +170,6 @@ namespace UnityEngine
 				hits.Add(new ControllerColliderHit(c, n));
 			}
 			Cache();
-			collisionFlags = flags;
 			foreach (ControllerColliderHit h in hits)
 			{
 				gameObject.SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
