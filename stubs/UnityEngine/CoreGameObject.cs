@@ -185,8 +185,7 @@ namespace UnityEngine
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
 			var go = new GameObject(type.ToString());
-			string col = type == PrimitiveType.Cube ? "Box" : type == PrimitiveType.Sphere ? "Sphere" : type < PrimitiveType.Cube ? "Capsule" : "Mesh";
-			foreach (var n in new[] { "MeshFilter", "MeshRenderer", col + "Collider" })
+			foreach (var n in new[] { "MeshFilter", "MeshRenderer", "MeshCollider" })
 			{
 				var t = typeof(GameObject).Assembly.GetType("UnityEngine." + n);
 				if (t != null)

@@ -13,7 +13,7 @@ namespace UnityEngine
 
 	public enum NetworkConnectionError
 	{
-		NoError = 0, ConnectionFailed = 15, AlreadyConnectedToServer = 16, TooManyConnectedPlayers = 18, InvalidPassword = 23,
+		NoError = 0, ConnectionFailed = 15, TooManyConnectedPlayers = 18, InvalidPassword = 23,
 		AlreadyConnectedToAnotherServer = -1, CreateSocketOrThreadFailure = -2
 	}
 

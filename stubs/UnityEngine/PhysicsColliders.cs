@@ -65,20 +65,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-		public float height = 2f;
-		public int direction = 1;
-
-		internal override void World(out Vector3 min, out Vector3 max)
-		{
-			float h = Math.Max(height * 0.5f, radius);
-			Box(center, new Vector3(direction == 0 ? h : radius, direction == 1 ? h : radius, direction == 2 ? h : radius), out min, out max);
-		}
-	}
-
 	public class MeshCollider : Collider
 	{
 		Mesh mesh;

@@ -25,11 +25,7 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface IPointerDownHandler : IEventSystemHandler
+	public interface IPointerDownHandler
 	{
 		void OnPointerDown(PointerEventData eventData);
 	}
