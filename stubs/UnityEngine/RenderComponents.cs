@@ -112,7 +112,6 @@ namespace UnityEngine
 		Vector3[] store = new Vector3[2];
 		LineRenderer storeOwner;
 		public bool useWorldSpace = true;
-		public Color startColor = Color.white, endColor = Color.white;
 
 		// A copy made by Instantiate gets its own points on first use.
 		Vector3[] points
@@ -129,7 +128,7 @@ namespace UnityEngine
 		}
 
 		public void SetPosition(int index, Vector3 position) { points[index] = position; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public void SetColors(Color start, Color end) { }
 
 		public override Bounds bounds
 		{
