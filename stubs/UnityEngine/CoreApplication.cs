@@ -303,10 +303,9 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int seedValue = Application.EnvInt("GAME_SEED", 0);
-		static System.Random rng = new System.Random(seedValue);
+		static System.Random rng = new System.Random(Application.EnvInt("GAME_SEED", 0));
 
-		public static int seed { get { return seedValue; } set { seedValue = value; rng = new System.Random(value); } }
+		public static int seed { set { rng = new System.Random(value); } }
 
 		public static float value { get { return (float)rng.NextDouble(); } }
 

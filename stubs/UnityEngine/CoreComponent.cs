@@ -12,9 +12,9 @@ namespace UnityEngine
 
 		public Transform transform { get { return gameObject.transform; } }
 
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public string tag { set { gameObject.tag = value; } }
 
-		public bool active { get { return gameObject.activeInHierarchy; } set { gameObject.SetActive(value); } }
+		public bool active { set { gameObject.SetActive(value); } }
 
 		public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 

@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public Keyframe[] keys
 		{
-			get { return (Keyframe[])m_Keys.Clone(); }
 			set
 			{
 				m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();

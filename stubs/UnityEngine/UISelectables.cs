@@ -95,7 +95,6 @@ namespace UnityEngine.UI
 
 		public float normalizedValue
 		{
-			get { return Mathf.Approximately(minValue, maxValue) ? 0f : Mathf.InverseLerp(minValue, maxValue, value); }
 			set { this.value = Mathf.Lerp(minValue, maxValue, value); }
 		}
 	}
