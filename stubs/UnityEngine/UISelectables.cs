@@ -80,7 +80,6 @@ namespace UnityEngine.UI
 
 		public float value
 		{
-			get { return m_Value; }
 			set
 			{
 				float v = Mathf.Clamp(value, Mathf.Min(minValue, maxValue), Mathf.Max(minValue, maxValue));
