@@ -144,10 +144,10 @@ public class MovieMakerGameController : MonoBehaviour
 
 	/// <summary>
 	/// Runs Debian's ffmpeg as a separate process and waits for it, so the frame holds while a take
-	/// converts (under the white fade) and the take always ends on the same frame. -nostdin keeps
+	/// or a movie tweet converts and the run always goes on at the same frame. -nostdin keeps
 	/// ffmpeg off the game's input. True when it exits with 0.
 	/// </summary>
-	private static bool RunFfmpeg(string arguments)
+	public static bool RunFfmpeg(string arguments)
 	{
 		try
 		{

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.IO;
 using TwitterAPIKit;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 
 /// <summary>
 /// Posts pictures and movies through TwitterAPI, and loads movies for playback. A scene that posts
@@ -104,27 +102,24 @@ public class TwitterController : MonoBehaviour
 		// H.264 in yuv420p needs even frame sizes, so odd sizes are cut down by one pixel.
 		string arguments = string.Format("-nostdin -y -loglevel error -i \"{0}\" -vf \"scale=trunc(iw/2)*2:trunc(ih/2)*2\" -c:v libx264 -pix_fmt yuv420p \"{1}\"", path, mp4Path);
 
-		Instance.StartCoroutine(Co_RunFfmpeg(arguments, (converted) =>
+		if (!MovieMakerGameController.RunFfmpeg(arguments))
 		{
-			if (!converted)
+			onComplete.SafeCall(false);
+			return;
+		}
+
+		Action<TwitterUploadMediaResponse> onFinalize = (finalizeResponse) =>
+		{
+			if (!finalizeResponse.Success())
 			{
+				Debug.LogError("video upload failed: " + finalizeResponse.Errors());
 				onComplete.SafeCall(false);
 				return;
 			}
 
-			Action<TwitterUploadMediaResponse> onFinalize = (finalizeResponse) =>
-			{
-				if (!finalizeResponse.Success())
-				{
-					Debug.LogError("video upload failed: " + finalizeResponse.Errors());
-					onComplete.SafeCall(false);
-					return;
-				}
-
-				PostTweet(text, finalizeResponse.GetMediaIdString(), onComplete);
-			};
-			Api.UploadMediaChunked(mp4Path, onFinalize);
-		}));
+			PostTweet(text, finalizeResponse.GetMediaIdString(), onComplete);
+		};
+		Api.UploadMediaChunked(mp4Path, onFinalize);
 	}
 
 	/// <summary>
@@ -169,35 +164,5 @@ public class TwitterController : MonoBehaviour
 			}
 			onComplete.SafeCall(response.Success());
 		});
-	}
-
-	/// <summary>
-	/// Runs Debian's ffmpeg as a separate process and waits for it frame by frame; onDone gets
-	/// true when it exits with 0. Callers pass -nostdin, so ffmpeg leaves the game's input alone.
-	/// </summary>
-	private static IEnumerator Co_RunFfmpeg(string arguments, Action<bool> onDone)
-	{
-		Process process;
-		try
-		{
-			process = Process.Start(new ProcessStartInfo("ffmpeg", arguments) { UseShellExecute = false });
-		}
-		catch (Exception e)
-		{
-			Debug.LogError("could not start ffmpeg: " + e.Message);
-			onDone(false);
-			yield break;
-		}
-
-		while (!process.HasExited)
-		{
-			yield return null;
-		}
-
-		if (process.ExitCode != 0)
-		{
-			Debug.LogError("ffmpeg " + arguments + " failed with exit code " + process.ExitCode);
-		}
-		onDone(process.ExitCode == 0);
 	}
 }

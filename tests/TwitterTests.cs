@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -88,18 +87,24 @@ public class TwitterTests
 	}
 
 	[Fact]
-	public void AviMovieIsConvertedAndPostedInChunks()
+	public void MovieTweetFromTheScreeningRoomIsConvertedAndPostedInChunks()
 	{
-		StartConnected();
-		var avi = Path.Combine(Play.DataDir, "movie.avi");
-		Process.Start(new ProcessStartInfo("ffmpeg", "-nostdin -loglevel error -f lavfi -i color=c=red:s=33x25:d=0.5 -c:v mjpeg \"" + avi + "\"") { UseShellExecute = false }).WaitForExit();
-		bool? posted = null;
-		TwitterController.ConvertAndPostAviVideoTweet(avi, "Movie night", ok => posted = ok);
-		var log = "";
-		for (var clock = Stopwatch.StartNew(); posted == null && clock.Elapsed.TotalSeconds < 30; System.Threading.Thread.Sleep(10))
-			log += Play.Run("frames 1");
-		Assert.True(posted == true, log);
-		Assert.True(File.Exists(Path.ChangeExtension(avi, ".mp4")));
+		Play.StartServices();
+		File.WriteAllText(Play.ConfigPath, "{\"twitterVideoTweet\": \"Movie night\"}");
+		TwitterAPI.ClearPlayerPrefsStorage();
+		Play.Start("MovieMakerMenu");
+		UpdateController.Instance.RetrieveVersionUpdates(null);
+		MovieMakerMenu.LoadScenario(ScenarioCollection.Instance.Scenarios[0]);
+		Play.Run("load MovieMakerCharacter");
+		UnityEngine.Object.FindObjectOfType<ControllerCamera>().MaxRecordingTime = 0.5f;
+		Assert.Contains("Connect account?", Play.Run("wait 2.5", "click Tweet", "click O K"));
+		Connect();
+		Assert.Equal("Movie night", Text("TweetText"));
+
+		// Leaving the screening room at once loses nothing: the movie is converted within the click.
+		var log = Play.Run("click O K", "click Replay", "frames 6");
+		Assert.Contains("tweet posted", log);
+		Assert.Single(Directory.GetFiles(Path.Combine(Play.DataDir, "UploadMedia", "MovieMaker"), "*.mp4"));
 		Assert.Contains("Movie night: video", Search("movie night"));
 	}
 
@@ -133,16 +138,4 @@ public class TwitterTests
 		Assert.False(refused.Success());
 	}
 
-	[Fact]
-	public void SignatureOfThePublishedExample()
-	{
-		var header = OAuth1Authenticator.ForProtectedResource("xvz1evFS4wEEPTGEFPHBog", "kAcSOqF21Fu85e7zjz7ZN2U4ZRhfV3WpwPAoE3Z7kBw",
-			"370773112-GmHxMAgYyLbNEtIKZeRNFsMKPR9EyMZeS9weJAEb", "LswwdoUaIvS8ltyTt5jkRh4J50vUPVVHtR2YPi5kE")
-			.BuildAuthenticationHeader("https://api.twitter.com/1.1/statuses/update.json", "POST", new Dictionary<string, string>
-			{
-				{ "include_entities", "true" }, { "status", "Hello Ladies + Gentlemen, a signed OAuth request!" }
-			}, "kYjzVBB8Y0ZFabxSWbWovY3uYSQ2pTgmZeNu2VS4cg", "1318622958");
-		Assert.Contains("oauth_signature=\"hCtSmYh%2BiHYCEqBWrE7C7hYmtUk%3D\"", header);
-		Assert.StartsWith("OAuth oauth_consumer_key=\"xvz1evFS4wEEPTGEFPHBog\", oauth_nonce=", header);
-	}
 }

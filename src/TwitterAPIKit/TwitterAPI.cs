@@ -304,7 +304,7 @@ namespace TwitterAPIKit {
 		/// </summary>
 		public void RequestAccessToken(string verifier, Action<TwitterOAuthTokenResponse> onComplete = null) {
 			var client = new WWWClient(REST_API_BASE_URL);
-			client.Authenticator = OAuth1Authenticator.ForAccessToken(oauthConsumerKey, oauthConsumerSecret, _temporaryOAuthToken, verifier);
+			client.Authenticator = OAuth1Authenticator.ForAccessToken(oauthConsumerKey, oauthConsumerSecret, _temporaryOAuthToken, _temporaryOAuthTokenSecret, verifier);
 			var request = new WWWRequest("oauth/access_token", HttpMethod.POST);
 			
 			StartCoroutine(client.Execute<TwitterOAuthTokenResponse>(request, response => {

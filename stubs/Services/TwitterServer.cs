@@ -71,11 +71,7 @@ namespace Services
 			{
 				return Error(401, 89, "Invalid or expired token.");
 			}
-			// The game signs access_token with an empty token secret (its authenticator is not given
-			// the request token's secret); RFC 5849 signs it with that secret. Both are taken there.
-			string signature = Value(oauth, "oauth_signature");
-			if (signature != Signature(request, oauth, keys["consumersecret"], token == null ? string.Empty : token.Secret)
-				&& (route != "POST api.twitter.com/oauth/access_token" || signature != Signature(request, oauth, keys["consumersecret"], string.Empty)))
+			if (Value(oauth, "oauth_signature") != Signature(request, oauth, keys["consumersecret"], token == null ? string.Empty : token.Secret))
 			{
 				return Error(401, 32, "Could not authenticate you.");
 			}

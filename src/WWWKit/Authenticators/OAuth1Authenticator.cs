@@ -27,12 +27,11 @@ namespace WWWKit.Authenticators
 		}
 
 		/// <summary>
-		/// The verifier is the PIN. The temporary token's secret is not passed in, so this request is
-		/// signed with the consumer secret and an empty token secret.
+		/// The verifier is the PIN; the request is signed with the request token's secret.
 		/// </summary>
-		public static OAuth1Authenticator ForAccessToken(string consumerKey, string consumerSecret, string token, string verifier)
+		public static OAuth1Authenticator ForAccessToken(string consumerKey, string consumerSecret, string token, string tokenSecret, string verifier)
 		{
-			return new OAuth1Authenticator { _consumerKey = consumerKey, _consumerSecret = consumerSecret, _token = token, _verifier = verifier };
+			return new OAuth1Authenticator { _consumerKey = consumerKey, _consumerSecret = consumerSecret, _token = token, _tokenSecret = tokenSecret, _verifier = verifier };
 		}
 
 		public static OAuth1Authenticator ForProtectedResource(string consumerKey, string consumerSecret, string token, string tokenSecret)
@@ -47,19 +46,11 @@ namespace WWWKit.Authenticators
 		/// </summary>
 		public string BuildAuthenticationHeader(string url, string method, Dictionary<string, string> parameters)
 		{
-			return BuildAuthenticationHeader(url, method, parameters, Guid.NewGuid().ToString("N"), ((long)(DateTime.UtcNow - UnixEpoch).TotalSeconds).ToString());
-		}
-
-		/// <summary>
-		/// The same with a given nonce and timestamp, so a published example signs to its known value.
-		/// </summary>
-		public string BuildAuthenticationHeader(string url, string method, Dictionary<string, string> parameters, string nonce, string timestamp)
-		{
 			var oauthParameters = new Dictionary<string, string>();
 			oauthParameters["oauth_consumer_key"] = _consumerKey;
-			oauthParameters["oauth_nonce"] = nonce;
+			oauthParameters["oauth_nonce"] = Guid.NewGuid().ToString("N");
 			oauthParameters["oauth_signature_method"] = "HMAC-SHA1";
-			oauthParameters["oauth_timestamp"] = timestamp;
+			oauthParameters["oauth_timestamp"] = ((long)(DateTime.UtcNow - UnixEpoch).TotalSeconds).ToString();
 			oauthParameters["oauth_version"] = "1.0";
 			if (_callback != null) oauthParameters["oauth_callback"] = _callback;
 			if (_token != null) oauthParameters["oauth_token"] = _token;
