@@ -5,24 +5,18 @@ using System;
 /// <summary>
 /// A box on the message box canvas. Setup fills the title and message labels and adds one button
 /// per config button; labels the box lacks are built in code, so a prefab only needs its own
-/// extras. Buttons are copies of ButtonTemplate when set, else plain buttons.
+/// extras.
 /// </summary>
 public class MessageBox : MonoBehaviour
 {
 	public Text TitleLabel;
 	public Text MessageLabel;
 	public Transform ButtonRoot;
-	public Button ButtonTemplate;
 
 	private const float ButtonWidth = 120f;
 
-	/// <summary>
-	/// Hides the template so only the copies show.
-	/// </summary>
 	protected virtual void Awake()
 	{
-		if (ButtonTemplate != null)
-			ButtonTemplate.gameObject.SetActive(false);
 	}
 
 	public virtual void Setup(MessageBoxConfig config)
@@ -50,25 +44,11 @@ public class MessageBox : MonoBehaviour
 
 	private Button AddButton(string label, Action onClick)
 	{
-		Button button;
-		if (ButtonTemplate != null)
-		{
-			button = Instantiate(ButtonTemplate) as Button;
-			button.gameObject.SetActive(true);
-			button.transform.SetParent(ButtonRoot, false);
-			Text text = button.GetComponentInChildren<Text>();
-			if (text != null)
-				text.text = label;
-		}
-		else
-		{
-			GameObject obj = CreateRect(label, ButtonRoot);
-			obj.GetComponent<RectTransform>().sizeDelta = new Vector2(ButtonWidth - 10f, 40f);
-			obj.AddComponent<Image>();
-			button = obj.AddComponent<Button>();
-			CreateText("Text", obj.transform, Vector3.zero, new Vector2(ButtonWidth - 10f, 40f)).text = label;
-		}
-		button.name = label;
+		GameObject obj = CreateRect(label, ButtonRoot);
+		obj.GetComponent<RectTransform>().sizeDelta = new Vector2(ButtonWidth - 10f, 40f);
+		obj.AddComponent<Image>();
+		Button button = obj.AddComponent<Button>();
+		CreateText("Text", obj.transform, Vector3.zero, new Vector2(ButtonWidth - 10f, 40f)).text = label;
 		button.onClick.AddListener(() => onClick.SafeCall());
 		return button;
 	}

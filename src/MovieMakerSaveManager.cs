@@ -14,12 +14,9 @@ public static class MovieMakerSaveManager
 		PlayerPrefs.SetInt(LevelKeyPrefix + levelNumber, unlocked ? 1 : 0);
 	}
 
-	/// <summary>
-	/// Level 1 is open even before anything is saved.
-	/// </summary>
 	public static bool IsLevelUnlocked(int levelNumber)
 	{
-		return levelNumber == 1 || PlayerPrefs.GetInt(LevelKeyPrefix + levelNumber, 0) > 0;
+		return PlayerPrefs.GetInt(LevelKeyPrefix + levelNumber, 0) > 0;
 	}
 
 	/// <summary>

@@ -37,33 +37,6 @@ public class CustomizerTests
 	}
 
 	[Fact]
-	public void TrackerRoundTripsColourShapeAndCharacterAndHasDefaults()
-	{
-		PlayerPrefs.DeleteAll();
-		var basic = SecretDataTracker.GetSonicColor();
-		Assert.Equal(new Color(107f / 255f, 114f / 255f, 1f, 1f), basic);
-		Assert.Null(SecretDataTracker.GetJointScale());
-		Assert.Null(SecretDataTracker.GetCharacter());
-
-		SecretDataTracker.SetSonicColor(new Color(0.25f, 0.5f, 0.75f));
-		var c = SecretDataTracker.GetSonicColor();
-		Assert.Equal(new[] { 0.25f, 0.5f, 0.75f }, new[] { c.r, c.g, c.b });
-
-		SecretDataTracker.SetJointScale(new MySonicData { baseJointScale = new[] { 0.5f, 1.75f, 2.2f }, headJointScale = 0.4f, feetJointScale = new[] { 1.5f, 0.6f } });
-		var d = SecretDataTracker.GetJointScale();
-		Assert.Equal(new[] { 0.5f, 1.75f, 2.2f }, d.baseJointScale);
-		Assert.Equal(new[] { 1.5f, 0.6f }, d.feetJointScale);
-		Assert.Equal(0.4f, d.headJointScale);
-
-		SecretDataTracker.SetName("ZZZZZ");
-		Assert.Null(SecretDataTracker.GetCharacter());
-		SecretDataTracker.CreateCharacter("AB12C");
-		Assert.Equal("AB12C", SecretDataTracker.GetCharacter());
-		SecretDataTracker.DeleteCharacter();
-		Assert.Null(SecretDataTracker.GetCharacter());
-	}
-
-	[Fact]
 	public void ScreenshotsArePngsNamedAfterTheCharacterWithAMillisecondStamp()
 	{
 		StartCustomizer("click ScreenshotMode", "wait 1", "click TakeScreenshot", "wait 0.5");

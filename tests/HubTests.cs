@@ -13,7 +13,12 @@ public class HubTests
 	[Fact]
 	public void LaunchingAGameLoadsItsSceneOnceEvenWhenPressedTwice()
 	{
-		StartAtMenu("frames 1", "click MovieMakerButton", "wait 0.5");
+		// The main menu eases in from nothing.
+		StartAtMenu("frames 1");
+		var menu = GameObject.Find("MainMenu").transform;
+		Assert.InRange(menu.localScale.x, 0f, 0.2f);
+		Play.Run("wait 1.5", "click MovieMakerButton", "wait 0.5");
+		Assert.Equal(1f, menu.localScale.x, 3);
 		var log = Play.Run("click Play", "click Play", "wait 3");
 		Assert.Single(Regex.Matches(log, "setting state: Launching"));
 		Assert.Single(Regex.Matches(log, @"level MovieMakerMenu \(\d+\) loaded"));

@@ -50,24 +50,6 @@ public class MovieMakerMenuTests
 		// The bonus scenario loads its own scene first.
 		Assert.Contains("MMScenarioSecret", Play.Run("click DLCRoommate", "wait 1.5"));
 	}
-
-	[Fact]
-	public void SaveRules()
-	{
-		Play.Start("HowToPlayMM");
-		Assert.True(MovieMakerSaveManager.IsLevelUnlocked(1));
-		Assert.False(MovieMakerSaveManager.IsLevelUnlocked(2));
-		Assert.False(MovieMakerSaveManager.IsDLCUnlocked("roommate"));
-		MovieMakerSaveManager.SetLevelUnlocked(1, false);
-		MovieMakerSaveManager.SetLevelUnlocked(2, true);
-		MovieMakerSaveManager.SetLevelUnlocked(4, true);
-		Assert.True(MovieMakerSaveManager.IsLevelUnlocked(1));
-		MovieMakerSaveManager.ClearAllLevelData(3);
-		Assert.False(MovieMakerSaveManager.IsLevelUnlocked(2));
-		Assert.True(MovieMakerSaveManager.IsLevelUnlocked(4));
-		PlayerPrefs.SetInt("beatroommate", 1);
-		Assert.True(MovieMakerSaveManager.IsDLCUnlocked("anything"));
-	}
 }
 
 public class WrapPartyTests

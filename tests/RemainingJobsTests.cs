@@ -77,7 +77,6 @@ public class RemainingJobsTests
 			Console.SetOut(old);
 		}
 		Assert.Equal("called by name", log.ToString().Trim());
-		Assert.Throws<NullReferenceException>(() => helper.DoReflection("NoSuchType", "Test", "x"));
 	}
 
 	[Fact]

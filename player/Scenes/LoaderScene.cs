@@ -103,7 +103,7 @@ namespace PlayerHost
 			var intro = Make.Add<TorvaBexEaseComponent>("IntroEase", holder);
 			intro.Length = 1.5f;
 			intro.EaseType = TorvaBexEasing.EaseType.EaseOutBack;
-			var scale = intro.gameObject.AddComponent<ScaleApplier>();
+			var scale = main.gameObject.AddComponent<ScaleApplier>();
 			scale.StartValue = Vector3.zero;
 			scale.EndValue = Vector3.one;
 			intro.EaseAppliers.Add(scale);
