@@ -309,6 +309,10 @@ namespace PlayerHost
 					continue;
 				foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 					Console.WriteLine("    " + f.Name + " = " + Value(f.GetValue(c)));
+				// What the engine's UI and audio components keep in properties (a field's text, a playing clip).
+				foreach (var p in c.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+					if (p.GetGetMethod() != null && p.DeclaringType.Assembly == typeof(Component).Assembly && (p.DeclaringType.Namespace == "UnityEngine.UI" || p.DeclaringType.Name.StartsWith("Audio")))
+						Console.WriteLine("    " + p.Name + " = " + Value(p.GetValue(c, null)));
 			}
 		}
 	}

@@ -60,7 +60,7 @@ public class TwitterTests
 		Play.Start(Scene);
 		UpdateController.Instance.RetrieveVersionUpdates(null);
 		Play.Run("wait 1", "click Start", "wait 4", "click ScreenshotMode", "wait 1", "click TakeScreenshot", "wait 0.5", "click UploadScreenshot");
-		Assert.Equal("My own hero", Text("TweetText"));
+		Assert.Contains("text = \"My own hero\"", Play.Run("show TweetText"));
 		Assert.Contains("Connect account?", Play.Run("click O K"));
 
 		var log = Connect("0000000");
