@@ -49,11 +49,12 @@ public class MovieMakerTests
 		Play.Run("wait 3.5");
 		Assert.Equal(0f, platform.position.y, 2);
 
-		// The camera man walks through the floating camera (level 2 opens at once), then onto the platform.
-		var log = Play.Run("axis Vertical 1", "wait 1.34", "axis Vertical 0");
+		// The camera man walks up to the belly and jumps onto it, into the floating camera (level 2 opens at once),
+		// then walks off it and up onto the platform.
+		var log = Play.Run("axis Vertical 1", "wait 1.3", "key Space", "wait 0.6", "axis Vertical 0");
 		Assert.Contains("camera found", log);
 		Assert.True(MovieMakerSaveManager.IsLevelUnlocked(2));
-		log = Play.Run("axis Horizontal 1", "wait 0.5", "axis Horizontal 0", "axis Vertical 1", "wait 0.5", "axis Vertical 0", "wait 1.2");
+		log = Play.Run("axis Horizontal 1", "wait 0.5", "axis Horizontal 0", "axis Vertical 1", "wait 0.6", "axis Vertical 0", "wait 1.2");
 		Assert.Contains("level MovieMakerScreening", log);
 
 		string avi = MovieMakerGameController.MovieFilePath;
@@ -142,11 +143,8 @@ public class MovieMakerTests
 		Assert.Equal(1, born());
 		Assert.Equal(4f - 4f / 3f, birthing.CurrentFoodAmount, 3);
 
-		// The camera man landing on the belly is a stomp: the second batch has two eggs.
-		var player = Find("Player").GetComponent<CharacterController>();
-		player.transform.position = belly.position + Vector3.up * (belly.GetComponent<Collider>().bounds.extents.y + 1.05f);
-		player.Move(Vector3.down * 0.3f);
-		Play.Run("wait 2");
+		// The camera man jumping onto the belly is a stomp: the second batch has two eggs. He walks on, off its back.
+		Assert.Contains("apply good collision", Play.Run("axis Vertical 1", "wait 1.3", "key Space", "wait 1", "axis Vertical 0", "wait 2"));
 		Assert.Equal(3, born());
 
 		// The last batch is a baby with a SonicController, born without the pop-in; then nothing is left.

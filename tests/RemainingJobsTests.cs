@@ -22,10 +22,18 @@ public class RemainingJobsTests
 		Assert.True(ball.transform.localScale == Vector3.one * 0.5f);
 		Assert.Equal(0f, GameObject.Find("FuckballIcon").GetComponent<Image>().canvasRenderer.GetAlpha());
 		Assert.True(GameObject.Find("Crate").transform.localScale != Vector3.one);
-		Play.Run("axis Horizontal -1", "wait 0.5", "axis Horizontal 0", "key Z", "wait 1.5");
+		// The player jumps onto the crate, under the spawn point: the ball rescales it and lifts it 3 units, and it lands again.
+		Play.Run("axis Horizontal -1", "wait 0.4", "key Space", "wait 0.3", "axis Horizontal 0", "key Z");
 		var player = GameObject.Find("Player").transform;
-		Assert.Equal(4f, player.position.y, 3);
+		float top = 0f;
+		for (int i = 0; i < 90; i++)
+		{
+			Play.Run("frames 1");
+			top = Mathf.Max(top, player.position.y);
+		}
+		Assert.InRange(top, 5f, 5.4f);
 		Assert.True(player.localScale != Vector3.one);
+		Assert.Equal(GameObject.Find("Crate").GetComponent<Collider>().bounds.max.y, player.GetComponent<Collider>().bounds.min.y, 2);
 	}
 
 	[Fact]

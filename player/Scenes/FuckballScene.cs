@@ -15,7 +15,6 @@ namespace PlayerHost
 			Make.Add<BoxCollider>("Crate").transform.position = new Vector3(0f, 0.5f, 0f);
 			var player = Make.Add<FirstPersonDrifter>("Player");
 			player.transform.position = new Vector3(3f, 1f, 0f);
-			player.gameObject.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 1f);
 
 			var ball = Make.Prefab("Fuckball", () =>
 			{

@@ -14,7 +14,6 @@ namespace PlayerHost
 			var player = Make.Go("Player");
 			player.tag = "Player";
 			player.transform.position = new Vector3(0f, 1f, -8f);
-			player.AddComponent<CharacterController>();
 			player.AddComponent<FirstPersonDrifter>();
 			player.AddComponent<ControllerCamera>();
 			var cam = Make.Camera("Main Camera", player.transform);

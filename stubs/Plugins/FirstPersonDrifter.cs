@@ -1,9 +1,14 @@
-// Stand-in for FirstPersonDrifter (third-party first-person controller): walks its object along its own facing from the Horizontal/Vertical axes.
+// Stand-in for FirstPersonDrifter (third-party first-person controller): walks its object through its CharacterController along its own facing from the Horizontal/Vertical axes, falls under gravity and jumps with the Jump button from the ground.
 using UnityEngine;
 
+[RequireComponent(typeof(CharacterController))]
 public class FirstPersonDrifter : MonoBehaviour
 {
 	public float walkSpeed = 6f;
+	public float jumpSpeed = 8f;
+	public float gravity = 20f;
+	float verticalSpeed;
+	bool grounded;
 
 	void Update()
 	{
@@ -12,7 +17,20 @@ public class FirstPersonDrifter : MonoBehaviour
 		move.y = 0f;
 		if (move.sqrMagnitude > 1e-6f)
 		{
-			transform.position += move.normalized * input.magnitude * walkSpeed * Time.deltaTime;
+			move = move.normalized * input.magnitude * walkSpeed;
+		}
+		if (grounded && Input.GetButtonDown("Jump"))
+		{
+			verticalSpeed = jumpSpeed;
+		}
+		verticalSpeed -= gravity * Time.deltaTime;
+		move.y = verticalSpeed;
+
+		CollisionFlags flags = GetComponent<CharacterController>().Move(move * Time.deltaTime);
+		grounded = (flags & CollisionFlags.Below) != 0;
+		if (grounded && verticalSpeed < 0f || (flags & CollisionFlags.Above) != 0 && verticalSpeed > 0f)
+		{
+			verticalSpeed = 0f;
 		}
 	}
 }

@@ -117,6 +117,8 @@ namespace UnityEngine
 			return buttons.TryGetValue(name, out keys) && keys.Any(set.Contains);
 		}
 
+		public static bool GetButtonDown(string buttonName) { return Button(buttonName, down); }
+
 		public static bool GetButtonUp(string buttonName) { return Button(buttonName, up); }
 	}
 }

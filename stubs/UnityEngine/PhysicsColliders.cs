@@ -99,7 +99,7 @@ namespace UnityEngine
 
 	public class CharacterController : Collider
 	{
-		const float Skin = 0.01f;
+		const float Skin = 0.01f, StepOffset = 0.3f;
 		public Vector3 center;
 		public float radius = 0.5f;
 		public float height = 2f;
@@ -111,7 +111,8 @@ namespace UnityEngine
 		}
 
 		// Moves, then pushes the controller back out of every solid collider it newly entered, along the
-		// axis it came in by; colliders it already stood inside (e.g. a whole room's bounds) are ignored.
+		// axis it came in by, or up onto it when its top is within the step height; colliders it already
+		// stood inside (e.g. a whole room's bounds) are ignored.
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Vector3 start = transform.position;
@@ -135,9 +136,10 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				int axis = -1;
-				float push = 0f;
-				for (int i = 0; i < 3; i++)
+				// A top within the step height of the feet is stood on: the controller steps up onto it.
+				int axis = c.hi.y - lo0.y <= StepOffset ? 1 : -1;
+				float push = axis == 1 ? c.hi.y - lo.y : 0f;
+				for (int i = 0; i < 3 && axis != 1; i++)
 				{
 					float p = lo0[i] >= c.hi[i] - Skin ? c.hi[i] - lo[i] : hi0[i] <= c.lo[i] + Skin ? c.lo[i] - hi[i] : float.NaN;
 					if (!float.IsNaN(p) && (axis < 0 || Math.Abs(p) < Math.Abs(push)))
