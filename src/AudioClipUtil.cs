@@ -37,7 +37,7 @@ public static class AudioClipUtil
         } else {
             source.Play();
         }
-        source.gameObject.AddComponent<MonoBehaviour>().StartCoroutine(Co_DestroyWhenStopped(source));
+        source.gameObject.AddComponent<CoroutineHost>().StartCoroutine(Co_DestroyWhenStopped(source));
         return source;
     }
 

@@ -30,7 +30,7 @@ public class FakeSonic : MonoBehaviour {
 
 		fakeSonicMesh = new Mesh();
 		fakeSonicFilter.sharedMesh = fakeSonicMesh;
-		// Filter and collider share one mesh, so each bake updates both.
+		// Filter and collider share one mesh; the collider is given it again after each bake.
 		fakeSonicCollider.sharedMesh = fakeSonicMesh;
 		UpdateMesh();
 
@@ -52,6 +52,8 @@ public class FakeSonic : MonoBehaviour {
 
 		framesSinceUpdate = 0;
 		realSonicRenderer.BakeMesh(fakeSonicMesh);
+		fakeSonicCollider.sharedMesh = null;
+		fakeSonicCollider.sharedMesh = fakeSonicMesh;
 
 	}
 }

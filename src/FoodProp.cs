@@ -60,7 +60,7 @@ public class FoodProp : MonoBehaviour
 
 			// This object is about to be inactive and cannot run coroutines, so a temporary host
 			// runs the reset.
-			MonoBehaviour temp = new GameObject().AddComponent<MonoBehaviour>();
+			MonoBehaviour temp = new GameObject().AddComponent<CoroutineHost>();
 			temp.StartCoroutine(Co_ResetToStart(ResetDelay, temp.gameObject));
 		}
 		else
@@ -82,6 +82,11 @@ public class FoodProp : MonoBehaviour
 		rigidbody.isKinematic = false;
 		rigidbody.useGravity = true;
 		rigidbody.velocity = Vector3.zero;
+
+		foreach(Collider col in GetComponentsInChildren <Collider>())
+		{
+			col.enabled = true;
+		}
 
 		Destroy(tempObject);
 	}

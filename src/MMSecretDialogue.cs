@@ -27,7 +27,7 @@ public class MMSecretDialogue : MonoBehaviour {
 		else panelTargetScale = 0f;
 
 		var panelScale = panel.transform.localScale;
-		if(Mathf.Abs(transform.localScale.y - panelTargetScale) > 0.01f)
+		if(Mathf.Abs(panelScale.y - panelTargetScale) > 0.01f)
 		{
 			// Mathf.SmoothStep clamps t; at 60 fps t is about 0.33, closing roughly a quarter of
 			// the gap each frame.

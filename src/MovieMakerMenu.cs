@@ -143,7 +143,7 @@ public class MovieMakerMenu : MonoBehaviour
 			levelButton.GeneralClickedAction = DLCLevelButtonPressed;
 
 			var scenario = ScenarioCollection.Instance.GetDLCScenario(levelButton.DlcIdentifier);
-			levelButton.Title = unlocked ? scenario.Name : "???";
+			levelButton.Title = unlocked && scenario != null ? scenario.Name : "???";
 		}
 	}
 

@@ -27,7 +27,7 @@ public class MoviePlayer : MonoBehaviour
     	TwitterController.LoadMovie(filePath, movieTexture =>
     	{
     		// The load finishes later, so this object may be gone by the time the callback runs.
-    		if (this.gameObject == null)
+    		if (this == null)
     		{    			
     			Debug.LogError("got callback from LoadMovie, but this gameobject is already destroyed");
     		}

@@ -49,7 +49,7 @@ public class SonicStomachController : MonoBehaviour
 	{
 		Init();
 
-		SetColliderState(SizeRatio);
+		SetColliderState(TorvaBexEasing.Evaluate(SizeCurve, SizeRatio));
 	}
 
 	void Reset()

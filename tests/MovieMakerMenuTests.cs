@@ -49,6 +49,20 @@ public class MovieMakerMenuTests
 
 		// The bonus scenario loads its own scene first.
 		Assert.Contains("MMScenarioSecret", Play.Run("click DLCRoommate", "wait 1.5"));
+
+		// A bonus unlocked in the save with no scenario in the collection stays "???"; the menu still sets up.
+		var bonus = ScenarioCollection.Instance.DLCScenarios;
+		ScenarioCollection.Instance.DLCScenarios = new MovieMakerScenario[0];
+		try
+		{
+			Play.Run("load MovieMakerMenu", "wait 5.5");
+			Assert.Equal("???", Title("DLCRoommate"));
+			Assert.True(Level("Level1").interactable);
+		}
+		finally
+		{
+			ScenarioCollection.Instance.DLCScenarios = bonus;
+		}
 	}
 }
 

@@ -112,6 +112,9 @@ public class MovieMakerTests
 		Assert.True(food.activeSelf);
 		Assert.InRange(food.transform.position.y, 1.5f, 2f);
 		Assert.Equal(6.5f, eating.CurrentFoodAmount);
+		// It comes back with its colliders, so it lands in the bowl and is eaten again.
+		Play.Run("wait 1");
+		Assert.False(food.activeSelf);
 	}
 
 	[Fact]

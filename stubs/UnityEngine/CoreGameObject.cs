@@ -77,6 +77,9 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
+			// As in the engine, the MonoBehaviour base itself is no component that can be added.
+			if (componentType == typeof(MonoBehaviour))
+				return null;
 			if (typeof(Transform).IsAssignableFrom(componentType) && transform != null)
 			{
 				if (componentType.IsInstanceOfType(transform))
