@@ -120,7 +120,7 @@ public class AscensionService : MonoBehaviour
     protected void DoRequest(Dictionary<string, string> options, bool useAuth, Action<WWW> onComplete = null)
     {
         string url = baseUrl + options["path"];
-        ASCIIEncoding encoding = new ASCIIEncoding();
+        UTF8Encoding encoding = new UTF8Encoding();
         byte[] hash = null;
 
         if (useAuth)
@@ -166,5 +166,6 @@ public class AscensionService : MonoBehaviour
 		// wait until WWW query is done
 		yield return www;
 		callback(www);
+		www.Dispose();
     }
 }

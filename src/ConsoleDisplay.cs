@@ -97,7 +97,7 @@ public class ConsoleDisplay : MonoBehaviour {
             source.Play();
             // Lifetime is clip length divided by pitch, because a higher pitch plays the clip
             // faster.
-            Destroy(source, LineClip.length / source.pitch);
+            Destroy(source.gameObject, LineClip.length / source.pitch);
         }
 
         UpdateText();

@@ -38,9 +38,7 @@ public class SecretDialogue : MonoBehaviour {
 		
 		Vector3 targetScale = panel.transform.localScale;
 
-		// This compares this object's own scale, not the panel's, with the target, so the
-		// snap-and-hide branch depends on this transform's y scale.
-		if (Mathf.Abs(transform.localScale.y - panelTargetScale) > 0.01f) {
+		if (Mathf.Abs(targetScale.y - panelTargetScale) > 0.01f) {
 			// SmoothStep with a frame-scaled t of 20 * deltaTime (about 0.33 at 60 fps) eases
 			// toward the target each frame.
 			targetScale.y = Mathf.SmoothStep(targetScale.y, panelTargetScale, panelScaleSpeed * Time.deltaTime);

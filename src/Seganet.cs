@@ -52,6 +52,13 @@ public class Seganet : MonoBehaviour
 	
 	private void Awake()
 	{
+		// A scene's own copy gives way to the one already kept.
+		if (_instance != null && _instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		_instance = this;
 		// Keeps the connection and icon across scene loads; visibility is reset per scene in
 		// OnLevelWasLoaded.
 		DontDestroyOnLoad(this);

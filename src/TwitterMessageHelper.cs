@@ -78,6 +78,7 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 					} else {
 						MessageBoxManager.Instance.ShowErrorMessage("There was a big error! Sorry!");
 					}
+					onComplete.SafeCall(success);
 				});
 			} else {
 				Debug.Log ("is not authenticated, starting auth process");
@@ -211,6 +212,7 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 					} else {
 						MessageBoxManager.Instance.ShowErrorMessage("There was a big error! Sorry!");
 					}
+					onComplete.SafeCall(success);
 				});
 			} else {
 				Debug.Log ("is not authenticated, starting auth process");

@@ -358,7 +358,7 @@ public class WormEater : MonoBehaviour {
 
 	IEnumerator PlayAscensionEnding() {
 		music.volume = 0;
-		CameraFade.StartAlphaFade (Color.white, true, 3f, 0f); 
+		CameraFade.StartAlphaFade (Color.white, true, endingFadeTime, 0f); 
 		scaleSound.Play();
 		endingSound.Play();
 		TorvaBexEasing.EaseLocalScaleTo (PowersInputPanel.transform, new Vector3(1, 0, 1), 0.25f, TorvaBexEasing.EaseType.EaseOutCirc);

@@ -68,6 +68,17 @@ public class CustomizerTests
 		Assert.Null(SecretDataTracker.GetCharacter());
 	}
 
+	// A scene holding its own Seganet object brings one more on each load: it gives way to the one kept.
+	[Fact]
+	public void ASceneCopyOfSeganetGivesWayToTheKeptOne()
+	{
+		Play.Start("Customizer", "frames 1");
+		var kept = Seganet.Instance;
+		Object.Instantiate(Resources.Load<Seganet>("Seganet"));
+		Play.Run("frames 1");
+		Assert.Same(kept, Assert.Single(Object.FindObjectsOfType<Seganet>()));
+	}
+
 	// The Seganet server is a program of its own: here it runs in a second application domain with its own engine.
 	[Fact]
 	public void UploadWhenConnectedSavesTheCharacterAndSpins()

@@ -89,6 +89,16 @@ public class SecretGameTests
 		Assert.Contains("OpenURL: http://sanctuary.example", Play.Run("click ChaoGarden"));
 	}
 
+	[Fact]
+	public void ACodeWithAnAccentedLetterIsUploadedUnderThatLetter()
+	{
+		Play.StartServices();
+		Play.Start("secretgame", "wait 0.5");
+		Object.FindObjectOfType<WormEater>().ShowAscensionUploadDialog();
+		string log = Play.Run("type CodeInput élan", "click Upload", "wait 1");
+		Assert.Contains("ascension upload: {\"name\":\"ÉLAN\",\"ascensions\":1}", log);
+	}
+
 	// A Seganet server: legacy Network is one peer per program, so it runs in a second domain of this process.
 	static AppDomain seganet;
 

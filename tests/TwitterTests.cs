@@ -109,6 +109,22 @@ public class TwitterTests
 	}
 
 	[Fact]
+	public void PostsCallBackWithTheOutcomeAndASearchKeepsItsAmpersandAndHash()
+	{
+		StartConnected();
+		var outcomes = new List<bool>();
+		string png = Path.Combine(Play.DataDir, "shot.png"), avi = Path.Combine(Play.DataDir, "take.avi");
+		File.WriteAllBytes(png, new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 });
+		Assert.True(MovieMakerGameController.RunFfmpeg("-nostdin -y -loglevel error -f lavfi -i color=s=32x32:d=0.2 \"" + avi + "\""));
+		TwitterMessageHelper.TweetImage(png, outcomes.Add);
+		Play.Run("type TweetText Fish & chips #1", "click O K", "wait 0.2");
+		TwitterMessageHelper.TweetVideo(avi, outcomes.Add);
+		Play.Run("type TweetText Fish & chips #2", "click O K", "frames 6");
+		Assert.Equal(new[] { true, true }, outcomes);
+		Assert.Equal(new List<string> { "Fish & chips #2: video", "Fish & chips #1: photo" }, Search("fish & chips #"));
+	}
+
+	[Fact]
 	public void ChunkedUploadSendsEveryPartAndFinalizes()
 	{
 		StartConnected();

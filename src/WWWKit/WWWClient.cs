@@ -33,7 +33,7 @@ namespace WWWKit
 
             foreach (var param in paramsDictionary)
             {
-                builder.Append(string.Format("{0}={1}&", param.Key, param.Value));
+                builder.Append(string.Format("{0}={1}&", Uri.EscapeDataString(param.Key), Uri.EscapeDataString(param.Value)));
             }
 
             string paramsString = builder.ToString().Substring(0, builder.Length - 1);

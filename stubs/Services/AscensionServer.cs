@@ -51,9 +51,9 @@ namespace Services
 			var body = members.ToDictionary(pair => pair.Key, pair => (string)pair.Value);
 			string message = string.Concat(body.OrderBy(pair => pair.Key).Select(pair => pair.Value));
 			string expected;
-			using (var hmac = new HMACSHA256(Encoding.ASCII.GetBytes(key)))
+			using (var hmac = new HMACSHA256(Encoding.UTF8.GetBytes(key)))
 			{
-				expected = Convert.ToBase64String(hmac.ComputeHash(Encoding.ASCII.GetBytes(message)));
+				expected = Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(message)));
 			}
 			string signedPath;
 			if (request.Headers["Chao-Hash"] != expected || (body.TryGetValue("path", out signedPath) && signedPath != path))

@@ -9,7 +9,7 @@ using System.Threading;
 
 namespace UnityEngine
 {
-	public class WWW
+	public class WWW : IDisposable
 	{
 		volatile bool done;
 		byte[] body = new byte[0];
@@ -39,6 +39,15 @@ namespace UnityEngine
 		public MovieTexture movie
 		{
 			get { return movieTexture ?? (movieTexture = new MovieTexture { name = Path.GetFileNameWithoutExtension(url.Split('?')[0]) }); }
+		}
+
+		public void Dispose()
+		{
+			HttpWebRequest r = request;
+			if (!done && r != null)
+			{
+				r.Abort();
+			}
 		}
 
 		static bool Local(string host) { return host == "localhost" || host == "127.0.0.1"; }
