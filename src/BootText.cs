@@ -42,7 +42,7 @@ public class BootText : MonoBehaviour {
 
         if (next != null)
         {
-            textBox.text += next;
+            textBox.text += next + "\n";
             // Pitch starts at 0.22, so 20 lines raise it to 0.49 and the volume by 0.2.
             bootBGSound.pitch += 0.0135f;
             bootBGSound.volume += 0.01f;

@@ -54,9 +54,8 @@ public class FuckballController : MonoBehaviour
 			}
 
 			_myFuckball.rigidbody.velocity = Vector3.zero;
-			// Remembers the current scale before zeroing it, so Spawn can grow the ball back to
-			// that size.
-			_startScale = _myFuckball.transform.localScale;
+			// Spawn grows the ball back to the prefab's size, even when a summon cuts a growth short.
+			_startScale = fuckball.transform.localScale;
 			_myFuckball.transform.localScale = Vector3.zero;
 			_myFuckball.transform.position = spawnPoint.position;
 			StartCoroutine(Spawn());

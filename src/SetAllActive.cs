@@ -43,6 +43,6 @@ public class SetAllActive : MonoBehaviour
 		for (int i = 0; i < GameObjects.Length; i++)
 			GameObjects[i].SetActive(setActive);
 		for (int i = 0; i < Components.Length; i++)
-			Components[i].active = setActive;
+			Components[i].enabled = setActive;
 	}
 }

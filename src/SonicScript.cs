@@ -204,6 +204,7 @@ public class SonicScript : MonoBehaviour
 
 			shoe.renderer.enabled = true;
 			ours.enabled = true;
+			eyelid.enabled = true;
 
 			rightEye.GetChild(0).GetChild(0).renderer.enabled = true;
 			rightEye.GetChild(0).GetChild(1).renderer.enabled = true;

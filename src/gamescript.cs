@@ -1125,10 +1125,9 @@ public class gamescript : MonoBehaviour{
 
 	void LateUpdate(){
 
-		// restartTimer is reset at the start of every call, so it never builds across frames. The
-		// restart needs more than 2.2 s in one frame while the view direction stays exactly
-		// unchanged, a dot product of at least 1.
-		restartTimer = 0;
+		// restartTimer builds across frames: the restart needs more than 2.2 s while the view
+		// direction stays exactly unchanged, a dot product of at least 1. Only the headset's view
+		// counts; the mouse's view rests whenever the hand does, as in every gaze.
 		// Arms the idle restart only after the player has turned the view once, after the first
 		// 0.2 s.
 		if(Vector3.Dot(m_player.dir, lastDir) < 0.998f && tim > 0.2f && !soneOneisplaying){
@@ -1137,7 +1136,7 @@ public class gamescript : MonoBehaviour{
 
 		}
 		
-		if(soneOneisplaying && Vector3.Dot(m_player.dir, lastDir) >= 1){
+		if(soneOneisplaying && !noOcculusMode && Vector3.Dot(m_player.dir, lastDir) >= 1){
 			restartTimer += Time.deltaTime;
 			if(restartTimer > 2.2f){
 				Application.LoadLevel(Application.loadedLevel);

@@ -10,7 +10,7 @@ public class LoaderTests
 	{
 		LoadSequence.hasPlayedIntro = false;
 		Play.Start("Loader", "wait 2.5");
-		Assert.StartsWith("BIOS", GameObject.Find("BootTextBox").GetComponent<Text>().text);
+		Assert.StartsWith("BIOS v1.0\n", GameObject.Find("BootTextBox").GetComponent<Text>().text);
 		var log = Play.Run("wait 12");
 		Assert.Contains("Next screen", log);
 		Assert.NotNull(GameObject.Find("StudioScreen"));

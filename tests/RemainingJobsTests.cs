@@ -107,6 +107,21 @@ public class RemainingJobsTests
 		Assert.True(ball.transform.localScale.x < 0.5f);
 		Play.Run("wait 1");
 		Assert.True(ball.transform.localScale == Vector3.one * 0.5f);
+		// A summon during the growth still grows the ball to its full size.
+		Play.Run("key Z", "wait 0.2", "key Z", "wait 1");
+		Assert.True(ball.transform.localScale == Vector3.one * 0.5f);
+	}
+
+	[Fact]
+	public void SetActiveAllEnablesAndDisablesTheListedComponentsOnly()
+	{
+		Play.Start("Fuckball");
+		var controller = Object.FindObjectOfType<FuckballController>();
+		var set = new GameObject("Setter").AddComponent<SetAllActive>();
+		set.Components = new MonoBehaviour[] { controller };
+		set.SetActiveAll(false);
+		Play.Run("frames 1");
+		Assert.True(controller.gameObject.activeSelf && !controller.enabled);
 	}
 
 	[Fact]

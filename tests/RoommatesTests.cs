@@ -79,6 +79,21 @@ public class RoommatesTests
 	}
 
 	[Fact]
+	public void FootTickleSpinsSonicAndHisEyelidShowsAgainWhenHeSits()
+	{
+		var sonic = Begin().m_sonic;
+		sonic.footMode = true;
+		for (int i = 0; i < 50; i++)
+		{
+			sonic.Tickle();
+			Play.Run("frames 1");
+		}
+		Assert.True(sonic.spinMode && !sonic.eyelid.enabled);
+		Play.Run("wait 1.5");
+		Assert.True(!sonic.spinMode && sonic.eyelid.enabled);
+	}
+
+	[Fact]
 	public void RemoteThrownAtTheTvPlaysTheSecretClipFor13Seconds()
 	{
 		Begin();
