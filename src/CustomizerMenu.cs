@@ -146,6 +146,7 @@ public class CustomizerMenu : MonoBehaviour {
 	public void TakeScreenshot() {
 		AudioSource.PlayClipAtPoint(screenshotSound, Vector3.zero);
 		hideDuringScreenshot.SetActive(false);
+		_hasTakenScreenshot = false;
 		// In the editor, files are written only when allowScreenshotsInEditorMode is set; the
 		// sound, UI hide and follow-up still run either way.
 		if (!Application.isEditor || allowScreenshotsInEditorMode)

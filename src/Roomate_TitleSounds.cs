@@ -57,5 +57,6 @@ public class Roomate_TitleSounds : MonoBehaviour {
 		yield return new WaitForSeconds(1f);
 		
 		introSound.Play();
+		delay = 2.0f;
 	}
 }

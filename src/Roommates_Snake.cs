@@ -325,6 +325,7 @@ public class Roommates_Snake : MonoBehaviour {
 			conenctionObjects[i].transform.position = Vector3.down * 10;
 		}
 
+		SetPixel((int)m_startPos.x, (int)m_startPos.y, true, normalMaterial);
 		Spawn();
 	}
 
@@ -352,11 +353,12 @@ public class Roommates_Snake : MonoBehaviour {
 			}
 		}
 
-		if (spawnablePos.Count < 2) {
+		if (spawnablePos.Count < 1) {
 			m_pickUpPos = m_snakePos[0];
+			return;
 		}
 
-		// Random.Range with ints excludes the upper bound, so the last free cell is never picked.
-		m_pickUpPos = spawnablePos[Random.Range(0, spawnablePos.Count-1)];
+		// Random.Range with ints excludes the upper bound, so every free cell can be picked.
+		m_pickUpPos = spawnablePos[Random.Range(0, spawnablePos.Count)];
 	}
 }

@@ -39,9 +39,9 @@ public class SecretDataTracker : MonoBehaviour {
 
 	public static Color GetSonicColor() {
 		// Only the red key is checked; green and blue are assumed to exist whenever red does.
-		// Alpha is not saved, so a stored colour comes back with alpha 0 from new Color().
+		// Alpha is not saved, so a stored colour comes back with full alpha, as the default.
 		if (PlayerPrefs.HasKey(COLOR_R)) {
-			Color c = new Color();
+			Color c = Color.white;
 			
 			c.r = PlayerPrefs.GetFloat(COLOR_R);
 			c.g = PlayerPrefs.GetFloat(COLOR_G);

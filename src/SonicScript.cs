@@ -321,12 +321,14 @@ public class SonicScript : MonoBehaviour
 
 	public HingeJoint angl;
 	float brek;
+	float brekTorque;
 
 	private bool laughing = false;
 
 	IEnumerator Slap ()
 	{
 		brek = angl.breakForce;
+		brekTorque = angl.breakTorque;
 		// The hinge break limits are raised for the slap so the hit cannot snap the joint. They
 		// are restored after 2 s.
 		angl.breakForce = 1e19f;
@@ -346,7 +348,7 @@ public class SonicScript : MonoBehaviour
 		disableSecondaryStuff = false;
 
 		angl.breakForce = brek;
-		angl.breakTorque = brek;
+		angl.breakTorque = brekTorque;
 	}
 	IEnumerator IgnoreAfter (float time)
 	{
