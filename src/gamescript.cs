@@ -1126,8 +1126,8 @@ public class gamescript : MonoBehaviour{
 	void LateUpdate(){
 
 		// restartTimer builds across frames: the restart needs more than 2.2 s while the view
-		// direction stays exactly unchanged, a dot product of at least 1. Only the headset's view
-		// counts; the mouse's view rests whenever the hand does, as in every gaze.
+		// direction stays exactly unchanged, a dot product of at least 1. Only with the headset: the
+		// mouse's view rests whenever the hand does.
 		// Arms the idle restart only after the player has turned the view once, after the first
 		// 0.2 s.
 		if(Vector3.Dot(m_player.dir, lastDir) < 0.998f && tim > 0.2f && !soneOneisplaying){
