@@ -39,13 +39,7 @@ namespace PlayerHost
 			menu.showDuringError = Make.Add<Image>("ErrorGlitch", canvas).gameObject;
 			menu.titleMenu = Make.Go("TitleMenu", ui.transform);
 			var logo = Make.Add<TorvaBexEaseComponent>("TitleLogo", menu.titleMenu.transform);
-			logo.Length = 1f;
-			logo.EaseType = TorvaBexEasing.EaseType.EaseOutBack;
-			var scale = logo.gameObject.AddComponent<ScaleApplier>();
-			scale.StartValue = Vector3.zero;
-			scale.EndValue = Vector3.one;
-			logo.EaseAppliers.Add(scale);
-			menu.TitleIntroEasing = logo;
+			menu.TitleIntroEasing = Make.GrowIn(logo, logo.gameObject, 1f);
 			Make.Button("Start", menu.titleMenu.transform, menu.TitleStart);
 
 			var sonic = BuildSonic(menu);

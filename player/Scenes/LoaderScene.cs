@@ -100,14 +100,7 @@ namespace PlayerHost
 			Make.Button("Title", wave.transform, wave.Clicked);
 			menu.waveTitle = wave;
 
-			var intro = Make.Add<TorvaBexEaseComponent>("IntroEase", holder);
-			intro.Length = 1.5f;
-			intro.EaseType = TorvaBexEasing.EaseType.EaseOutBack;
-			var scale = main.gameObject.AddComponent<ScaleApplier>();
-			scale.StartValue = Vector3.zero;
-			scale.EndValue = Vector3.one;
-			intro.EaseAppliers.Add(scale);
-			menu.IntroEaseComponent = intro;
+			menu.IntroEaseComponent = Make.GrowIn(Make.Add<TorvaBexEaseComponent>("IntroEase", holder), main.gameObject, 1.5f);
 		}
 
 		static GameInfo Game(string name, string scene, string description)

@@ -60,6 +60,18 @@ namespace PlayerHost
 			return cam;
 		}
 
+		// An ease that grows the target from nothing to its full size.
+		public static TorvaBexEaseComponent GrowIn(TorvaBexEaseComponent ease, GameObject target, float length)
+		{
+			ease.Length = length;
+			ease.EaseType = TorvaBexEasing.EaseType.EaseOutBack;
+			var scale = target.AddComponent<ScaleApplier>();
+			scale.StartValue = Vector3.zero;
+			scale.EndValue = Vector3.one;
+			ease.EaseAppliers.Add(scale);
+			return ease;
+		}
+
 		public static T Prefab<T>(string path, Func<T> build) where T : UnityEngine.Object
 		{
 			var obj = build();
