@@ -7,7 +7,7 @@ public class MMSecretDialogue : MonoBehaviour {
 	public Text textBox;
 	public Text nametag;
 	public AudioSource sound;
-	private Transform sonic;
+	private Transform mainCamera;
 	public bool show = true;
 	public float distBeforeHide = 4f;
 	private Vector3 lastPosition;
@@ -15,7 +15,7 @@ public class MMSecretDialogue : MonoBehaviour {
 	private float panelScaleSpeed = 20f;
 	// Use this for initialization
 	void Start () {
-		sonic = Camera.main.transform;
+		mainCamera = Camera.main.transform;
 	}
 	
 	// Update is called once per frame
@@ -44,7 +44,7 @@ public class MMSecretDialogue : MonoBehaviour {
 		}
 
 		// Hides once the camera is more than distBeforeHide from the position passed to Show.
-		if(show && Vector3.Distance(sonic.position,lastPosition) > distBeforeHide) Hide();
+		if(show && Vector3.Distance(mainCamera.position,lastPosition) > distBeforeHide) Hide();
 
 		
 	}

@@ -6,8 +6,8 @@ public class MovieMakerHUDContext : MonoBehaviour {
 	public Renderer tutRenderer;
 	Material tutMat;
 
-	float t;
-	float t2;
+	float groupFade;
+	float tutorialFade;
 	public TorvaBexEasing.EaseType easeType;
 	
 	public float speed = 1f;
@@ -18,28 +18,28 @@ public class MovieMakerHUDContext : MonoBehaviour {
 	
 	void Update () {
 		if (BetterDragRigidbodies.IsDragging()) {
-			t += speed * Time.deltaTime;
+			groupFade += speed * Time.deltaTime;
 		} else {
-			t -= speed * Time.deltaTime;
+			groupFade -= speed * Time.deltaTime;
 		}
 		
 		// Clamping keeps reversal immediate instead of unwinding accumulated time.
-		t = Mathf.Clamp01(t);
+		groupFade = Mathf.Clamp01(groupFade);
 
-		group.alpha = TorvaBexEasing.Evaluate(easeType, t);
+		group.alpha = TorvaBexEasing.Evaluate(easeType, groupFade);
 		
 
 		if (Input.GetMouseButton(1)) {
 			// Half rate: at speed 1 the tutorial takes two seconds to fade fully.
-			t2 += speed * 0.5f * Time.deltaTime;
+			tutorialFade += speed * 0.5f * Time.deltaTime;
 		} else {
-			t2 -= speed * 0.5f * Time.deltaTime;
+			tutorialFade -= speed * 0.5f * Time.deltaTime;
 		}
-		t2 = Mathf.Clamp01(t2);
+		tutorialFade = Mathf.Clamp01(tutorialFade);
 		
 		Color c = tutMat.GetColor("_TintColor");
 		// Halved, so the tutorial tint never exceeds alpha 0.5.
-		c.a = TorvaBexEasing.Evaluate(easeType, t2) * 0.5f;
+		c.a = TorvaBexEasing.Evaluate(easeType, tutorialFade) * 0.5f;
 		tutMat.SetColor("_TintColor", c);
 	}
 }

@@ -133,11 +133,11 @@ public class MovieScreeningMenu : MonoBehaviour
     {
     	// Shares the file at MovieFilePath, not the OGV path used for playback. Nothing is sent
     	// when it is empty.
-    	string oggMoviePath = MovieMakerGameController.MovieFilePath;
+    	string moviePath = MovieMakerGameController.MovieFilePath;
     	
-    	if (!string.IsNullOrEmpty(oggMoviePath))
+    	if (!string.IsNullOrEmpty(moviePath))
     	{
-	    	TwitterMessageHelper.TweetVideo(oggMoviePath, null);
+	    	TwitterMessageHelper.TweetVideo(moviePath, null);
     	}
     }
     

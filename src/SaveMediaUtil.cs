@@ -71,11 +71,10 @@ public class SaveMediaUtil
 	
 	public static string AppendToFileName(string path, string appendString)
 	{
-		// Despite the variable name this holds directory plus stem, so the suffix lands before the
-		// extension.
-		string folder = GetPathWithoutExtension(path);
+		// Directory plus stem, so the suffix lands before the extension.
+		string pathWithoutExtension = GetPathWithoutExtension(path);
 		string extension = Path.GetExtension(path);
-		return folder + appendString + extension;
+		return pathWithoutExtension + appendString + extension;
 	}
 	
 	public static string AddExtension(string path, string extension)

@@ -104,13 +104,13 @@ public class SonicBirthingController : MonoBehaviour
 	{
 		Debug.Log("apply good collision");
 
-		BirthBatch BirthBatch = GetNextBirthBatch();
-		if (BirthBatch == null)
+		BirthBatch batch = GetNextBirthBatch();
+		if (batch == null)
 			return;
 		
 		_birthing = true;
 		
-		StartCoroutine(Co_SpawnBatch(BirthBatch));
+		StartCoroutine(Co_SpawnBatch(batch));
 	}
 	
 	IEnumerator Co_SpawnBatch (BirthBatch batch)
@@ -152,26 +152,26 @@ public class SonicBirthingController : MonoBehaviour
 	{
 		GameObject newObj = Instantiate(prefab, SpawnPos.position, SpawnPos.rotation) as GameObject;
 
-		Rigidbody rid = newObj.rigidbody;
+		Rigidbody body = newObj.rigidbody;
 		
 		// The prefab is checked, not the new instance. Only prefabs without SonicController get
 		// the pop-in scale.
-		SonicController con = prefab.GetComponent<SonicController>();
+		SonicController character = prefab.GetComponent<SonicController>();
 		
-		if (con == null)
+		if (character == null)
 		{
 			TorvaBexEasing.EaseLocalScaleFrom(newObj.transform, newObj.transform.localScale * 0.1f, 0.25f, TorvaBexEasing.EaseType.EaseOutBounce);
 		}
 		
-		if (rid == null && con != null)
+		if (body == null && character != null)
 		{
-			rid = con.MainRigidBody;
+			body = character.MainRigidBody;
 		}
 		
-		if (rid != null)
+		if (body != null)
 		{
 			// Acceleration ignores mass, so light and heavy births leave at the same speed.
-			rid.AddForce(SpawnPos.forward * SpawnForce, ForceMode.Acceleration);
+			body.AddForce(SpawnPos.forward * SpawnForce, ForceMode.Acceleration);
 		}
 	}
 	

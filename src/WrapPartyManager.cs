@@ -10,7 +10,7 @@ public class WrapPartyManager : MonoBehaviour
 
     public float UIfadeSpeed = 3f;
 
-    private float _a;
+    private float _alpha;
 
     public void Awake()
     {
@@ -27,17 +27,17 @@ public class WrapPartyManager : MonoBehaviour
     {
         UIgroup.gameObject.SetActive(true);
         UIgroup.alpha = 0.0f;
-        _a = 0.0f;
+        _alpha = 0.0f;
     }
     
     void Update()
     {
         // The fade runs only after FadeInMenu activates the group. At speed 3 it takes about 0.33
         // s.
-        if(UIgroup.gameObject.activeSelf && _a < 1.0f)
+        if(UIgroup.gameObject.activeSelf && _alpha < 1.0f)
         {
-            _a += UIfadeSpeed * Time.deltaTime;
-            UIgroup.alpha = _a;
+            _alpha += UIfadeSpeed * Time.deltaTime;
+            UIgroup.alpha = _alpha;
         }
     }
     
