@@ -98,8 +98,7 @@ public class CamAimingController : MonoBehaviour
 
     void AimTowardsTarget()
     {
-        Vector3 targetPosition = GetWantedAimPos();
-        HardAimAtPosition(targetPosition);
+        HardAimAtPosition(GetWantedAimPos());
     }
 
     void AimTowardsNormal()

@@ -42,15 +42,14 @@ public class FeedingTube : MonoBehaviour
 			foodToSpawn = FoodPrefabs[Random.Range(0, FoodPrefabs.Length)];
 		}
 		
-		GameObject instance = Spawn(foodToSpawn);
+		Spawn(foodToSpawn);
 		
 		PlayClip(SpawnSound);
 	}
 	
 	public T Spawn<T>(T prefab) where T : Object
 	{
-		T instance = Instantiate(prefab, FoodSpawnPos.position, Random.rotation) as T;
-		return instance;
+		return Instantiate(prefab, FoodSpawnPos.position, Random.rotation) as T;
 	}
 	
 	private void Awake() 

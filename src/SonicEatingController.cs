@@ -47,10 +47,8 @@ public class SonicEatingController : MonoBehaviour
 
     public void OnFoodCollision(TagCollider tagCollider, Collision collision)
     {
-        GameObject go = collision.gameObject;
-
         // The parent is searched so any child collider of the food counts.
-        FoodProp prop = go.GetComponentInParent<FoodProp>();
+        FoodProp prop = collision.gameObject.GetComponentInParent<FoodProp>();
         if (prop == null)
             return;
 
