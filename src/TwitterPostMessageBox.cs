@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class TwitterPostMessageBox : MessageBox {
 
 	/// <summary>
-	/// Both the input field and SanitizePinString cap text at this length.
+	/// Both the input field and TrimToCharLimit cap text at this length.
 	/// </summary>
 	private const int CharLimit = 119;
 
@@ -56,10 +56,10 @@ public class TwitterPostMessageBox : MessageBox {
     public void OnInputFieldChanged()
     {
         // Cuts longer text down to CharLimit, for example 130 characters become 119.
-        MessageText = SanitizePinString( MessageText );
+        MessageText = TrimToCharLimit( MessageText );
     }
 
-    private string SanitizePinString( string input )
+    private string TrimToCharLimit( string input )
     {
         if( input.Length > CharLimit)
         {
