@@ -127,14 +127,14 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 		mbConfig.SpecificPrefab = TwitterAuthPrefab;
 		mbConfig.Title = "Enter PIN";
 		TwitterAuthMessageBox messageBox = null;
-		Func<string> GetCurrentAccessToken = () => {
+		Func<string> GetCurrentPin = () => {
 			return messageBox.PinText;
 		};
 
 		mbConfig.AddButton ("O K", () => {
-			// The PIN the player typed is what gets sent as the access token.
-			string accessToken = GetCurrentAccessToken();
-			TryAuthenticate(accessToken, (response) => {
+			// The PIN the player typed is the verifier that is exchanged for the access token.
+			string pin = GetCurrentPin();
+			TryAuthenticate(pin, (response) => {
 				if (response.Success ()) {
 					MessageBoxManager.Instance.PopMessageBox ();
 					TwitterAPI.Instance.Verify (null);
@@ -151,10 +151,10 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 		messageBox = MessageBoxManager.Instance.ShowMessageBox<TwitterAuthMessageBox> (mbConfig);
 	}
 
-	public static void TryAuthenticate(string token, System.Action<TwitterOAuthTokenResponse> onComplete) {
+	public static void TryAuthenticate(string pin, System.Action<TwitterOAuthTokenResponse> onComplete) {
 		MessageBoxConfig busyMessageConfig = new MessageBoxConfig ("Authenticating", "Please Wait...");
 		MessageBoxManager.Instance.ShowMessageBox (busyMessageConfig);
-		TwitterAPI.Instance.RequestAccessToken(token, (response) => {
+		TwitterAPI.Instance.RequestAccessToken(pin, (response) => {
 			// The busy box must be removed before the callback runs, so that a pop in the callback
 			// closes the PIN box.
 			MessageBoxManager.Instance.PopMessageBox();
