@@ -68,7 +68,7 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 		mbConfig.AddButton ("O K", () => {
 			if(IsAuthenticated ()) {
 				Debug.Log ("is authenticated, starting video stuff");
-				MessageBox busyMessageBox = MessageBoxManager.Instance.ShowBusyMessage ("Video", "Please wait...");
+				MessageBoxManager.Instance.ShowBusyMessage ("Video", "Please wait...");
 				TwitterController.ConvertAndPostAviVideoTweet( fileUrl, GetCurrentTweet(), (bool success) => {
 					// Removes the busy box. On success the second pop also closes the message box;
 					// on failure the message box stays open for a retry.
@@ -133,8 +133,7 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 
 		mbConfig.AddButton ("O K", () => {
 			// The PIN the player typed is the verifier that is exchanged for the access token.
-			string pin = GetCurrentPin();
-			TryAuthenticate(pin, (response) => {
+			TryAuthenticate(GetCurrentPin(), (response) => {
 				if (response.Success ()) {
 					MessageBoxManager.Instance.PopMessageBox ();
 					TwitterAPI.Instance.Verify (null);
@@ -204,7 +203,7 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 		mbConfig.AddButton ("O K", () => {
 			if(IsAuthenticated ()) {
 				Debug.Log ("is authenticated, starting image stuff");
-				MessageBox busyMessageBox = MessageBoxManager.Instance.ShowBusyMessage ("Image", "Please wait...");
+				MessageBoxManager.Instance.ShowBusyMessage ("Image", "Please wait...");
 				TwitterController.UploadPictureAndPostTweet(fileUrl, GetCurrentTweet(), (bool success) => {
 					MessageBoxManager.Instance.PopMessageBox();
 					if (success) {

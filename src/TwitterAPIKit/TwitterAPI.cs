@@ -139,8 +139,7 @@ namespace TwitterAPIKit {
 		public static TwitterAPI Instance {
 			get {
 				if (_instance == null) {
-					GameObject twObject = new GameObject ("TwitterAPI");
-					_instance = twObject.AddComponent<TwitterAPI>();
+					_instance = new GameObject ("TwitterAPI").AddComponent<TwitterAPI>();
 				}
 				return _instance;
 			}
@@ -278,12 +277,10 @@ namespace TwitterAPIKit {
 			StartCoroutine(client.Execute<TwitterOAuthTokenResponse>(request, response => {
 
 				if (response.Success()) {
-					var oauth_token = response.ContentAtKey("oauth_token");
-					var oauth_token_secret = response.ContentAtKey("oauth_token_secret");
 					// Kept so RequestAccessToken can sign the exchange of the verifier for the
 					// lasting token.
-					_temporaryOAuthToken = oauth_token;
-					_temporaryOAuthTokenSecret = oauth_token_secret;
+					_temporaryOAuthToken = response.ContentAtKey("oauth_token");
+					_temporaryOAuthTokenSecret = response.ContentAtKey("oauth_token_secret");
 				} else {
 					Debug.LogError(response.Errors());
 				}
@@ -309,11 +306,9 @@ namespace TwitterAPIKit {
 			
 			StartCoroutine(client.Execute<TwitterOAuthTokenResponse>(request, response => {
 				if (response.Success()) {
-					var oauth_token = response.ContentAtKey("oauth_token");
-					var oauth_token_secret = response.ContentAtKey("oauth_token_secret");
 					// These setters persist the new pair, so IsAuthenticated is true from here on.
-					oauthToken = oauth_token;
-					oauthTokenSecret = oauth_token_secret;
+					oauthToken = response.ContentAtKey("oauth_token");
+					oauthTokenSecret = response.ContentAtKey("oauth_token_secret");
 				} else {
 					Debug.LogError(response.Errors());
 				}
@@ -334,8 +329,7 @@ namespace TwitterAPIKit {
 		}
 
 		public void UploadMedia(string mediaPath, Action<TwitterUploadMediaResponse> onComplete = null) {
-			byte[] file = File.ReadAllBytes (mediaPath);
-			UploadMedia (file, onComplete);
+			UploadMedia (File.ReadAllBytes (mediaPath), onComplete);
 		}
 
 		public void UploadMedia(byte[] file, Action<TwitterUploadMediaResponse> onComplete = null) {
@@ -422,8 +416,7 @@ namespace TwitterAPIKit {
 
 		public void UploadMediaChunked(string mediaPath, Action<TwitterUploadMediaResponse> onFinalize = null) {
 			Debug.Log ("uploading " + mediaPath);
-			byte[] file = File.ReadAllBytes (mediaPath);
-			UploadMediaChunked (file, onFinalize);
+			UploadMediaChunked (File.ReadAllBytes (mediaPath), onFinalize);
 		}
 
 		/// <summary>
@@ -447,14 +440,12 @@ namespace TwitterAPIKit {
 		/// <param name="mediaPath">Path of the file.</param>
 		/// <param name="buildUploadFlow">Build upload flow function.</param>
 		public void UploadMediaChunked(string mediaPath, Func<byte[], Action<TwitterUploadMediaResponse>, Action<TwitterUploadMediaResponse>> buildUploadFlow = null) {
-			byte[] file = File.ReadAllBytes (mediaPath);
-			UploadMediaChunked (file, buildUploadFlow);
+			UploadMediaChunked (File.ReadAllBytes (mediaPath), buildUploadFlow);
 		}
 		public void UploadMediaChunked(byte[] file, Func<byte[], Action<TwitterUploadMediaResponse>, Action<TwitterUploadMediaResponse>> buildUploadFlow = null) {
 			// Passes null as onFinalize, so the default flow ends with no caller callback.
 			buildUploadFlow = buildUploadFlow ?? DefaultBuildUploadFlow;
-			var upload = buildUploadFlow (file, null);
-			UploadMediaChunked_Init(file, upload);
+			UploadMediaChunked_Init(file, buildUploadFlow (file, null));
 		}
 
 		/// <summary>

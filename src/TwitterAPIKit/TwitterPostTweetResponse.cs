@@ -22,8 +22,7 @@ namespace TwitterAPIKit {
 				// MiniJSON gives nested objects as Dictionary<string, object>; a user without
 				// screen_name throws here.
 				Dictionary<string, object> user = (Dictionary<string, object>)ContainsAtKey("user");
-				string screenName = (string)user["screen_name"];
-				return screenName;
+				return (string)user["screen_name"];
 			}
 			return null;
 		}

@@ -36,9 +36,7 @@ namespace WWWKit
                 builder.Append(string.Format("{0}={1}&", Uri.EscapeDataString(param.Key), Uri.EscapeDataString(param.Value)));
             }
 
-            string paramsString = builder.ToString().Substring(0, builder.Length - 1);
-			
-			return paramsString;
+            return builder.ToString().Substring(0, builder.Length - 1);
 		}
 		
 		/// <summary>
@@ -94,9 +92,7 @@ namespace WWWKit
 			
 			// The signature covers the query or form fields. AlwaysMultipart leaves them out and
 			// signs an empty set instead.
-			var authHeader = Authenticator.BuildAuthenticationHeader(url, request.Verb.ToString(), !request.AlwaysMultipart ? request.Parameters : new Dictionary<string, string>());
-			
-			headers["Authorization"] = authHeader;
+			headers["Authorization"] = Authenticator.BuildAuthenticationHeader(url, request.Verb.ToString(), !request.AlwaysMultipart ? request.Parameters : new Dictionary<string, string>());
 
 			_query = new WWW(url, data, headers);
 		}

@@ -47,8 +47,7 @@ namespace WWWKit
 		/// </summary>
 		public IDictionary ContentJson()
 		{
-			var des = (IDictionary) Json.Deserialize(_query.text);
-			return des;
+			return (IDictionary) Json.Deserialize(_query.text);
 		}
 
 		/// <summary>
@@ -81,8 +80,7 @@ namespace WWWKit
 		/// </summary>
 		public HttpStatusCode StatusCode()
 		{
-			var status = Header("STATUS");
-			switch (status)
+			switch (Header("STATUS"))
 			{
 				case "HTTP/1.1 100 Continue":
 					return HttpStatusCode.Continue;
