@@ -512,15 +512,15 @@ namespace TwitterAPIKit {
 			client.Authenticator = OAuth1Authenticator.ForProtectedResource(oauthConsumerKey, oauthConsumerSecret, oauthToken, oauthTokenSecret);
 			
 			//for the callback at the end of the appends
-			Action<TwitterUploadMediaResponse> _onAppendComplete = (finalizeResponse) => {
+			Action<TwitterUploadMediaResponse> _onAppendComplete = (appendResponse) => {
 				
-				if (finalizeResponse.Success()) {
+				if (appendResponse.Success()) {
 					
-					MonoBehaviour.print (finalizeResponse.Content ());
-					MonoBehaviour.print (finalizeResponse.StatusCode ());
+					MonoBehaviour.print (appendResponse.Content ());
+					MonoBehaviour.print (appendResponse.StatusCode ());
 					UploadMediaChunked_Finalize(mediaId);
 				} else {
-					MonoBehaviour.print (finalizeResponse.Errors());
+					MonoBehaviour.print (appendResponse.Errors());
 				}
 				
 			};  //end onAppendComplete
