@@ -68,7 +68,7 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 		mbConfig.AddButton ("O K", () => {
 			if(IsAuthenticated ()) {
 				Debug.Log ("is authenticated, starting video stuff");
-				MessageBox busyMessageBox = MessageBoxManager.Instance.ShowBusyMessage ("Video", "Please wait...");
+				MessageBoxManager.Instance.ShowBusyMessage ("Video", "Please wait...");
 				TwitterController.ConvertAndPostAviVideoTweet( fileUrl, GetCurrentTweet(), (bool success) => {
 					// Removes the busy box. On success the second pop also closes the message box;
 					// on failure the message box stays open for a retry.
@@ -127,14 +127,13 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 		mbConfig.SpecificPrefab = TwitterAuthPrefab;
 		mbConfig.Title = "Enter PIN";
 		TwitterAuthMessageBox messageBox = null;
-		Func<string> GetCurrentAccessToken = () => {
+		Func<string> GetCurrentPin = () => {
 			return messageBox.PinText;
 		};
 
 		mbConfig.AddButton ("O K", () => {
-			// The PIN the player typed is what gets sent as the access token.
-			string accessToken = GetCurrentAccessToken();
-			TryAuthenticate(accessToken, (response) => {
+			// The PIN the player typed is the verifier that is exchanged for the access token.
+			TryAuthenticate(GetCurrentPin(), (response) => {
 				if (response.Success ()) {
 					MessageBoxManager.Instance.PopMessageBox ();
 					TwitterAPI.Instance.Verify (null);
@@ -151,10 +150,10 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 		messageBox = MessageBoxManager.Instance.ShowMessageBox<TwitterAuthMessageBox> (mbConfig);
 	}
 
-	public static void TryAuthenticate(string token, System.Action<TwitterOAuthTokenResponse> onComplete) {
+	public static void TryAuthenticate(string pin, System.Action<TwitterOAuthTokenResponse> onComplete) {
 		MessageBoxConfig busyMessageConfig = new MessageBoxConfig ("Authenticating", "Please Wait...");
 		MessageBoxManager.Instance.ShowMessageBox (busyMessageConfig);
-		TwitterAPI.Instance.RequestAccessToken(token, (response) => {
+		TwitterAPI.Instance.RequestAccessToken(pin, (response) => {
 			// The busy box must be removed before the callback runs, so that a pop in the callback
 			// closes the PIN box.
 			MessageBoxManager.Instance.PopMessageBox();
@@ -204,7 +203,7 @@ public partial class TwitterMessageHelper : MonoBehaviour {
 		mbConfig.AddButton ("O K", () => {
 			if(IsAuthenticated ()) {
 				Debug.Log ("is authenticated, starting image stuff");
-				MessageBox busyMessageBox = MessageBoxManager.Instance.ShowBusyMessage ("Image", "Please wait...");
+				MessageBoxManager.Instance.ShowBusyMessage ("Image", "Please wait...");
 				TwitterController.UploadPictureAndPostTweet(fileUrl, GetCurrentTweet(), (bool success) => {
 					MessageBoxManager.Instance.PopMessageBox();
 					if (success) {
