@@ -81,9 +81,9 @@ public class CustomizerMenu : MonoBehaviour {
 	private void SetTarget(Transform t) {
 		camTargetPosition.rotation = t.rotation;
 		camTargetPosition.position = t.position;
-		Camera cameraStart = t.GetComponent<Camera>();
-		if(cameraStart) {
-			camTargetFOV = cameraStart.fieldOfView;
+		Camera markerCamera = t.GetComponent<Camera>();
+		if(markerCamera) {
+			camTargetFOV = markerCamera.fieldOfView;
 		}
 	}
 
@@ -260,8 +260,8 @@ public class CustomizerMenu : MonoBehaviour {
 	}
 	
 	public IEnumerator UploadAnim() {
-		SoundCustomizer s = FindObjectOfType<SoundCustomizer>();
-		s.DuckMusic();
+		SoundCustomizer sound = FindObjectOfType<SoundCustomizer>();
+		sound.DuckMusic();
 		seganetSymbol.transform.rotation = Quaternion.identity;
 		float startingRotSpeed = 1f;
 		float rotMaxSpeed = 3000f;
@@ -275,7 +275,7 @@ public class CustomizerMenu : MonoBehaviour {
 			rot.speed += 5f;
 			yield return new WaitForEndOfFrame();
 		}
-		s.PlayTwitch();
+		sound.PlayTwitch();
 		CameraFade.StartAlphaFade(Color.white, true, 3, 0);
 		rot.speed = 0;
 		seganetSymbol.transform.rotation = Quaternion.identity;

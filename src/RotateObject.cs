@@ -21,24 +21,24 @@ public class RotateObject : MonoBehaviour {
 	void Update () {
 		// The same angle is applied to every enabled axis, so enabling several spins diagonally at
 		// speed degrees per second.
-		float transition = 1 * speed * Time.deltaTime;
-		Vector3 trans = new Vector3(0,0,0);
+		float angle = 1 * speed * Time.deltaTime;
+		Vector3 rotation = new Vector3(0,0,0);
 		if(axisY == true) {
-			trans.y = transition;
+			rotation.y = angle;
 		}
 		if(axisX == true) {
-			trans.x = transition;
+			rotation.x = angle;
 		}
 		if(axisZ == true) {
-			trans.z = transition;
+			rotation.z = angle;
 		}
 		if(negative == true) {
-			trans *= -1;
+			rotation *= -1;
 		}
 		Space space = Space.World;
 		if(local == true) {
 			space = Space.Self;
 		}		
-		transform.Rotate(trans.x, trans.y, trans.z, space);
+		transform.Rotate(rotation.x, rotation.y, rotation.z, space);
 	}
 }

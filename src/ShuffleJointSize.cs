@@ -71,14 +71,14 @@ public class ShuffleJointSize : MonoBehaviour {
 		for(int i = 0; i < joints.Length; i++) {
 			// Uniform scale is read from x alone and eased toward the target; jointTargetScale
 			// must be at least as long as joints.
-			float sc = 1 * Mathf.Lerp(joints[i].localScale.x, jointTargetScale[i], Time.deltaTime * speed);
-			joints[i].localScale = new Vector3(sc, sc, sc);
+			float scale = 1 * Mathf.Lerp(joints[i].localScale.x, jointTargetScale[i], Time.deltaTime * speed);
+			joints[i].localScale = new Vector3(scale, scale, scale);
 		}
-		float shc = 1 * Mathf.Lerp(headJoint.localScale.x, headJointTargetScale, Time.deltaTime * speed);
-		headJoint.localScale = new Vector3(shc, shc, shc);
+		float headScale = 1 * Mathf.Lerp(headJoint.localScale.x, headJointTargetScale, Time.deltaTime * speed);
+		headJoint.localScale = new Vector3(headScale, headScale, headScale);
 		for(int i = 0; i < feetJoints.Length; i++) {
-			float fsc = 1 * Mathf.Lerp(feetJoints[i].localScale.x, feetJointsTargetScale[i], Time.deltaTime * speed);
-			feetJoints[i].localScale = new Vector3(fsc, fsc, fsc);
+			float footScale = 1 * Mathf.Lerp(feetJoints[i].localScale.x, feetJointsTargetScale[i], Time.deltaTime * speed);
+			feetJoints[i].localScale = new Vector3(footScale, footScale, footScale);
 		}
 		
 		bgMat.color = Color.Lerp(bgMat.color, bgTargetColor, Time.deltaTime * speed);
