@@ -153,8 +153,7 @@ public class CustomizerMenu : MonoBehaviour {
 		{
 			// Requires a CreateNewName in the scene; the name becomes the file stem and gets a
 			// timestamp suffix.
-			string name = FindObjectOfType<CreateNewName>().currentName;
-			_lastScreenshotPath = SaveMediaUtil.GetCustomizerFilePath(name, ".png");
+			_lastScreenshotPath = SaveMediaUtil.GetCustomizerFilePath(FindObjectOfType<CreateNewName>().currentName, ".png");
 			Debug.Log(_lastScreenshotPath);
 			Application.CaptureScreenshot(_lastScreenshotPath);
 		}
@@ -253,8 +252,7 @@ public class CustomizerMenu : MonoBehaviour {
 		mode = Mode.seganet;
 		SetTarget(camSeganetPosition);
 		seganetOKMenu.SetActive(false);
-		string name = FindObjectOfType<CreateNewName>().currentName;
-		SecretDataTracker.CreateCharacter(name);
+		SecretDataTracker.CreateCharacter(FindObjectOfType<CreateNewName>().currentName);
 		SecretDataTracker.SetSonicColor(FindObjectOfType<ShuffleJointSize>().GetSonicColor());
 		StartCoroutine(UploadAnim());
 	}

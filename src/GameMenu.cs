@@ -350,8 +350,8 @@ public class GameMenu : MonoBehaviour
             AspectRatioController.Instance.CurrentHeight);
 
         // Pitch moves a quarter of the way to the scale ratio: with CurrentResScale twice the
-        // default, 1 + (0.5 - 1) * 0.25 = 0.875. Float casts avoid integer division.
-        menuMusic.pitch = Mathf.Lerp(1.0f, (float)AspectRatioController.DefaultResScale / (float)AspectRatioController.Instance.CurrentResScale, 0.25f);
+        // default, 1 + (0.5 - 1) * 0.25 = 0.875. The float cast avoids integer division.
+        menuMusic.pitch = Mathf.Lerp(1.0f, (float)AspectRatioController.DefaultResScale / AspectRatioController.Instance.CurrentResScale, 0.25f);
     }
 
     public void OpenVersionUpdateUrl()

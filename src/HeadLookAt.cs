@@ -53,8 +53,7 @@ public class HeadLookAt : MonoBehaviour {
 	}
 	
 	public void Reset() {
-		Quaternion jointTarget = origHeadRot;
-		headJoint.localRotation = jointTarget;
+		headJoint.localRotation = origHeadRot;
 		PickRandomLookPoint();
 	}
 	

@@ -121,8 +121,7 @@ public class ShuffleJointSize : MonoBehaviour {
 	public void ShuffleHead() {
 		sound.PlayTwitch();
 		sound.PlayCreak();
-		float sc = Random.Range(minScale, maxScale);
-		headJointTargetScale = sc;
+		headJointTargetScale = Random.Range(minScale, maxScale);
 		sound.RandomlyEffectMusic();
 		SaveSonic();
 	}
@@ -131,8 +130,7 @@ public class ShuffleJointSize : MonoBehaviour {
 		sound.PlayTwitch();
 		sound.PlayCreak();
 		for(int i = 0; i < feetJointsTargetScale.Length; i++) {
-			float sc = Random.Range(minScale, maxScale);
-			feetJointsTargetScale[i] = sc;
+			feetJointsTargetScale[i] = Random.Range(minScale, maxScale);
 		}
 		sound.RandomlyEffectMusic();
 		SaveSonic();
@@ -150,8 +148,7 @@ public class ShuffleJointSize : MonoBehaviour {
 		sound.PlayTwitch();
 		sound.PlayCreak();
 		for(int i = 0; i < joints.Length; i++) {
-			float sc = Random.Range(minScale, maxScale);
-			jointTargetScale[i] = sc;
+			jointTargetScale[i] = Random.Range(minScale, maxScale);
 		}
 		sound.RandomlyEffectMusic();
 		SaveSonic();
