@@ -252,7 +252,7 @@ public class GameMenu : MonoBehaviour
         // At 60 fps about 7% of the remaining gap is closed per frame.
         musicFilter.cutoffFrequency = Mathf.Lerp(musicFilter.cutoffFrequency, musicFilterTargetValue, musicFilterChangeSpeed * Time.deltaTime);
 
-        // ocuCluss specific
+        // Oculus specific
         if (MenuState == State.Oculus)
         {
             // Counts as connected when at least one sensor is reported.
@@ -341,7 +341,7 @@ public class GameMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Also called from Awake, so AspectRatioController.Instance must exist by then.
+    /// Also called from Awake; AspectRatioController.Instance creates the controller if needed.
     /// </summary>
     private void UpdateScreenSizeText()
     {

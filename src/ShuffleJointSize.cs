@@ -156,8 +156,6 @@ public class ShuffleJointSize : MonoBehaviour {
 
 	public void SaveSonic()
 	{
-		// Passes the live arrays themselves; later shuffles change them in place, so a reference
-		// held by the tracker sees those changes too.
 		SecretDataTracker.SetJointScale(new MySonicData{baseJointScale = jointTargetScale, feetJointScale = feetJointsTargetScale, headJointScale = headJointTargetScale});
 	}
 
