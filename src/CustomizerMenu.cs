@@ -81,9 +81,9 @@ public class CustomizerMenu : MonoBehaviour {
 	private void SetTarget(Transform t) {
 		camTargetPosition.rotation = t.rotation;
 		camTargetPosition.position = t.position;
-		Camera cameraStart = t.GetComponent<Camera>();
-		if(cameraStart) {
-			camTargetFOV = cameraStart.fieldOfView;
+		Camera markerCamera = t.GetComponent<Camera>();
+		if(markerCamera) {
+			camTargetFOV = markerCamera.fieldOfView;
 		}
 	}
 
@@ -153,8 +153,7 @@ public class CustomizerMenu : MonoBehaviour {
 		{
 			// Requires a CreateNewName in the scene; the name becomes the file stem and gets a
 			// timestamp suffix.
-			string name = FindObjectOfType<CreateNewName>().currentName;
-			_lastScreenshotPath = SaveMediaUtil.GetCustomizerFilePath(name, ".png");
+			_lastScreenshotPath = SaveMediaUtil.GetCustomizerFilePath(FindObjectOfType<CreateNewName>().currentName, ".png");
 			Debug.Log(_lastScreenshotPath);
 			Application.CaptureScreenshot(_lastScreenshotPath);
 		}
@@ -253,15 +252,14 @@ public class CustomizerMenu : MonoBehaviour {
 		mode = Mode.seganet;
 		SetTarget(camSeganetPosition);
 		seganetOKMenu.SetActive(false);
-		string name = FindObjectOfType<CreateNewName>().currentName;
-		SecretDataTracker.CreateCharacter(name);
+		SecretDataTracker.CreateCharacter(FindObjectOfType<CreateNewName>().currentName);
 		SecretDataTracker.SetSonicColor(FindObjectOfType<ShuffleJointSize>().GetSonicColor());
 		StartCoroutine(UploadAnim());
 	}
 	
 	public IEnumerator UploadAnim() {
-		SoundCustomizer s = FindObjectOfType<SoundCustomizer>();
-		s.DuckMusic();
+		SoundCustomizer sound = FindObjectOfType<SoundCustomizer>();
+		sound.DuckMusic();
 		seganetSymbol.transform.rotation = Quaternion.identity;
 		float startingRotSpeed = 1f;
 		float rotMaxSpeed = 3000f;
@@ -275,7 +273,7 @@ public class CustomizerMenu : MonoBehaviour {
 			rot.speed += 5f;
 			yield return new WaitForEndOfFrame();
 		}
-		s.PlayTwitch();
+		sound.PlayTwitch();
 		CameraFade.StartAlphaFade(Color.white, true, 3, 0);
 		rot.speed = 0;
 		seganetSymbol.transform.rotation = Quaternion.identity;

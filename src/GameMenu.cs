@@ -252,7 +252,7 @@ public class GameMenu : MonoBehaviour
         // At 60 fps about 7% of the remaining gap is closed per frame.
         musicFilter.cutoffFrequency = Mathf.Lerp(musicFilter.cutoffFrequency, musicFilterTargetValue, musicFilterChangeSpeed * Time.deltaTime);
 
-        // ocuCluss specific
+        // Oculus specific
         if (MenuState == State.Oculus)
         {
             // Counts as connected when at least one sensor is reported.
@@ -341,7 +341,7 @@ public class GameMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Also called from Awake, so AspectRatioController.Instance must exist by then.
+    /// Also called from Awake; AspectRatioController.Instance creates the controller if needed.
     /// </summary>
     private void UpdateScreenSizeText()
     {
@@ -350,8 +350,8 @@ public class GameMenu : MonoBehaviour
             AspectRatioController.Instance.CurrentHeight);
 
         // Pitch moves a quarter of the way to the scale ratio: with CurrentResScale twice the
-        // default, 1 + (0.5 - 1) * 0.25 = 0.875. Float casts avoid integer division.
-        menuMusic.pitch = Mathf.Lerp(1.0f, (float)AspectRatioController.DefaultResScale / (float)AspectRatioController.Instance.CurrentResScale, 0.25f);
+        // default, 1 + (0.5 - 1) * 0.25 = 0.875. The float cast avoids integer division.
+        menuMusic.pitch = Mathf.Lerp(1.0f, (float)AspectRatioController.DefaultResScale / AspectRatioController.Instance.CurrentResScale, 0.25f);
     }
 
     public void OpenVersionUpdateUrl()

@@ -71,14 +71,14 @@ public class ShuffleJointSize : MonoBehaviour {
 		for(int i = 0; i < joints.Length; i++) {
 			// Uniform scale is read from x alone and eased toward the target; jointTargetScale
 			// must be at least as long as joints.
-			float sc = 1 * Mathf.Lerp(joints[i].localScale.x, jointTargetScale[i], Time.deltaTime * speed);
-			joints[i].localScale = new Vector3(sc, sc, sc);
+			float scale = 1 * Mathf.Lerp(joints[i].localScale.x, jointTargetScale[i], Time.deltaTime * speed);
+			joints[i].localScale = new Vector3(scale, scale, scale);
 		}
-		float shc = 1 * Mathf.Lerp(headJoint.localScale.x, headJointTargetScale, Time.deltaTime * speed);
-		headJoint.localScale = new Vector3(shc, shc, shc);
+		float headScale = 1 * Mathf.Lerp(headJoint.localScale.x, headJointTargetScale, Time.deltaTime * speed);
+		headJoint.localScale = new Vector3(headScale, headScale, headScale);
 		for(int i = 0; i < feetJoints.Length; i++) {
-			float fsc = 1 * Mathf.Lerp(feetJoints[i].localScale.x, feetJointsTargetScale[i], Time.deltaTime * speed);
-			feetJoints[i].localScale = new Vector3(fsc, fsc, fsc);
+			float footScale = 1 * Mathf.Lerp(feetJoints[i].localScale.x, feetJointsTargetScale[i], Time.deltaTime * speed);
+			feetJoints[i].localScale = new Vector3(footScale, footScale, footScale);
 		}
 		
 		bgMat.color = Color.Lerp(bgMat.color, bgTargetColor, Time.deltaTime * speed);
@@ -121,8 +121,7 @@ public class ShuffleJointSize : MonoBehaviour {
 	public void ShuffleHead() {
 		sound.PlayTwitch();
 		sound.PlayCreak();
-		float sc = Random.Range(minScale, maxScale);
-		headJointTargetScale = sc;
+		headJointTargetScale = Random.Range(minScale, maxScale);
 		sound.RandomlyEffectMusic();
 		SaveSonic();
 	}
@@ -131,8 +130,7 @@ public class ShuffleJointSize : MonoBehaviour {
 		sound.PlayTwitch();
 		sound.PlayCreak();
 		for(int i = 0; i < feetJointsTargetScale.Length; i++) {
-			float sc = Random.Range(minScale, maxScale);
-			feetJointsTargetScale[i] = sc;
+			feetJointsTargetScale[i] = Random.Range(minScale, maxScale);
 		}
 		sound.RandomlyEffectMusic();
 		SaveSonic();
@@ -150,8 +148,7 @@ public class ShuffleJointSize : MonoBehaviour {
 		sound.PlayTwitch();
 		sound.PlayCreak();
 		for(int i = 0; i < joints.Length; i++) {
-			float sc = Random.Range(minScale, maxScale);
-			jointTargetScale[i] = sc;
+			jointTargetScale[i] = Random.Range(minScale, maxScale);
 		}
 		sound.RandomlyEffectMusic();
 		SaveSonic();
@@ -159,8 +156,6 @@ public class ShuffleJointSize : MonoBehaviour {
 
 	public void SaveSonic()
 	{
-		// Passes the live arrays themselves; later shuffles change them in place, so a reference
-		// held by the tracker sees those changes too.
 		SecretDataTracker.SetJointScale(new MySonicData{baseJointScale = jointTargetScale, feetJointScale = feetJointsTargetScale, headJointScale = headJointTargetScale});
 	}
 
