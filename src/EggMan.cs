@@ -5,7 +5,7 @@ public class EggMan : MonoBehaviour {
 
 	float baseFov = 100.0f;
 	float fov = 100.0f;
-	float targov = 100.0f;
+	float targetFov = 100.0f;
 
 	public PlayerScript playr;
 
@@ -61,11 +61,11 @@ public class EggMan : MonoBehaviour {
 		Vector3 toEgg = transform.position - playr.pos;
 		// Dot above 0.998 means the egg lies within about 3.6 degrees of the player's view
 		// direction.
-		float changfuck = Vector3.Dot(toEgg.normalized, playr.dir.normalized);
+		float facing = Vector3.Dot(toEgg.normalized, playr.dir.normalized);
 
 		// Staring zooms to 4 degrees and lowers mouse sensitivity to 0.5 so aim stays steady.
-		if (changfuck > 0.998 && started && !dont) {
-			targov = 4;
+		if (facing > 0.998 && started && !dont) {
+			targetFov = 4;
 			tinyScale = 0.05f;
 			starTicker+=Time.deltaTime;
 			cam.SetFov(4, 7, 0.05f, 13, false);
@@ -73,7 +73,7 @@ public class EggMan : MonoBehaviour {
 			sY = 0.5f;
 
 		} else {
-			targov = m_game.IsOcculus() ? 100 : 80;
+			targetFov = m_game.IsOcculus() ? 100 : 80;
 			tinyScale = 1;
 		}
 
@@ -82,7 +82,7 @@ public class EggMan : MonoBehaviour {
 		smooth.sensitivityY = Mathf.Lerp(smooth.sensitivityY, sY, Time.deltaTime * 2);
 
 		// Any glance away resets the stare timer; 0.8 s of continuous stare starts the wave once.
-		if (changfuck <= 0.998) {
+		if (facing <= 0.998) {
 			starTicker = 0;
 		}
 
@@ -91,11 +91,11 @@ public class EggMan : MonoBehaviour {
 			gameObject.GetComponent<Animation>()["eggwave"].speed = 3.0f;
 			gameObject.GetComponent<Animation>()["eggwave"].layer = 4;
 			gameObject.GetComponent<Animation>().CrossFade("eggwave");
-			StartCoroutine(fuck());
+			StartCoroutine(EndStareZoom());
 		}
 	}
 
-	IEnumerator fuck() {
+	IEnumerator EndStareZoom() {
 		// Three seconds after the wave, the stare zoom is turned off for good.
 		yield return new WaitForSeconds(3);
 		dont = true;

@@ -135,12 +135,12 @@ public class Roomate_Camera : MonoBehaviour {
 
 	private IEnumerator FadeOut(){
 		
-		var m_timerr = 0f;
-		while( m_timerr < 1.0f ){ 
-			m_timerr += 0.07f;		
+		var timer = 0f;
+		while( timer < 1.0f ){ 
+			timer += 0.07f;		
 			// The timer steps by 0.07, giving 15 steps. The bar size grows from 0 to 0.5, closing
 			// the view from top and bottom to zero height.
-			var size = TorvaBexEasing.EaseOutCubic(0,1,Mathf.Clamp01(m_timerr)) * 0.5f;
+			var size = TorvaBexEasing.EaseOutCubic(0,1,Mathf.Clamp01(timer)) * 0.5f;
 			
 			if(IsOcculus){
 				rightCam.rect = new Rect(0.5f, size,4.999999f, 1f-(size*2f));

@@ -11,7 +11,7 @@ public class Roomate_TitleSounds : MonoBehaviour {
 	float fadeOutTime = 1.0f;
 	float delay = 2.0f;
 	
-	bool yes;
+	bool strumOneNext;
 	
 	public bool fadeOut = false;
 	
@@ -29,12 +29,12 @@ public class Roomate_TitleSounds : MonoBehaviour {
 			delay -= Time.deltaTime;
 			if(delay < 0 && !fadeOut){
 				delay = 9f;
-				if(yes){
+				if(strumOneNext){
 					strumOne.Play();
 				}else{
 					strumTwo.Play();
 				}
-				yes = !yes;
+				strumOneNext = !strumOneNext;
 			}
 		}
 		

@@ -8,7 +8,7 @@ public class closemine : MonoBehaviour
 
 	bool actuallycoles;
 
-	float deltyy;
+	float delay;
 
 	void Start () 
 	{
@@ -23,8 +23,8 @@ public class closemine : MonoBehaviour
 		{
 			up.renderer.enabled = true;
 			low.renderer.enabled = true;
-			deltyy -= Time.deltaTime;
-			if (deltyy < 0f)
+			delay -= Time.deltaTime;
+			if (delay < 0f)
 			{
 				// The upper lid moves down 0.05 units per second and the lower lid moves up 0.04
 				// per second.
