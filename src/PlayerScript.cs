@@ -69,11 +69,11 @@ public class PlayerScript : MonoBehaviour
     public Transform realWrist;
     public Transform realHand;
     public Transform realThumb;
-    private Vector3 rSR = new Vector3(332.3f, 358.5f, 20.9f);
-    private Vector3 rER = new Vector3(18.3f, 102.5f, 319.7f);
-    private Vector3 rWR = new Vector3(1.31f, 13.13f, 43.4f);
-    private Vector3 rHR = new Vector3(31.3f, 313.9f, 296.6f);
-    private Vector3 rTR = new Vector3(46.21f, 348.6f, 333.21f);
+    private Vector3 realShoulderRot = new Vector3(332.3f, 358.5f, 20.9f);
+    private Vector3 realElbowRot = new Vector3(18.3f, 102.5f, 319.7f);
+    private Vector3 realWristRot = new Vector3(1.31f, 13.13f, 43.4f);
+    private Vector3 realHandRot = new Vector3(31.3f, 313.9f, 296.6f);
+    private Vector3 realThumbRot = new Vector3(46.21f, 348.6f, 333.21f);
     private Vector3 pinkyHold = new Vector3(38f, 356f, 55f);
     private Vector3 ringHold = new Vector3(48f, 41f, 76f);
     private Vector3 middleHold = new Vector3(29f, 13f, 26f);
@@ -250,9 +250,9 @@ public class PlayerScript : MonoBehaviour
         if (claving)
         {
             clav.localEulerAngles = Vector3.Slerp(clav.localEulerAngles, clavRot, Time.deltaTime * 3f);
-            realWrist.localEulerAngles = Vector3.Slerp(realWrist.localEulerAngles, rWR, Time.deltaTime * 2.8f);
-            realHand.localEulerAngles = Vector3.Slerp(realHand.localEulerAngles, rHR, Time.deltaTime * 2.8f);
-            realThumb.localEulerAngles = Vector3.Slerp(realThumb.localEulerAngles, rTR, Time.deltaTime * 2.8f);
+            realWrist.localEulerAngles = Vector3.Slerp(realWrist.localEulerAngles, realWristRot, Time.deltaTime * 2.8f);
+            realHand.localEulerAngles = Vector3.Slerp(realHand.localEulerAngles, realHandRot, Time.deltaTime * 2.8f);
+            realThumb.localEulerAngles = Vector3.Slerp(realThumb.localEulerAngles, realThumbRot, Time.deltaTime * 2.8f);
         }
     }
 
