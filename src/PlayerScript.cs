@@ -170,8 +170,7 @@ public class PlayerScript : MonoBehaviour
 
             if(h.transform.gameObject.GetComponent<Roommate_LookObject>())
             {
-                var z = h.transform.gameObject.GetComponent<Roommate_LookObject>();
-                z.Hit(h);
+                h.transform.gameObject.GetComponent<Roommate_LookObject>().Hit(h);
             }
 
             if(h.transform.name == "screen")
@@ -237,11 +236,9 @@ public class PlayerScript : MonoBehaviour
 
         // t = deltaTime * 5 gives an ease that depends on frame rate. At 60 fps each frame closes
         // about 8% (5/60) of the remaining gap.
-        var tgb = Quaternion.Euler(m_targetBase);
-        thumbBase.localRotation = Quaternion.Slerp(thumbBase.localRotation, tgb, Time.deltaTime * 5f);
+        thumbBase.localRotation = Quaternion.Slerp(thumbBase.localRotation, Quaternion.Euler(m_targetBase), Time.deltaTime * 5f);
 
-        var tgk = Quaternion.Euler(m_targetKnuckle);
-        thumbKnuckle.localRotation = Quaternion.Slerp(thumbKnuckle.localRotation, tgk, Time.deltaTime * 5f);
+        thumbKnuckle.localRotation = Quaternion.Slerp(thumbKnuckle.localRotation, Quaternion.Euler(m_targetKnuckle), Time.deltaTime * 5f);
         thumbKnuckle.localPosition = Vector3.Lerp(thumbKnuckle.localPosition, m_targetKnucklePos, Time.deltaTime * 5f);
 
 

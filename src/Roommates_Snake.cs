@@ -70,8 +70,7 @@ public class Roommates_Snake : MonoBehaviour {
 		m_height = (int)(bounds.size.z / size);
 
 		float diffWidth = bounds.size.x % (m_width * size);
-		float c = bounds.size.z % (m_height * size);
-		float diffHeight = c;
+		float diffHeight = bounds.size.z % (m_height * size);
 		diffHeight = diffHeight + (size);
 		diffWidth += size;
 

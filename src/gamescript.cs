@@ -1017,12 +1017,9 @@ public class gamescript : MonoBehaviour{
 				m_player.grabPhone = true;
 			}
 			
-			Vector3 randomIQ = Random.insideUnitSphere*4.1f;
-			
-			
 			// The random offset of radius 4.1 times the small rate 0.1*deltaTime makes the phone
 			// wander around the target instead of settling on it.
-			phone.transform.position = Vector3.Lerp(phone.transform.position, phoneNewPosition + randomIQ, 0.1f*Time.deltaTime);
+			phone.transform.position = Vector3.Lerp(phone.transform.position, phoneNewPosition + Random.insideUnitSphere*4.1f, 0.1f*Time.deltaTime);
 			m_phone.transform.localEulerAngles = Vector3.Slerp(m_phone.transform.localEulerAngles, new Vector3(45, 183, 293), Time.deltaTime);
 			m_phone.transform.localPosition = phoneBasePos + (Vector3)Random.insideUnitCircle*0.01f;
 			
