@@ -219,7 +219,7 @@ public class Roommate_Void : MonoBehaviour
 			}
 			
 			voidSound.GetComponent<AudioLowPassFilter>().enabled = true;
-			voidSound.GetComponent<AudioLowPassFilter>().cutoffFrequency = (float)highPassRange;
+			voidSound.GetComponent<AudioLowPassFilter>().cutoffFrequency = highPassRange;
 
 			// The field of view widens linearly over 5 s, from 20/23 up to 100/111. It uses the
 			// timer value from before this frame's increment.

@@ -86,7 +86,7 @@ public class Roommates_Snake : MonoBehaviour {
 
 		for (int x = 0; x < m_width; x++) {
 			for (int y = 0; y < m_height; y++) {
-				GameObject q = GameObject.CreatePrimitive(PrimitiveType.Quad) as GameObject;
+				GameObject q = GameObject.CreatePrimitive(PrimitiveType.Quad);
 				q.transform.position = management + new Vector3(-size * x, 0.02f, size * y);
 				q.transform.localScale = Vector3.one * size * m_buffer;
 				q.transform.forward = Vector3.down;
