@@ -120,7 +120,7 @@ public class Roommate_Void : MonoBehaviour
 
 	public Roommates_Finger finger;
 
-	private bool m_dfdoneFade;
+	private bool m_fadeStarted;
 
 	private bool one, two, three, four, five;
 
@@ -138,7 +138,7 @@ public class Roommate_Void : MonoBehaviour
 
 	private float m_veryOverallTimer;
 
-	private int highPassRange = 22000;
+	private int lowPassCutoff = 22000;
 	
     void Update()
     {
@@ -213,13 +213,13 @@ public class Roommate_Void : MonoBehaviour
 		{
 			// The cutoff drops by 1000 per frame, not per second. Going from 22000 to 2000 takes
 			// 20 frames.
-			if (highPassRange > 2000)
+			if (lowPassCutoff > 2000)
 			{
-				highPassRange -= 1000;
+				lowPassCutoff -= 1000;
 			}
 			
 			voidSound.GetComponent<AudioLowPassFilter>().enabled = true;
-			voidSound.GetComponent<AudioLowPassFilter>().cutoffFrequency = highPassRange;
+			voidSound.GetComponent<AudioLowPassFilter>().cutoffFrequency = lowPassCutoff;
 
 			// The field of view widens linearly over 5 s, from 20/23 up to 100/111. It uses the
 			// timer value from before this frame's increment.
@@ -237,7 +237,7 @@ public class Roommate_Void : MonoBehaviour
 					// Each footstep plays once per downward crossing of the threshold. The flag is
 					// set again only after the foot rises back above it.
 					if (slf)
-						sounds.PlayFootSteps(pitchVol,volSound);
+						sounds.PlayFootSteps(stepPitch,stepVolume);
 					
 					slf = false;
 				} else
@@ -248,7 +248,7 @@ public class Roommate_Void : MonoBehaviour
 				if (sonicRightFoot.position.y < endFootHeight - 0.38f)
 				{
 					if (srf)
-						sounds.PlayFootSteps (pitchVol, volSound);
+						sounds.PlayFootSteps (stepPitch, stepVolume);
 					
 					srf = false;
 				} else
@@ -262,9 +262,9 @@ public class Roommate_Void : MonoBehaviour
 					if (nlf)
 					{
 						if (!isGrassNow)
-							sounds.PlayFootSteps(pitchVol, volSound);
+							sounds.PlayFootSteps(stepPitch, stepVolume);
 						else
-							sounds.PlayGrass(pitchVol, volSound);
+							sounds.PlayGrass(stepPitch, stepVolume);
 					}
 					nlf = false;
 				} else {
@@ -276,9 +276,9 @@ public class Roommate_Void : MonoBehaviour
 					if (nrf)
 					{
 						if (!isGrassNow)
-							sounds.PlayFootSteps (pitchVol, volSound);
+							sounds.PlayFootSteps (stepPitch, stepVolume);
 						else
-							sounds.PlayGrass (pitchVol, volSound);
+							sounds.PlayGrass (stepPitch, stepVolume);
 					}
 					nrf = false;
 				} else
@@ -338,10 +338,10 @@ public class Roommate_Void : MonoBehaviour
 			if (Vector3.Distance(m_camTrans.position, keyTarget.position) < 0.3f)
 			{
 				overallTime += Time.deltaTime;
-				// The doIt flag makes the ground fade and the animation start happen only once.
-				if (overallTime > 1 && doIt)
+				// groundFadePending makes the ground fade and the animation start happen only once.
+				if (overallTime > 1 && groundFadePending)
 				{
-					doIt = false;
+					groundFadePending = false;
 					normMan.speed = 1;
 					sonicMan.speed = 1;
 					StartCoroutine(FadeInGround());
@@ -358,9 +358,9 @@ public class Roommate_Void : MonoBehaviour
 				speed = 5.5f;
 			}
 
-			if (overallTime > 9 && !m_dfdoneFade)
+			if (overallTime > 9 && !m_fadeStarted)
 			{
-				m_dfdoneFade = true;
+				m_fadeStarted = true;
 				StartCoroutine(Fade());
 			}
 			if (overallTime > 10 && !two)
@@ -434,8 +434,8 @@ public class Roommate_Void : MonoBehaviour
 			ringPickUp.volume = time;
 			sonicMusic.pitch = Mathf.Lerp (0.7f, 1, time);
 			ringPickUp.pitch = Mathf.Lerp (0.7f, 1, time);
-			volSound = time;
-			pitchVol = Mathf.Lerp (0.7f, 1, time);
+			stepVolume = time;
+			stepPitch = Mathf.Lerp (0.7f, 1, time);
 			lowpass.cutoffFrequency = 22000 * time2;
 			yield return new WaitForSeconds (0.02f);
 		}
@@ -515,9 +515,9 @@ public class Roommate_Void : MonoBehaviour
 	{
 		while(true)
 		{
-			GameObject tree = Instantiate(ringSpawnPoint, ringSpawnPoint.transform.position, ringSpawnPoint.transform.rotation) as GameObject;
+			GameObject ring = Instantiate(ringSpawnPoint, ringSpawnPoint.transform.position, ringSpawnPoint.transform.rotation) as GameObject;
 			
-			tree.GetComponent<Roommate_VoidRing>().enabled = true;
+			ring.GetComponent<Roommate_VoidRing>().enabled = true;
 
 			// Rings spawn at random intervals between 0.5 s and 1.3 s.
 			yield return new WaitForSeconds(UnityEngine.Random.RandomRange(0.5f, 1.3f));
@@ -534,7 +534,7 @@ public class Roommate_Void : MonoBehaviour
 
 	public GameObject ringSpawnPoint;
 
-	float volSound = 1, pitchVol = 1;
+	float stepVolume = 1, stepPitch = 1;
 
 	public Transform keyFrameFour;
 
@@ -542,7 +542,7 @@ public class Roommate_Void : MonoBehaviour
 
 	public AudioSource voidSound;
 
-	private bool doIt = true;
+	private bool groundFadePending = true;
 
 	private IEnumerator MorphToGreen()
 	{
