@@ -85,8 +85,8 @@ public class SonicScript : MonoBehaviour
 
 		// These are the eye rotations the quiver jitters around. They are taken in Start, before
 		// any look-driven offset.
-		rs = rightEye.localEulerAngles;
-		ls = leftEye.localEulerAngles;
+		rightEyeRest = rightEye.localEulerAngles;
+		leftEyeRest = leftEye.localEulerAngles;
 	}
 
 	public bool firstUp = true;
@@ -103,7 +103,7 @@ public class SonicScript : MonoBehaviour
 
 	public bool spinMode =false;
 
-	private float m_lkaughTimer = 10f;
+	private float m_laughTimer = 10f;
 
 	public AudioSource laugh;
 	public AudioSource rings;
@@ -293,7 +293,7 @@ public class SonicScript : MonoBehaviour
 	    // second slap until the first finishes.
 	    if (tickleAmount > 0.2f && !laughing && !overrideSlapHand && !spinMode && !footMode)
 	    {
-	    	Vector3 momoq = sonicHandTarget.position;
+	    	Vector3 handTargetBefore = sonicHandTarget.position;
 	    	Vector3 towardsPlayer = Vector3.Normalize((player.ikTarget.position - shoulder.position)); 
 	    	towardsPlayer.y = 0f;
 
@@ -303,7 +303,7 @@ public class SonicScript : MonoBehaviour
 	    	sonicHandTarget.position = player.ikTarget.position + (towardsPlayer+Vector3.forward).normalized;
 
 	    	// The push the player receives is four times the hand target's displacement.
-	    	player.Slap((momoq - sonicHandTarget.position)*4f);
+	    	player.Slap((handTargetBefore - sonicHandTarget.position)*4f);
 
 	    	animation.Blend("SonicSlap",1f,0.3f);
 	    	disableSecondaryStuff = true;
@@ -358,8 +358,8 @@ public class SonicScript : MonoBehaviour
 	}
 
 	public bool dontThumbs = false;
-    private Vector3 rs;
-    private Vector3 ls;
+    private Vector3 rightEyeRest;
+    private Vector3 leftEyeRest;
     private bool quiver = false;
     private float quiverTimer = 0f;
 
@@ -433,8 +433,8 @@ public class SonicScript : MonoBehaviour
 		if (quiver)
 		{
 			quiverTimer += Time.deltaTime;
-			rightEye.localEulerAngles = (rs + Random.insideUnitSphere * 1f);
-			leftEye.localEulerAngles = (ls + Random.insideUnitSphere * 1f);
+			rightEye.localEulerAngles = (rightEyeRest + Random.insideUnitSphere * 1f);
+			leftEye.localEulerAngles = (leftEyeRest + Random.insideUnitSphere * 1f);
 
 			// The brow narrows by 10% per second of quivering, at most to 60% of browHeight after
 			// 4 s.
@@ -446,17 +446,17 @@ public class SonicScript : MonoBehaviour
         // 1 at 1 s.
         earScore = Mathf.Clamp01(timelookatear-1f);
 
-        if (!laughing && tickleMode && (m_lkaughTimer < 0f) && !spinMode)
+        if (!laughing && tickleMode && (m_laughTimer < 0f) && !spinMode)
         {
         	animation.Blend("SonicLaugh",1f,0.3f);
         	laughingCo = StartCoroutine(Laugh(animation["SonicLaugh"].length));
         	// Laughs repeat every 7 to 9 s of tickle mode. The countdown only runs while
         	// tickleMode is on.
-        	m_lkaughTimer = Random.Range(7f,9f);
+        	m_laughTimer = Random.Range(7f,9f);
         }
         if (tickleMode)
         {
-	       	m_lkaughTimer-=Time.deltaTime;
+	       	m_laughTimer-=Time.deltaTime;
         }
 
 	}
