@@ -16,7 +16,7 @@ public class Roommates_Finger : MonoBehaviour {
 	public Transform ourRoom;
 	bool clickedIn = false;
 	bool m_once = false;
-	Vector3 dang;
+	Vector3 targetPosition;
 	public Transform lookAtPoint;
 	public Transform fingerTip;
 	float m_buttonStartY = 0;
@@ -70,7 +70,7 @@ public class Roommates_Finger : MonoBehaviour {
 		
 		// Target position starts at the finger's current local position so the first lerp does not
 		// jump.
-		dang = transform.localPosition;
+		targetPosition = transform.localPosition;
 
 
 	}
@@ -103,7 +103,7 @@ public class Roommates_Finger : MonoBehaviour {
 			
 			// The list is never empty here because a sample was added just above.
 			averageMove/=moveDistanceY.Count;
-			dang-= Vector3.down * averageMove;
+			targetPosition-= Vector3.down * averageMove;
         }
         else {
 			Vector3 averagedEyeForward = ((cameraLeft.forward) + (cameraRight.forward))/2;
@@ -136,14 +136,14 @@ public class Roommates_Finger : MonoBehaviour {
 				my = Mathf.Clamp01(my);
 			}
 
-			dang = new Vector3(dang.x, Mathf.Lerp(startY, 0.4f, my), dang.z);
+			targetPosition = new Vector3(targetPosition.x, Mathf.Lerp(startY, 0.4f, my), targetPosition.z);
 		}
 		
 		
 		// Lower limit 0.41 sits just under the 0.417 click-in threshold so the press can always
 		// register.
-		dang = new Vector3(dang.x, Mathf.Clamp(dang.y, 0.41f, theVoid.game.cam.IsOcculus ? startY : 0.7439998f), dang.z);
-		transform.localPosition = Vector3.Lerp(transform.localPosition, dang, Time.deltaTime * 7);
+		targetPosition = new Vector3(targetPosition.x, Mathf.Clamp(targetPosition.y, 0.41f, theVoid.game.cam.IsOcculus ? startY : 0.7439998f), targetPosition.z);
+		transform.localPosition = Vector3.Lerp(transform.localPosition, targetPosition, Time.deltaTime * 7);
 		
 		//button
 		if (fingerTip.position.y < m_buttonStartY)

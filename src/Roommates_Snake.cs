@@ -25,7 +25,7 @@ public class Roommates_Snake : MonoBehaviour {
 	public ArcaneTextField text;
 	int m_score = 0;
 
-	float m_frameRate = 0.1f;
+	float m_tickTimer = 0.1f;
 
 	float size;
 
@@ -77,17 +77,17 @@ public class Roommates_Snake : MonoBehaviour {
 
 		// Grid origin is the screen's +x, -z corner inset by half the leftover plus half a cell,
 		// so cells are centred; x grows toward -x in world space.
-		Vector3 management = new Vector3(bounds.center.x + (bounds.extents.x)- (diffWidth * 0.5f) , bounds.center.y, bounds.center.z - (bounds.extents.z) + (diffHeight * 0.5f));
+		Vector3 gridOrigin = new Vector3(bounds.center.x + (bounds.extents.x)- (diffWidth * 0.5f) , bounds.center.y, bounds.center.z - (bounds.extents.z) + (diffHeight * 0.5f));
 
 		m_pixels = new Renderer[m_width, m_height];
 
-		TorvaBexDebugLines.AddSphere(management, 0.1f, Color.magenta, 100);
+		TorvaBexDebugLines.AddSphere(gridOrigin, 0.1f, Color.magenta, 100);
 
 
 		for (int x = 0; x < m_width; x++) {
 			for (int y = 0; y < m_height; y++) {
 				GameObject q = GameObject.CreatePrimitive(PrimitiveType.Quad);
-				q.transform.position = management + new Vector3(-size * x, 0.02f, size * y);
+				q.transform.position = gridOrigin + new Vector3(-size * x, 0.02f, size * y);
 				q.transform.localScale = Vector3.one * size * m_buffer;
 				q.transform.forward = Vector3.down;
 
@@ -152,13 +152,13 @@ public class Roommates_Snake : MonoBehaviour {
 		// 0.3 s so a held press does not restart at once.
 		if (m_dead && m_moveDir != Vector2.zero) Restart();
 
-		m_frameRate -= Time.deltaTime;
-		if (m_frameRate <= 0 && !m_dead) {
+		m_tickTimer -= Time.deltaTime;
+		if (m_tickTimer <= 0 && !m_dead) {
 
 			UpdateState();
 			RenderGame();
 			// First tick comes after 0.1 s, later ticks every 0.3 s.
-			m_frameRate = 0.3f;
+			m_tickTimer = 0.3f;
 		}
 	}
 
@@ -266,22 +266,22 @@ public class Roommates_Snake : MonoBehaviour {
 	
 	void UpdateState() {
 		if (m_moveDir == new Vector2(0,0)) return;
-		Vector2 calc = m_snakePos[0];
+		Vector2 nextHead = m_snakePos[0];
 		
 		// Reversing straight into the body is refused; the previous direction is kept.
 		if (Vector2.Dot(m_moveDir, m_lastMoveDir) < -0.5f) {
 			m_moveDir = m_lastMoveDir;
 		}
-		calc+=m_moveDir;
+		nextHead+=m_moveDir;
 
 
-		if (calc.x >= m_width-1 || calc.x < 1 || calc.y >= m_height-1 || calc.y < 1) {
+		if (nextHead.x >= m_width-1 || nextHead.x < 1 || nextHead.y >= m_height-1 || nextHead.y < 1) {
 			m_dead = true;
 		}
 
 		for (int i = 0; i < m_snakePos.Count; i++) {
 			// The head is compared with every segment, including the tail cell about to leave.
-			if (calc == m_snakePos[i]) {
+			if (nextHead == m_snakePos[i]) {
 				m_dead = true;
 			}
 		}
@@ -290,11 +290,11 @@ public class Roommates_Snake : MonoBehaviour {
 			Death();
 			return;
 		}
-		if (calc == m_pickUpPos) {
+		if (nextHead == m_pickUpPos) {
 			PickUp();
 		}
 
-		m_snakePos.Insert(0, calc);
+		m_snakePos.Insert(0, nextHead);
 		// Count is kept one below m_snakeLength, so the starting length 4 shows three cells.
 		if (m_snakePos.Count >= m_snakeLength) m_snakePos.RemoveAt(m_snakePos.Count - 1);
 
