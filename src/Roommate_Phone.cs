@@ -158,11 +158,11 @@ public class Roommate_Phone : MonoBehaviour
     }
 
     /// <summary>
-    /// nameCool must match a child of cooCam; otherwise value stays -1 and indexing throws. With
-    /// duplicate names, the last match wins. Flags: 0 hides the button, 1 shows it, 2 shows next in
-    /// no's place.
+    /// messageName must match a child of cooCam; otherwise messageIndex stays -1 and indexing
+    /// throws. With duplicate names, the last match wins. Flags: 0 hides the button, 1 shows it, 2
+    /// shows next in no's place.
     /// </summary>
-    public void RecieveMessage(string nameCool, int yesOn, int noOn)
+    public void RecieveMessage(string messageName, int yesOn, int noOn)
     {
 
         if(m_game.cam.IsOcculus == true)
@@ -180,13 +180,13 @@ public class Roommate_Phone : MonoBehaviour
         yes.Reset();
         no.Reset();
 
-        int value = -1;
+        int messageIndex = -1;
 
         for (int i = 0; i < phoneMessage.Count; i++)
         {
-            if (phoneMessage[i].name == nameCool)
+            if (phoneMessage[i].name == messageName)
             {
-                value = i;
+                messageIndex = i;
             }
         }
 
@@ -244,9 +244,9 @@ public class Roommate_Phone : MonoBehaviour
             Disab(next);
         }
 
-        phoneMessage[value].gameObject.SetActive(true);
+        phoneMessage[messageIndex].gameObject.SetActive(true);
 
-        m_activeMessage = phoneMessage[value];
+        m_activeMessage = phoneMessage[messageIndex];
         // Buzz for half a second.
         buzzTimer = 0.5f;
 
