@@ -272,7 +272,7 @@ public class gamescript : MonoBehaviour{
 
 	public AudioSource titleMusic;
 
-	float times2 = 0;
+	float tweenBackTimer = 0;
 
 	IEnumerator Leave(){
 		yield return new WaitForSeconds(0.8f);
@@ -444,7 +444,7 @@ public class gamescript : MonoBehaviour{
 				m_timer = 2.2f;
 				startAct = false;
 
-				times2 = 1.5f;
+				tweenBackTimer = 1.5f;
 
 
 				
@@ -473,14 +473,14 @@ public class gamescript : MonoBehaviour{
 			startButton.volume = 0;
 			exitButton.volume = 0;
 
-			crossOneRenderer.material.color = Color.Lerp(Color.white, Color.black, Mathf.Clamp01(times2-0.2f));
-			crossTwoRenderer.material.color = Color.Lerp(Color.white, Color.black, Mathf.Clamp01(times2-0.2f));
+			crossOneRenderer.material.color = Color.Lerp(Color.white, Color.black, Mathf.Clamp01(tweenBackTimer-0.2f));
+			crossTwoRenderer.material.color = Color.Lerp(Color.white, Color.black, Mathf.Clamp01(tweenBackTimer-0.2f));
 				
-			// When times2 reaches 0, 1.5 s in, the camera tweens back to the position stored in
-			// TorvaBexStart.
-			if(times2 > 0){
-				times2 -= Time.deltaTime;
-				if(times2 <= 0){
+			// When tweenBackTimer reaches 0, 1.5 s in, the camera tweens back to the position stored
+			// in TorvaBexStart.
+			if(tweenBackTimer > 0){
+				tweenBackTimer -= Time.deltaTime;
+				if(tweenBackTimer <= 0){
 
 					iTween.MoveTo(cam.gameObject, starPointCam, 0.8f);
 
@@ -883,7 +883,7 @@ public class gamescript : MonoBehaviour{
 			// eyeTimer builds while either eye part is looked at and drains when neither is: 0 to
 			// 2 blends part one fully, 2 to 4 blends part two, and 4 ends the stage. For example,
 			// at 3 part two has a weight of 50.
-			float birdyNum = 0;
+			float eyeAmount = 0;
 			if(m_timer <= 0){
 
 				if(blendEyePartOneLook.IsLooking() || blendEyePartTwoLook.IsLooking()){
@@ -901,32 +901,32 @@ public class gamescript : MonoBehaviour{
 
 
 
-				birdyNum = eyeTimer;
+				eyeAmount = eyeTimer;
 
                 
                 // Spin starts only once the timer passes 3 and reaches 1 at 4.
-                m_spinSpeed = Mathf.Clamp01(birdyNum-3);
+                m_spinSpeed = Mathf.Clamp01(eyeAmount-3);
                 
-				m_sonic.browBone.localScale = new Vector3(Mathf.Lerp(1f, 0.3f, Mathf.Clamp01(birdyNum/4f)), 1f, 1f);
+				m_sonic.browBone.localScale = new Vector3(Mathf.Lerp(1f, 0.3f, Mathf.Clamp01(eyeAmount/4f)), 1f, 1f);
 
-                eyes_partTwo.transform.parent.localPosition = Vector3.Lerp(m_blendEyeStartPos, m_blendEyeStartPos - (Vector3.right * 0.095f) - (Vector3.up * 0.125f), Mathf.Clamp01(birdyNum/4f));
+                eyes_partTwo.transform.parent.localPosition = Vector3.Lerp(m_blendEyeStartPos, m_blendEyeStartPos - (Vector3.right * 0.095f) - (Vector3.up * 0.125f), Mathf.Clamp01(eyeAmount/4f));
 
-				voidSound.volume = Mathf.Clamp(birdyNum-1,0,3)/3f;
+				voidSound.volume = Mathf.Clamp(eyeAmount-1,0,3)/3f;
 
-                eyes_partTwo.transform.parent.localScale = Vector3.Lerp(Vector3.one, Vector3.one*0.8f, Mathf.Clamp01(birdyNum/4f));
+                eyes_partTwo.transform.parent.localScale = Vector3.Lerp(Vector3.one, Vector3.one*0.8f, Mathf.Clamp01(eyeAmount/4f));
 
 
-				if(birdyNum > 2){
+				if(eyeAmount > 2){
 
 					eyes_partOne.gameObject.SetActive(false);
 					eyes_partTwo.gameObject.SetActive(true);
 
 
 					
-					eyes_partTwo.SetBlendShapeWeight(0, (birdyNum-2)/2f*100);
+					eyes_partTwo.SetBlendShapeWeight(0, (eyeAmount-2)/2f*100);
 					eyes_partTwo.BakeMesh(m_eyeCollider );
 					eyes_partTwo.gameObject.GetComponent<MeshCollider>().sharedMesh = m_eyeCollider;
-					if(birdyNum >= 4){
+					if(eyeAmount >= 4){
 
 						startAct = true;
 						act = 922;
@@ -942,7 +942,7 @@ public class gamescript : MonoBehaviour{
 					
 					
 					
-					eyes_partOne.SetBlendShapeWeight(0, birdyNum/2f*100);
+					eyes_partOne.SetBlendShapeWeight(0, eyeAmount/2f*100);
 					eyes_partOne.BakeMesh(m_eyeCollider);
 					eyes_partOne.gameObject.GetComponent<MeshCollider>().sharedMesh = m_eyeCollider;
 				}
@@ -1113,7 +1113,7 @@ public class gamescript : MonoBehaviour{
 	
 	public bool release = false;
 	
-	bool soneOneisplaying = false;
+	bool restartArmed = false;
 	Vector3 lastDir;
 
 	float tim = 0;
@@ -1127,13 +1127,13 @@ public class gamescript : MonoBehaviour{
 		// mouse's view rests whenever the hand does.
 		// Arms the idle restart only after the player has turned the view once, after the first
 		// 0.2 s.
-		if(Vector3.Dot(m_player.dir, lastDir) < 0.998f && tim > 0.2f && !soneOneisplaying){
+		if(Vector3.Dot(m_player.dir, lastDir) < 0.998f && tim > 0.2f && !restartArmed){
 
-			soneOneisplaying = true;
+			restartArmed = true;
 
 		}
 		
-		if(soneOneisplaying && !noOcculusMode && Vector3.Dot(m_player.dir, lastDir) >= 1){
+		if(restartArmed && !noOcculusMode && Vector3.Dot(m_player.dir, lastDir) >= 1){
 			restartTimer += Time.deltaTime;
 			if(restartTimer > 2.2f){
 				Application.LoadLevel(Application.loadedLevel);
