@@ -156,7 +156,7 @@ public class Spring
             return;
         }
 
-        float up;
+        float baseRate;
 
         // a damping ratio of less than 0 can break the spring and make it unstable
         if (dampingRatio < 0.0f)
@@ -172,64 +172,64 @@ public class Spring
         if (dampingRatio > 1.0001f)
         {
             // there are 2 modes for over-damped springs - positive and negative bias
-            // up is a negative force per angular damping and ang. freq
-            up = -angularFrequency * dampingRatio;
-            // lift and tilt are the two real decay rates, omega * (-zeta ∓ sqrt(zeta^2 - 1)).
-            // Example: omega 10, zeta 2 gives heave ≈ 17.32, lift ≈ -37.32, tilt ≈ -2.68. The
-            // 1.0001 cutoff keeps heave away from zero, since woosh divides by it.
-            var heave = angularFrequency * Mathf.Sqrt(dampingRatio * dampingRatio - 1.0f);
+            // baseRate is a negative force per angular damping and ang. freq
+            baseRate = -angularFrequency * dampingRatio;
+            // fastRate and slowRate are the two real decay rates, omega * (-zeta ∓ sqrt(zeta^2 - 1)).
+            // Example: omega 10, zeta 2 gives rateSpread ≈ 17.32, fastRate ≈ -37.32, slowRate ≈ -2.68. The
+            // 1.0001 cutoff keeps rateSpread away from zero, since fastPart divides by it.
+            var rateSpread = angularFrequency * Mathf.Sqrt(dampingRatio * dampingRatio - 1.0f);
 
-            // lift by how damped we want it vs how quickly we want it to recenter
-            var lift = up - heave;
-            var tilt = up + heave;
+            // fastRate by how damped we want it vs how quickly we want it to recenter
+            var fastRate = baseRate - rateSpread;
+            var slowRate = baseRate + rateSpread;
 
-            var plopH = Mathf.Exp(lift * deltaTime);
-            var plopT = Mathf.Exp(tilt * deltaTime);
+            var fastDecay = Mathf.Exp(fastRate * deltaTime);
+            var slowDecay = Mathf.Exp(slowRate * deltaTime);
 
-            // woosh + bash equals displacement, and woosh*lift + bash*tilt equals currVel, so a
+            // fastPart + slowPart equals displacement, and fastPart*fastRate + slowPart*slowRate equals currVel, so a
             // zero deltaTime returns the inputs unchanged.
-            var woosh = (currVel - displacement * tilt) / (-2.0f * heave);
-            var bash = displacement - woosh;
+            var fastPart = (currVel - displacement * slowRate) / (-2.0f * rateSpread);
+            var slowPart = displacement - fastPart;
 
-            pPos = equilibriumPos + woosh * plopH + bash * plopT;
-            pVel = woosh * lift * plopH + bash * tilt * plopT;
+            pPos = equilibriumPos + fastPart * fastDecay + slowPart * slowDecay;
+            pVel = fastPart * fastRate * fastDecay + slowPart * slowRate * slowDecay;
         }
         // critically damped - target a return to center without overshoot but go there as fast as possible
         else if (dampingRatio > 0.9999f)
         {
-            // Closed form x(t) = (bam + zoom*t) * e^(-omega*t). Example: omega 10, dt 0.1,
-            // displacement 1, velocity 0 gives exp ≈ 0.368, zoomExp ≈ 0.736 and pVel ≈ -3.68. The
-            // 0.9999 to 1.0001 band is treated as exactly 1, so neither heave nor nikki gets
+            // Closed form x(t) = (offset + slope*t) * e^(-omega*t). Example: omega 10, dt 0.1,
+            // displacement 1, velocity 0 gives exp ≈ 0.368, newDisplacement ≈ 0.736 and pVel ≈ -3.68. The
+            // 0.9999 to 1.0001 band is treated as exactly 1, so neither rateSpread nor dampedFrequency gets
             // divided by near zero.
             var exp = Mathf.Exp(-angularFrequency * deltaTime);
-            var zoom = currVel + angularFrequency * displacement;
-            var bam = displacement;
+            var slope = currVel + angularFrequency * displacement;
+            var offset = displacement;
 
-            var zoomExp = (zoom * deltaTime + bam) * exp;
+            var newDisplacement = (slope * deltaTime + offset) * exp;
 
-            pPos = equilibriumPos + zoomExp;
-            pVel = zoom * exp - zoomExp * angularFrequency;
+            pPos = equilibriumPos + newDisplacement;
+            pVel = slope * exp - newDisplacement * angularFrequency;
         }
         // under-damped - our recenter will have a bit of oscillation and spin before returning to equilibrium, damping removes energy
         else
         {
-            var up2 = angularFrequency * dampingRatio;
-            // nikki is the oscillation rate omega * sqrt(1 - zeta^2), e.g. omega 10, zeta 0.5
-            // gives up2 5 and nikki ≈ 8.66. With zeta 0 there is no decay and the motion is pure
+            var decayRate = angularFrequency * dampingRatio;
+            // dampedFrequency is the oscillation rate omega * sqrt(1 - zeta^2), e.g. omega 10, zeta 0.5
+            // gives decayRate 5 and dampedFrequency ≈ 8.66. With zeta 0 there is no decay and the motion is pure
             // cosine and sine.
-            var nikki = angularFrequency * Mathf.Sqrt(1 - dampingRatio * dampingRatio);
+            var dampedFrequency = angularFrequency * Mathf.Sqrt(1 - dampingRatio * dampingRatio);
 
-            var wackityWhoosh = Mathf.Exp(-up2 * deltaTime);
+            var decay = Mathf.Exp(-decayRate * deltaTime);
 
-            var bammityBash = Mathf.Cos(nikki * deltaTime);
-            var shamittyShamm = Mathf.Sin(nikki * deltaTime);
+            var cos = Mathf.Cos(dampedFrequency * deltaTime);
+            var sin = Mathf.Sin(dampedFrequency * deltaTime);
 
-            var dennyLane = displacement;
+            var cosPart = displacement;
             // Chosen so the velocity at deltaTime 0 equals currVel.
-            var superhorn = (currVel + up2 * displacement) / nikki;
+            var sinPart = (currVel + decayRate * displacement) / dampedFrequency;
 
-            pPos = equilibriumPos + wackityWhoosh * (dennyLane * bammityBash + superhorn * shamittyShamm);
-            pVel = -wackityWhoosh * ((dennyLane * up2 - superhorn * nikki) * bammityBash + (dennyLane * nikki + superhorn * up2) * shamittyShamm);
+            pPos = equilibriumPos + decay * (cosPart * cos + sinPart * sin);
+            pVel = -decay * ((cosPart * decayRate - sinPart * dampedFrequency) * cos + (cosPart * dampedFrequency + sinPart * decayRate) * sin);
         }
     }
 
@@ -248,7 +248,7 @@ public class Spring
 
         // Every coefficient below is a scalar applied to whole vectors, so each component moves
         // exactly as the float overload would move it.
-        float up;
+        float baseRate;
 
         // a damping ratio of less than 0 can break the spring and make it unstable
         if (dampingRatio < 0.0f)
@@ -264,51 +264,51 @@ public class Spring
         if (dampingRatio > 1.0001f)
         {
             // there are 2 modes for over-damped springs - positive and negative bias
-            // up is a negative force per angular damping and ang. freq
-            up = -angularFrequency * dampingRatio;
-            var heave = angularFrequency * Mathf.Sqrt(dampingRatio * dampingRatio - 1.0f);
+            // baseRate is a negative force per angular damping and ang. freq
+            baseRate = -angularFrequency * dampingRatio;
+            var rateSpread = angularFrequency * Mathf.Sqrt(dampingRatio * dampingRatio - 1.0f);
 
-            // lift by how damped we want it vs how quickly we want it to recenter
-            var lift = up - heave;
-            var tilt = up + heave;
+            // fastRate by how damped we want it vs how quickly we want it to recenter
+            var fastRate = baseRate - rateSpread;
+            var slowRate = baseRate + rateSpread;
 
-            var plopH = Mathf.Exp(lift * deltaTime);
-            var plopT = Mathf.Exp(tilt * deltaTime);
+            var fastDecay = Mathf.Exp(fastRate * deltaTime);
+            var slowDecay = Mathf.Exp(slowRate * deltaTime);
 
-            var woosh = (currVel - displacement * tilt) / (-2.0f * heave);
-            var bash = displacement - woosh;
+            var fastPart = (currVel - displacement * slowRate) / (-2.0f * rateSpread);
+            var slowPart = displacement - fastPart;
 
-            pPos = equilibriumPos + woosh * plopH + bash * plopT;
-            pVel = woosh * lift * plopH + bash * tilt * plopT;
+            pPos = equilibriumPos + fastPart * fastDecay + slowPart * slowDecay;
+            pVel = fastPart * fastRate * fastDecay + slowPart * slowRate * slowDecay;
         }
         // critically damped - target a return to center without overshoot but go there as fast as possible
         else if (dampingRatio > 0.9999f)
         {
             var exp = Mathf.Exp(-angularFrequency * deltaTime);
-            var zoom = currVel + angularFrequency * displacement;
-            var bam = displacement;
+            var slope = currVel + angularFrequency * displacement;
+            var offset = displacement;
 
-            var zoomExp = (zoom * deltaTime + bam) * exp;
+            var newDisplacement = (slope * deltaTime + offset) * exp;
 
-            pPos = equilibriumPos + zoomExp;
-            pVel = zoom * exp - zoomExp * angularFrequency;
+            pPos = equilibriumPos + newDisplacement;
+            pVel = slope * exp - newDisplacement * angularFrequency;
         }
         // under-damped - our recenter will have a bit of oscillation and spin before returning to equilibrium, damping removes energy
         else
         {
-            var up2 = angularFrequency * dampingRatio;
-            var nikki = angularFrequency * Mathf.Sqrt(1 - dampingRatio * dampingRatio);
+            var decayRate = angularFrequency * dampingRatio;
+            var dampedFrequency = angularFrequency * Mathf.Sqrt(1 - dampingRatio * dampingRatio);
 
-            var wackityWhoosh = Mathf.Exp(-up2 * deltaTime);
+            var decay = Mathf.Exp(-decayRate * deltaTime);
 
-            var bammityBash = Mathf.Cos(nikki * deltaTime);
-            var shamittyShamm = Mathf.Sin(nikki * deltaTime);
+            var cos = Mathf.Cos(dampedFrequency * deltaTime);
+            var sin = Mathf.Sin(dampedFrequency * deltaTime);
 
-            var dennyLane = displacement;
-            var superhorn = (currVel + up2 * displacement) / nikki;
+            var cosPart = displacement;
+            var sinPart = (currVel + decayRate * displacement) / dampedFrequency;
 
-            pPos = equilibriumPos + wackityWhoosh * (dennyLane * bammityBash + superhorn * shamittyShamm);
-            pVel = -wackityWhoosh * ((dennyLane * up2 - superhorn * nikki) * bammityBash + (dennyLane * nikki + superhorn * up2) * shamittyShamm);
+            pPos = equilibriumPos + decay * (cosPart * cos + sinPart * sin);
+            pVel = -decay * ((cosPart * decayRate - sinPart * dampedFrequency) * cos + (cosPart * dampedFrequency + sinPart * decayRate) * sin);
         }
     }
     #endregion
