@@ -65,12 +65,12 @@ public class TorvaBexEaseComponent : MonoBehaviour {
         AudioClipUtil.PlayClip(StartSound);
 
         // Counts finished sub-eases; each sub-ease's completion callback increments it.
-        int runningCount = 0;
+        int finishedCount = 0;
         foreach (var ease in SubEaseComponents)
         {
             ease.Play(() =>
             {
-                runningCount++;
+                finishedCount++;
             });
         }
 
@@ -79,11 +79,11 @@ public class TorvaBexEaseComponent : MonoBehaviour {
         float time = Time.deltaTime;
         // Reciprocal of Length, with zero replaced by 0.0001 to avoid dividing by zero. Example:
         // Length 2 gives 0.5, so t = time * 0.5.
-        float length = 1.0f / (Length == 0.0f ? 0.0001f : Length);
+        float inverseLength = 1.0f / (Length == 0.0f ? 0.0001f : Length);
         // With Length 0 this loop never runs and only the final ApplyEase(1) happens.
         while (time < Length)
         {
-			ApplyEase(length * time);
+			ApplyEase(inverseLength * time);
             yield return null;
             time += Time.deltaTime;
         }
@@ -92,7 +92,7 @@ public class TorvaBexEaseComponent : MonoBehaviour {
 		ApplyEase(1f);
 
         // Waits for sub-eases that take longer than this one before reporting completion.
-        while (runningCount < SubEaseComponents.Count)
+        while (finishedCount < SubEaseComponents.Count)
         {
             yield return null;
         }
