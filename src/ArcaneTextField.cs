@@ -168,14 +168,14 @@ public class ArcaneTextField : MonoBehaviour {
 			foreach (ArcaneTextWord arcaneTextWord in arcaneTextLine.arcaneTextWords) {
 				float x = 0;
 				foreach (ArcaneTextObject arcaneTextObject in arcaneTextWord.arcaneTextObjects) {
-					float diff = arcaneTextObject.halfWidths;
-					arcaneTextObject.desiredPosition =  (Vector3.left *(x + startingPoint.x + diff)) + Vector3.down*(startingPoint.y);
+					float halfWidth = arcaneTextObject.halfWidths;
+					arcaneTextObject.desiredPosition =  (Vector3.left *(x + startingPoint.x + halfWidth)) + Vector3.down*(startingPoint.y);
 
 					// The position is only set directly in the editor or on the first layout in
 					// play mode. Later in play mode only desiredPosition changes, and ArcaneUpdate
 					// eases toward it.
 					if (!Application.isPlaying || arcaneTextObject.init)
-						arcaneTextObject.gameObject.transform.position =  (Vector3.left *(x + startingPoint.x + diff)) + Vector3.down*(startingPoint.y);
+						arcaneTextObject.gameObject.transform.position =  (Vector3.left *(x + startingPoint.x + halfWidth)) + Vector3.down*(startingPoint.y);
 					if (arcaneTextObject.init)
 						arcaneTextObject.init = false;
 
