@@ -30,19 +30,19 @@ public class AudioInjector : MonoBehaviour
         // Buffers are interleaved, so one frame holds one sample per channel.
         int frameCount = data.Length / channels;
 
-        float o = 0f;
+        float sample = 0f;
         for (int i = 0; i < frameCount; i ++)
         {
-            o = 0f;
+            sample = 0f;
             for (int j = 0; j < _channels; j ++)
             {
                 // A stereo frame of 0.4 and 0.2 sums to 0.6, then scales to 0.15.
-                o += _data[(_clipFrameIndex*_channels)+j];
+                sample += _data[(_clipFrameIndex*_channels)+j];
             }
-            o *= this.Volume;
+            sample *= this.Volume;
             for (int j = 0; j < channels; j++)
             {
-                data[i*channels+j] += o;
+                data[i*channels+j] += sample;
             }
             _clipFrameIndex ++;
             // Wraps to the clip start once the read position passes the last frame.

@@ -22,13 +22,13 @@ public class Follower : MonoBehaviour {
 
     // Speed grows with the gap. At 3 units with desiredDistance 1 it gives 4, and when too close
     // it turns negative, backing away.
-    var dist = (projVector.magnitude - desiredDistance) * 2f;
+    var speed = (projVector.magnitude - desiredDistance) * 2f;
 
-    var diffVector = projVector.normalized * dist;
+    var diffVector = projVector.normalized * speed;
 
 
-    CharacterMotor c = GetComponent(typeof(CharacterMotor)) as CharacterMotor;
-    c.desiredMovementDirection = diffVector;
-    c.desiredFacingDirection   = projVector;
+    CharacterMotor motor = GetComponent(typeof(CharacterMotor)) as CharacterMotor;
+    motor.desiredMovementDirection = diffVector;
+    motor.desiredFacingDirection   = projVector;
   }
 }

@@ -33,10 +33,10 @@ public class ForceAdder : MonoBehaviour {
 		Vector3 force = direction * ForceAmount;
 
 		// Point is in the target's local space; an off-centre point also spins it.
-		Vector3 toTarget =
+		Vector3 forcePosition =
 			Target.transform.TransformPoint(RelativeTargetPosition);
 
-		Target.AddForceAtPosition(force, toTarget, ForceMode);
+		Target.AddForceAtPosition(force, forcePosition, ForceMode);
 		Target.AddTorque(Torque, ForceMode);
 	}
 }

@@ -21,18 +21,18 @@ public class Gui : MonoBehaviour {
 				}
 			}
 		}
-		int jj=0;
+		int row=0;
 		for( int i=cubmaps.Length/2; i< cubmaps.Length; i++)
 		{
 			GUI.color = new Color(1,0.75f,0.5f);
-			if( GUI.Button( new Rect(Screen.width-120, 10+jj*30, 110, 20), cubmaps[i].name))
+			if( GUI.Button( new Rect(Screen.width-120, 10+row*30, 110, 20), cubmaps[i].name))
 			{
 				for( int m=0; m< models.Length; m++)
 				{
 					models[m].renderer.material = cubmaps[i];
 				}
 			}
-			jj++;
+			row++;
 		}
 	}
 }

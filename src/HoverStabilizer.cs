@@ -9,8 +9,8 @@ public class HoverStabilizer : MonoBehaviour
 	void FixedUpdate ()
 	{
 		// Predicts where the up axis will point, then torques it back toward world up.
-		var angle = Quaternion.AngleAxis (rigidbody.angularVelocity.magnitude*Mathf.Rad2Deg*stability/speed,rigidbody.angularVelocity)*transform.up;
-		var rotationAxis = Vector3.Cross (angle,Vector3.up);
+		var predictedUp = Quaternion.AngleAxis (rigidbody.angularVelocity.magnitude*Mathf.Rad2Deg*stability/speed,rigidbody.angularVelocity)*transform.up;
+		var rotationAxis = Vector3.Cross (predictedUp,Vector3.up);
 		
 		rigidbody.AddTorque(rotationAxis * speed * speed);
 	}

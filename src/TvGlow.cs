@@ -20,7 +20,7 @@ public class TvGlow : MonoBehaviour
 
 	Color[] color;
 
-	int everyOther = 0;
+	int frameCount = 0;
 
 	void Update () 
 	{
@@ -30,38 +30,38 @@ public class TvGlow : MonoBehaviour
 
 		// The screen is read back on one frame in six. The counter resets to 0 and is then
 		// incremented, so the first read comes on the seventh frame.
-		if (everyOther > 5)
+		if (frameCount > 5)
 		{
 			RenderTexture.active = activeCamera.targetTexture;
 			texture.ReadPixels (new Rect (0, 0, activeCamera.targetTexture.width, activeCamera.targetTexture.height), 0, 0);
 			texture.Apply ();
 	
-			Vector3 m = Vector3.zero;
+			Vector3 average = Vector3.zero;
 			Vector3 outVec = Vector3.zero;
 			// Forty random samples from the left tenth of the screen are averaged. The second loop
 			// does the same for the right tenth.
 			for (int i = 0 ; i < 40 ; i ++)
 			{
 				CtoV (texture.GetPixelBilinear(Random.Range(0.01f,0.1f),Random.Range(0f,1f)),ref outVec);
-				m +=outVec;
+				average +=outVec;
 			}
-			m/=40f;
-			lightOne.color = new Color (m.x,m.y,m.z,1f);
+			average/=40f;
+			lightOne.color = new Color (average.x,average.y,average.z,1f);
 
-			m = Vector3.zero;
+			average = Vector3.zero;
 			outVec = Vector3.zero;
 			for (int i = 0 ; i < 40 ; i ++)
 			{
 				CtoV (texture.GetPixelBilinear(Random.Range(0.9f,0.99f),Random.Range(0f,1f)),ref outVec);
-				m +=outVec;
+				average +=outVec;
 			}
-			m/=40f;
-			lightTwo.color = new Color (m.x,m.y,m.z,1f);
+			average/=40f;
+			lightTwo.color = new Color (average.x,average.y,average.z,1f);
 
-			everyOther = 0;
+			frameCount = 0;
 		}
 
-		everyOther++;
+		frameCount++;
 	}
 	void CtoV (Color color, ref Vector3 outVec)
 	{
