@@ -129,10 +129,9 @@ public static class ArcaneTextUtils {
 			// remove "fonts_FONTNAME"
 			string name = ArcaneTextUtils.ParseName(mesh.name, fontName.Length + 1); 
 			Vector2 bounds = new Vector2(0, 0);
-			Mesh meshh = mesh;
 			// Every character gets the same heightOffset: the tallest mesh height in the font.
 			float heightOffset = maxHeight; 
-			ArcaneChar arcaneChar = new ArcaneChar(name, bounds, meshh, heightOffset);
+			ArcaneChar arcaneChar = new ArcaneChar(name, bounds, mesh, heightOffset);
 			arcaneFont.AddChar(arcaneChar);
 		}
 

@@ -14,9 +14,7 @@ public class DialogBubble : MonoBehaviour
 	
 	private void LookAtCamera()
 	{
-		Transform target = TargetCamera.transform;
-	
 		// Turns the forward axis toward Camera.main every frame. A main camera must exist.
-		transform.LookAt(target, Vector3.up);
+		transform.LookAt(TargetCamera.transform, Vector3.up);
 	}
 }

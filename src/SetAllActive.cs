@@ -29,7 +29,7 @@ public class SetAllActive : MonoBehaviour
 		// With WaitForClip set, the state changes only after the clip's full length.
 		if (WaitForClip && Clip != null)
 		{
-			var source = AudioClipUtil.PlayClipAtPoint(Clip, transform.position);
+			AudioClipUtil.PlayClipAtPoint(Clip, transform.position);
 			
 			yield return new WaitForSeconds(Clip.length);
 		}
