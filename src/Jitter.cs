@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Pushes each glyph by a random offset and turn every frame. ObjectUpdate's easing pulls them
-/// back, so the result is a shake rather than a drift.
+/// Pushes each glyph by a random offset and turn every frame. The easing in
+/// ArcaneTextObject.ArcaneUpdate pulls them back, so the result is a shake rather than a drift.
 /// </summary>
 public class Jitter : ArcaneTextEffect {
 
