@@ -158,8 +158,7 @@ public class AscensionService : MonoBehaviour
 
         print(url);
         // Supplying post data makes WWW send a POST.
-        WWW reqeust = new WWW(url, encoding.GetBytes(body), headers);
-        StartCoroutine(WaitForRequest(reqeust, onComplete == null ? DefaultOnComplete : onComplete));
+        StartCoroutine(WaitForRequest(new WWW(url, encoding.GetBytes(body), headers), onComplete == null ? DefaultOnComplete : onComplete));
     }
 
 	protected IEnumerator WaitForRequest(WWW www, Action<WWW> callback) {

@@ -72,8 +72,7 @@ public class AudioController : MonoBehaviour {
     {
         // (int)(Random.value * 2) is 0 or 1. Minus 1 gives -1 or 0, and OR with 1 turns 0 into 1,
         // so each axis is -1 or 1.
-        Vector3 scale = new Vector3((int)(Random.value * 2) - 1|1, (int)(Random.value * 2) - 1|1, 1);
-        transform.localScale = scale;
+        transform.localScale = new Vector3((int)(Random.value * 2) - 1|1, (int)(Random.value * 2) - 1|1, 1);
     }
 
     private IEnumerator JazzRoutine()

@@ -35,9 +35,7 @@ public class ConsoleDisplay : MonoBehaviour {
 
     public void AddLineByLine(string text, float delay = 0.25f)
     {
-        string[] lines = text.Split(new char[] { '\n' });
-
-        AddLines(lines, delay);
+        AddLines(text.Split(new char[] { '\n' }), delay);
     }
 
     public void AddLines(string[] lines, float delay = 0.25f)

@@ -66,8 +66,7 @@ public class Seganet : MonoBehaviour
 	
 	private void OnLevelWasLoaded(int level)
 	{
-		var levelName = Application.loadedLevelName;
-		SetCanvasVisible(IsVisibleForScene(levelName));
+		SetCanvasVisible(IsVisibleForScene(Application.loadedLevelName));
 	}
 	
 	private bool IsVisibleForScene(string sceneName)
