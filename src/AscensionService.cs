@@ -70,18 +70,18 @@ public class AscensionService : MonoBehaviour
         inputName = inputName.ToUpper();
 
         //only get the characters we want
-        string new_str = string.Empty;
+        string sanitized = string.Empty;
 
-        for (int i = 0; i < inputName.Length && new_str.Length < maxChars; i++)
+        for (int i = 0; i < inputName.Length && sanitized.Length < maxChars; i++)
         {
             char c = inputName[i];
             if (char.IsLetterOrDigit(c))
             {
-                new_str += c;
+                sanitized += c;
             }
         }
 
-        return new_str;
+        return sanitized;
     }
 
 

@@ -36,16 +36,16 @@ public class SecretDialogue : MonoBehaviour {
 			panelTargetScale = 0f;
 		}
 		
-		Vector3 targetScale = panel.transform.localScale;
+		Vector3 scale = panel.transform.localScale;
 
-		if (Mathf.Abs(targetScale.y - panelTargetScale) > 0.01f) {
+		if (Mathf.Abs(scale.y - panelTargetScale) > 0.01f) {
 			// SmoothStep with a frame-scaled t of 20 * deltaTime (about 0.33 at 60 fps) eases
 			// toward the target each frame.
-			targetScale.y = Mathf.SmoothStep(targetScale.y, panelTargetScale, panelScaleSpeed * Time.deltaTime);
-			panel.transform.localScale = targetScale;
+			scale.y = Mathf.SmoothStep(scale.y, panelTargetScale, panelScaleSpeed * Time.deltaTime);
+			panel.transform.localScale = scale;
 		} else {
-			targetScale.y = panelTargetScale;
-			panel.transform.localScale = targetScale;
+			scale.y = panelTargetScale;
+			panel.transform.localScale = scale;
 
 			// The panel is deactivated only once fully shrunk; after that Update returns early
 			// until Show reactivates it.

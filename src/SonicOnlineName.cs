@@ -3,9 +3,9 @@ using UnityEngine;
 public class SonicOnlineName : MonoBehaviour {
 
 	/// <summary>
-	/// Hides Object.name; the "NULL" fallback shows when no name is saved.
+	/// The saved character name; the "NULL" fallback shows when no name is saved.
 	/// </summary>
-	private string name;
+	private string sonicName;
 	public TextMesh textMesh;
 	
 	private Transform followTransform;
@@ -13,8 +13,8 @@ public class SonicOnlineName : MonoBehaviour {
 	public float followSpeed = 7f;
 	
 	void Start () {
-		name = PlayerPrefs.GetString("sonicname", "NULL");
-		textMesh.text = "<" + name + ">";
+		sonicName = PlayerPrefs.GetString("sonicname", "NULL");
+		textMesh.text = "<" + sonicName + ">";
 
 		if (GameObject.Find("Heron")) {
 			followTransform = GameObject.Find("Heron").transform;
