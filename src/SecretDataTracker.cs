@@ -7,6 +7,9 @@ using UnityEngine;
 public class SecretDataTracker : MonoBehaviour {
 
 	const string HAS_CHARACTER = "hascharacter";
+	/// <summary>
+	/// SonicOnlineName reads "sonicname" directly, so SONIC_NAME must stay in step with it.
+	/// </summary>
 	const string SONIC_NAME = "sonicname";
 	const string NUM_ASCENDED = "numascended";
 	const string COLOR_R = "colorr";
@@ -17,9 +20,6 @@ public class SecretDataTracker : MonoBehaviour {
 	const string HEAD_JOINT_SCALE = "headjointscale";
 	const string FEET_JOINT_SCALE = "feetjointscale";
 
-	/// <summary>
-	/// SonicOnlineName reads "sonicname" directly, so SONIC_NAME must stay in step with it.
-	/// </summary>
 	const string HAS_FUCKBALL = "hasfuckball";
 
 	public static void Initialize() {
